@@ -7,6 +7,8 @@ namespace ARM
     public delegate bool DelegatForSetPacket();
     public delegate void DelegateForEvents();
 
+    public abstract partial class RS485
+    {
     /// <summary>
     /// One displayed parameter. Read and Write are flag bytes checked against zero. Value holds the
     /// decoded reading, and RtextBox and WtextBox are the controls it is shown in or taken from.
@@ -21,6 +23,7 @@ namespace ARM
         public TextBox RtextBox;
         public TextBox WtextBox;
         public char Type;
+    }
     }
 
     /// <summary>
@@ -38,6 +41,14 @@ namespace ARM
         public bool Activity;
         public int[] Serials;
         public SerialPort serialPort;
+    }
+
+    /// <summary>
+    /// Read commands named by their parameters.
+    /// </summary>
+    public enum ParamsName
+    {
+        HourParams = 0x2A
     }
 
     public struct Links

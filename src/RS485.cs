@@ -9,7 +9,7 @@ namespace ARM
     /// window of exactly length bytes. Subclasses set the sizes and command codes in their
     /// constructors.
     /// </summary>
-    public abstract class RS485
+    public abstract partial class RS485
     {
         protected int length;
         protected int length2;

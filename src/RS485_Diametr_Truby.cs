@@ -14,7 +14,7 @@ namespace ARM
             CommandForRead = 0x1D;
             CommandForWrite = 0x1C;
             Name = "Диаметр трубы";
-            Table = new ARM.TableStract[count];
+            Table = new RS485.TableStract[count];
             _LengthOfRead = 3;
             _LengthOfWrite = 13;
             channelNumber = 1;

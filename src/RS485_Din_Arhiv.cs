@@ -319,7 +319,7 @@ namespace ARM
             length = 14403;
             CommandForRead = 0x39;
             Name = "(Динам)Архив";
-            Table = new ARM.TableStract[count];
+            Table = new RS485.TableStract[count];
             _LengthOfRead = 5;
             _LengthOfWrite = 5;
             channelNumber = 1;

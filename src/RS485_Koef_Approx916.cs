@@ -15,7 +15,7 @@ namespace ARM
             CommandForRead = 0x15;
             CommandForWrite = 0x14;
             Name = "Коэффициенты аппроксимации 9-16";
-            Table = new ARM.TableStract[count];
+            Table = new RS485.TableStract[count];
             _LengthOfRead = 3;
             _LengthOfWrite = 105;
             channelNumber = 1;

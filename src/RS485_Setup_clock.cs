@@ -15,7 +15,7 @@ namespace ARM
             CommandForRead = 0x2D;
             CommandForWrite = 0x2D;
             Name = "Установка часов";
-            Table = new ARM.TableStract[count];
+            Table = new RS485.TableStract[count];
             _LengthOfRead = 12;
             _LengthOfWrite = 17;
             channelNumber = 1;
