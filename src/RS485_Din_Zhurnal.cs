@@ -188,5 +188,10 @@ namespace ARM
             buf[_LengthOfRead - 1] = S;
             return buf;
         }
+
+        public override byte[] GetPacketForWrite()
+        {
+            return null;
+        }
     }
 }
