@@ -228,6 +228,7 @@ namespace ARM
 				F4_TestWindow.richTextBox1.AppendText("----------------------------------------\n");
 				// After the wrap at the end of a cycle CurReadA is 0 again, so the first group is
 				// requested in the same tick that finished the previous cycle.
+				MassRS[0][CurReadA].ChannelNumber=F2.MassProtBase[MassProt[0]].Channel;
 				byte[] ch=MassRS[0][CurReadA].GetPacketForRead();	
 				if(ch!=null)
 				{
@@ -525,6 +526,7 @@ namespace ARM
 						this.toolStripButton3.Enabled=false;
 						isRigth=false;
 						записатьToolStripMenuItem.Enabled=false;
+						SerialPP.ChannelNumber=F2.MassProtBase[MassProt[Tabs]].Channel;
 						byte[] ch=SerialPP.GetPacketForRead();
 						if(ch!=null)
 						{
@@ -924,6 +926,11 @@ namespace ARM
 							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
+						case "9":
+							MassRS[Tabs][AmObj]=new RS485_Gran_Diapason();
+							MassRS[Tabs][AmObj].CanWrite=false;
+							MassRS[Tabs][AmObj].Name=Find(s1,-1);
+						break;
 						case "11":
 							MassRS[Tabs][AmObj]=new RS485_Davlenie();
 							MassRS[Tabs][AmObj].CanWrite=false;
@@ -936,6 +943,16 @@ namespace ARM
 						break;
 					    case "11_T":
 							MassRS[Tabs][AmObj]=new RS485_Davlenie();
+							MassRS[Tabs][AmObj].CanWrite=false;
+							MassRS[Tabs][AmObj].Name=Find(s1,-1);
+						break;
+						case "21":
+							MassRS[Tabs][AmObj]=new RS485_Koef_Approx916();
+							MassRS[Tabs][AmObj].CanWrite=false;
+							MassRS[Tabs][AmObj].Name=Find(s1,-1);
+						break;
+						case "23":
+							MassRS[Tabs][AmObj]=new RS485_Popravki();
 							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;

@@ -8,8 +8,7 @@ namespace ARM
 	internal class RS485_Din_Sostav : RS485
 	{
 		/// <summary>
-		/// Weights paired with the nine composition fields; field i uses P[i-1], so P[0] is never
-		/// used and the last weight goes to field 9.
+		/// Weights paired with the composition fields in order; field i uses P[i-2].
 		/// </summary>
 		private readonly double[] P = new double[]{0.7166,1.356,2.01,2.69,3.457,1.2503,1.977,1.429,1.2928};
 		protected override void ShowValues()
@@ -80,10 +79,10 @@ namespace ARM
 					}
 					else Table[i].Value = 0d;
 					// Disabled fields count as zero in the weighted sum.
-					counter+=System.Convert.ToDouble(Table[i].Value)*P[i-1];
+					counter+=System.Convert.ToDouble(Table[i].Value)*P[i-2];
 				}
 				// The derived value is the weighted sum scaled by 0.0093178; for example, 100 in
-				// field 2 alone gives 100*1.356*0.0093178, about 1.264.
+				// field 2 alone gives 100*0.7166*0.0093178, about 0.668.
 				Table[count-1].Value = 0.00931780*counter;
 				ShowValues();	
 				ClearBuf();

@@ -45,7 +45,7 @@ namespace ARM
       }
       if (Table[1].Enable && Table[1].Read != 0)
       {
-        Table[1].RtextBox.Text = ((DateTime)Table[1].Value).ToString("dd.MM.yy");
+        Table[1].RtextBox.Text = (Convert.ToDateTime(Table[1].Value)).ToString("dd.MM.yy");
         Table[1].RtextBox.Enabled = true;
       }
     }

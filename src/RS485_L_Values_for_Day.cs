@@ -97,7 +97,7 @@ namespace ARM
                 // is 0. SetPacket stores HexToIEE's result there.
                 try
                 {
-                     StartOfDay = (byte)Table[3].Value;
+                     StartOfDay = Convert.ToByte(Table[3].Value);
                 }
                 catch
                 {
@@ -294,9 +294,9 @@ namespace ARM
                     Buf1[0] = HexToIEE(Packet[Start + i * 10 + 6]);
                     Buf1[1] = HexToIEE(Packet[Start + i * 10 + 7]);
                     Buf1[2] = HexToIEE((byte)((Packet[Start + i * 10 + 8] & 0xF0) >> 4));
-                    // Bytes 6 and 7 and the high nibble of byte 8 are BCD digits scaled by 10,
+                    // Bytes 6 and 7 and the high nibble of byte 8 are BCD digits scaled by 1,
                     // 0.01 and 0.001.
-                    Buf[i * 5 + 2] = (float)(Buf1[0] * 10 + Buf1[1] * 0.01 + Buf1[2] * 0.001);
+                    Buf[i * 5 + 2] = (float)(Buf1[0] + Buf1[1] * 0.01 + Buf1[2] * 0.001);
                     for (int j = 0; j < 4; j++) Buf1[j] = 0;
                     // The low nibble of byte 8 is the hour count. Byte 9 is BCD minutes.
                     Buf[i * 5 + 3] = (byte)(Packet[Start + i * 10 + 8] & 0x0F);
@@ -333,7 +333,7 @@ namespace ARM
             }
             if (Table[3].Enable && (Table[3].Read != 0))
             {
-                Table[3].RtextBox.Text = ((byte)Table[3].Value).ToString() ;
+                Table[3].RtextBox.Text = (Convert.ToByte(Table[3].Value)).ToString() ;
                 Table[3].RtextBox.Enabled = true;
             }
             // Only a full reply (Right == 1) carries the 24 hourly records. They begin at offset

@@ -58,7 +58,7 @@ namespace ARM
         {
             // Rewinds to the first day of the month already chosen and restarts polling from the
             // first helper object. The collected mass is kept.
-            DateTime DT1 = new DateTime(((DateTime)Table[1].Value).Year, ((DateTime)Table[1].Value).Month, 1);
+            DateTime DT1 = new DateTime((Convert.ToDateTime(Table[1].Value)).Year, (Convert.ToDateTime(Table[1].Value)).Month, 1);
             Table[1].Value = DT1;
             Current = -1;
         }
@@ -152,7 +152,7 @@ namespace ARM
                 {
                     // From here on, DT is the report month, so the day loop and the averages use
                     // its length.
-                    DT = (DateTime)Table[1].Value;
+                    DT = Convert.ToDateTime(Table[1].Value);
                     try
                     {
                         sw.WriteLine("Отчёт за: " + Convert.ToDateTime(Table[1].Value).ToString("MM.yyyy"));
@@ -289,7 +289,7 @@ namespace ARM
                 if (Right == 2)
                 { Table[3].RtextBox.Text = "Нет данных"; }
                 else
-                { Table[3].RtextBox.Text = ((byte)Table[3].Value).ToString(); }
+                { Table[3].RtextBox.Text = (Convert.ToByte(Table[3].Value)).ToString(); }
                 Table[3].RtextBox.Enabled = true;
             }
             // Stores the reply in the row of the day now in Table[1]. This must happen before the
@@ -305,11 +305,11 @@ namespace ARM
                 }
                 // Table fields 4..8 go to row offsets 1..5.
                 mass[(((System.DateTime)Table[1].Value).Day - 1) * 6 + (i - 3)] = Table[i].Value;
-            } DT1 = (DateTime)Table[1].Value;
+            } DT1 = Convert.ToDateTime(Table[1].Value);
             // After the last day of the month the report is written. Otherwise the next request
             // asks for the following day.
             if (DateTime.DaysInMonth(DT1.Year, DT1.Month) == DT1.Day) { isRead = true; MakeReport(); }
-            else Table[1].Value = ((DateTime)Table[1].Value).AddDays(1);
+            else Table[1].Value = (Convert.ToDateTime(Table[1].Value)).AddDays(1);
         }
         // Формирование таблицы настроек
         public override bool SetPacket()
@@ -440,7 +440,7 @@ namespace ARM
             {
                 mass[1] = 0xFF;
             }
-            DT = (DateTime)Table[1].Value;
+            DT = Convert.ToDateTime(Table[1].Value);
             mass[3] = IEEToHEX((byte)(DT.Year - 2000));
             mass[4] = IEEToHEX((byte)(DT.Month));
             mass[5] = IEEToHEX((byte)(DT.Day));

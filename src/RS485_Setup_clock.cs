@@ -43,7 +43,7 @@ namespace ARM
         {
             base.ShowValues();
             // The status byte is shown as text. Other codes leave the previous text as it was.
-            switch ((byte)Table[4].Value)
+            switch (Convert.ToByte(Table[4].Value))
             {
                 case 0:
                     Table[4].RtextBox.Text = "Норма";

@@ -99,7 +99,7 @@ namespace ARM
         }
         else
         {
-          Table[3].RtextBox.Text = ((byte)Table[3].Value).ToString();
+          Table[3].RtextBox.Text = (Convert.ToByte(Table[3].Value)).ToString();
         }
         Table[3].RtextBox.Enabled = true;
       }

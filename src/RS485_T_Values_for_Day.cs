@@ -273,8 +273,8 @@ namespace ARM
 					Buf2[1] = HexToIEE(Packet[Start+i*10+7]);
 					Buf2[2] = HexToIEE((byte)((Packet[Start+i*10+8]&0xF0)>>4));
 					// Bytes 6 and 7 are BCD and the high nibble of byte 8 gives thousandths; for
-					// example, 0x01 0x25 0x3_ gives 1*10+25*0.01+3*0.001 = 10.253.
-					Buf[i*5+2] = (float)(Buf2[0]*10+Buf2[1]*0.01+Buf2[2]*0.001);
+					// example, 0x01 0x25 0x3_ gives 1+25*0.01+3*0.001 = 1.253.
+					Buf[i*5+2] = (float)(Buf2[0]+Buf2[1]*0.01+Buf2[2]*0.001);
 					for (int i1=0;i1<4;i1++) Buf2[i1]=0;
 					Buf[i*5+3] = (byte)(Packet[Start+i*10+8]&0x0F);
 					Buf[i*5+4] = (HexToIEE(Packet[Start+i*10+9]));
@@ -311,7 +311,7 @@ namespace ARM
 			}
 			if (Table[3].Enable && Table[3].Read!=0)
 			{
-				Table[3].RtextBox.Text = ((byte)Table[3].Value).ToString();
+				Table[3].RtextBox.Text = (Convert.ToByte(Table[3].Value)).ToString();
 				Table[3].RtextBox.Enabled = true;
 			}
 			// The hourly table is only present in the long reply (Right==1); a short reply carries

@@ -53,7 +53,7 @@ namespace ARM
         public void RestartCount() 
         {
             //Конвертируем время
-            DateTime DT = new DateTime(((DateTime)Table[1].Value).Year, ((DateTime)Table[1].Value).Month, 1);
+            DateTime DT = new DateTime((Convert.ToDateTime(Table[1].Value)).Year, (Convert.ToDateTime(Table[1].Value)).Month, 1);
             // This rewinds to day 1 of the same month. Current is set to -1 so that the next
             // GetPacketForRead moves it to 0 and polls the three sub-objects again before any day
             // is requested.
@@ -170,7 +170,7 @@ namespace ARM
                     // The report month and the number of day rows are both taken from Table[1].
                     // After the last day has been polled, Table[1] holds the last day of the
                     // month, and only its year and month are used.
-                    date = (DateTime)Table[1].Value;
+                    date = Convert.ToDateTime(Table[1].Value);
                     try
                     {
                         sr.WriteLine("Отчёт за: " + Convert.ToDateTime(Table[1].Value).ToString("MM.yyyy"));//Пишем дату файла
@@ -406,12 +406,12 @@ namespace ARM
                 }
                 else
                 {
-                    Table[3].RtextBox.Text = ((byte)Table[3].Value).ToString();
+                    Table[3].RtextBox.Text = (Convert.ToByte(Table[3].Value)).ToString();
                 }
                 Table[3].RtextBox.Enabled = true;
             }
             // The day's state goes into slot 0 of that day's group. Day 1 maps to slots 0 to 5.
-            mass[(((DateTime)Table[1].Value).Day - 1) * 6] = Table[3].Value;
+            mass[((Convert.ToDateTime(Table[1].Value)).Day - 1) * 6] = Table[3].Value;
             
 
             for (int i = 4; i < count; i++)
@@ -430,10 +430,10 @@ namespace ARM
                 }
                 // Rows 4 to 8 map to slots 1 to 5 of the current day. This runs even for disabled
                 // rows, so they store whatever Value they hold.
-                mass[(((DateTime)Table[1].Value).Day - 1) * 6 + (i - 3)] = Table[i].Value;
+                mass[((Convert.ToDateTime(Table[1].Value)).Day - 1) * 6 + (i - 3)] = Table[i].Value;
             }
 
-            DateTime day = (DateTime)Table[1].Value; 
+            DateTime day = Convert.ToDateTime(Table[1].Value); 
             // The last day of the month finishes the poll and builds the report. Any other day
             // advances Table[1] so that the next request asks for the following day.
             if (DateTime.DaysInMonth(day.Year, day.Month) == day.Day)
@@ -446,7 +446,7 @@ namespace ARM
             else
             {
                 //Переходим на следующий день.
-                Table[1].Value = ((DateTime)Table[1].Value).AddDays(1);
+                Table[1].Value = (Convert.ToDateTime(Table[1].Value)).AddDays(1);
             }
         }
 
@@ -607,7 +607,7 @@ namespace ARM
                 {
                     Buf[1] = 0xFF;
                 }
-                DT = (DateTime)Table[1].Value;
+                DT = Convert.ToDateTime(Table[1].Value);
                 // The date goes out in the same encoding that SetPacket decodes with HexToIEE,
                 // with the year as an offset from 2000.
                 Buf[3] = IEEToHEX((byte)(DT.Year - 2000));

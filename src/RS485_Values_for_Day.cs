@@ -121,7 +121,7 @@ namespace ARM
                 }
                 try
                 {
-                    h = (byte)Table[3].Value;
+                    h = Convert.ToByte(Table[3].Value);
                 }
                 catch
                 {
@@ -342,12 +342,12 @@ namespace ARM
                     MyArr[i * 5 + 1] = (float)(b[1] * 10 + b[2] + HexToIEE(Packet[Start + i * 10 + 5]) * 0.01 );
                     if (b[0] > 0) MyArr[i * 5 + 1] = (float) MyArr[i * 5 + 1] * -1;
                     for (int j = 0; j < 4; j++) b[j] = 0;
-                    // Pressure is byte 6 * 10 + byte 7 * 0.01 + the high nibble of byte 8 * 0.001,
+                    // Pressure is byte 6 + byte 7 * 0.01 + the high nibble of byte 8 * 0.001,
                     // each taken through HexToIEE. For example, 0, 45 and 6 give 0.456.
                     b[0] = HexToIEE(Packet[Start + i * 10 + 6]);
                     b[1] = HexToIEE(Packet[Start + i * 10 + 7]);
                     b[2] = HexToIEE((byte)((Packet[Start + i * 10 + 8] & 240) >> 4));
-                    MyArr[i * 5 + 2] = (float)(b[0] * 10 + b[1] * 0.01 + b[2] * 0.001);
+                    MyArr[i * 5 + 2] = (float)(b[0] + b[1] * 0.01 + b[2] * 0.001);
                     for (int j = 0; j < 4; j++) b[j] = 0;
                     // Byte 8 is shared between two fields. Its high nibble is the last pressure
                     // digit and its low nibble is the abnormal-state hours. Byte 9 holds the
@@ -392,7 +392,7 @@ namespace ARM
             }
             if (Table[3].Enable && Table[3].Read != 0)
             {
-                Table[3].RtextBox.Text = ((byte)Table[3].Value).ToString();
+                Table[3].RtextBox.Text = (Convert.ToByte(Table[3].Value)).ToString();
                 Table[3].RtextBox.Enabled = true;
             }
             // Only a full packet carries the 24 hourly records, starting at byte 13 after the

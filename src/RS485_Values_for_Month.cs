@@ -124,7 +124,7 @@ namespace ARM
         /// </summary>
         public void RestartCount()
         {
-            DateTime t = new DateTime(((DateTime)Table[1].Value).Year, ((DateTime)Table[1].Value).Month,1);
+            DateTime t = new DateTime((Convert.ToDateTime(Table[1].Value)).Year, (Convert.ToDateTime(Table[1].Value)).Month,1);
             Table[1].Value = t;
             Current = -1;
         }
@@ -231,7 +231,7 @@ namespace ARM
                 }
                 if (mass != null)
                 {
-                    a = (DateTime)Table[1].Value;
+                    a = Convert.ToDateTime(Table[1].Value);
                     try
                     {
                         file.WriteLine("Отчёт за: " + Convert.ToDateTime(Table[1].Value).ToString("MM.yyyy"));
@@ -486,13 +486,13 @@ namespace ARM
                 }
                 else
                 {
-                    Table[3].RtextBox.Text = ((byte)Table[3].Value).ToString(); //mode
+                    Table[3].RtextBox.Text = (Convert.ToByte(Table[3].Value)).ToString(); //mode
                 }
                 Table[3].RtextBox.Enabled = true;
             }
             // mass holds six slots per day: [day*6] is the mode byte, and [day*6+1..5] hold
             // Table[4..8]. For example, day 3 uses slots 12 to 17.
-            mass[ (((DateTime)Table[1].Value).Day-1)*6] = Table[3].Value;
+            mass[ ((Convert.ToDateTime(Table[1].Value)).Day-1)*6] = Table[3].Value;
 
             for (int i = 4; i < count; i++)
             {
@@ -508,12 +508,12 @@ namespace ARM
                     }
                     Table[i].RtextBox.Enabled = true;
                 }
-                mass[ (((DateTime)Table[1].Value).Day-1)*6 + (i-3)] = Table[i].Value;
+                mass[ ((Convert.ToDateTime(Table[1].Value)).Day-1)*6 + (i-3)] = Table[i].Value;
             }
             // The report is written only after the last day of the month has been stored.
             // Otherwise the requested date moves forward by one day so the next GetPacketForRead
             // asks for the following day.
-            DateTime a = ((DateTime)Table[1].Value);
+            DateTime a = (Convert.ToDateTime(Table[1].Value));
             if (DateTime.DaysInMonth(a.Year, a.Month) == a.Day)
             {
                 isRead = true;
@@ -521,7 +521,7 @@ namespace ARM
             }
             else
             {
-                Table[1].Value = ((DateTime)Table[1].Value).AddDays(1);
+                Table[1].Value = (Convert.ToDateTime(Table[1].Value)).AddDays(1);
             }
         }
 
@@ -601,7 +601,7 @@ namespace ARM
                 // If the text box does not hold a valid byte, 255 is sent as the number.
                 Pack[1] = 255;
             }
-            time = (DateTime)Table[1].Value;
+            time = Convert.ToDateTime(Table[1].Value);
             // The requested day is sent as year-2000, month and day. It follows Table[1], which
             // ShowValues advances day by day.
             Pack[3] = IEEToHEX((byte)(time.Year - 2000));
