@@ -369,9 +369,76 @@ namespace ARM
 				}				
 			}	
 		}
+		/// <summary>
+		/// Runs one step of writing the current tab. It is called from WriteQuery and then from
+		/// each timer3 tick. Groups that cannot write, or whose packet is null, are passed over;
+		/// a group is done when it answers, and given up after Repeat silent ticks.
+		/// </summary>
 		void SendForWrite()
 		{
-			
+			if(Flag)
+			{
+				string Result="Запись завершена";
+				if(CurWrite==-1)
+				{
+					CurWrite=0;
+					CurReWrite=0;
+					timer3.Enabled=true;
+				}
+				else if(MassRS[Tabs][CurWrite].IsRead)
+				{
+					CurWrite++;
+					CurReWrite=0;
+					toolStripProgressBar1.Value+=1;
+				}
+				else
+				{
+					toolStripStatusLabel5.Text="Ответа нет";
+					CurReWrite+=1;
+					if(CurReWrite>F2.MassProtBase[MassProt[Tabs]].Repeat)
+					{
+						Result="Не записано";
+						CurWrite++;
+						CurReWrite=0;
+						toolStripProgressBar1.Value+=1;
+					}
+				}
+				byte[] ch=null;
+				while(CurWrite<MassRS[Tabs].Length)
+				{
+					if(MassRS[Tabs][CurWrite].CanWrite)
+					{
+						MassRS[Tabs][CurWrite].ChannelNumber=F2.MassProtBase[MassProt[Tabs]].Channel;
+						ch=MassRS[Tabs][CurWrite].GetPacketForWrite();
+						if(ch!=null)break;
+					}
+					CurWrite++;
+					CurReWrite=0;
+					toolStripProgressBar1.Value+=1;
+				}
+				if(ch==null)
+				{
+					timer3.Enabled=false;
+					toolStripProgressBar1.Value=toolStripProgressBar1.Maximum;
+					toolStripButton1.Enabled=true;
+					автоопросToolStripMenuItem.Enabled=true;
+					toolStripButton2.Enabled=true;
+					считатьToolStripMenuItem.Enabled=true;
+					toolStripStatusLabel5.Text=Result;
+					записатьToolStripMenuItem.Checked=false;
+					toolStripButton3.Image=Image.FromFile("Resourses\\Write.bmp");
+					return;
+				}
+				F4_TestWindow.richTextBox1.AppendText("-------------Запрос--------------------\n");
+				F2.MassProtBase[MassProt[Tabs]].serialPort.Write(ch,0,MassRS[Tabs][CurWrite].LengthOfWrite);
+				for(int i=0;i<ch.Length;i++)
+				{
+					F4_TestWindow.richTextBox1.AppendText(">> "+ch[i].ToString("X2")+"\n");
+				}
+				this.toolStripStatusLabel5.Text="Запрос";
+				F4_TestWindow.richTextBox1.AppendText("-------------Ответ--------------------\n");
+				Counter=0;
+			}
 		}
 		/// <summary>
 		/// Runs on the UI thread through BeginInvoke from serialPort_DataReceived. Fl is true only
@@ -1248,8 +1315,41 @@ namespace ARM
 				SendForReadOnce();
 			} 
 		}
+		/// <summary>
+		/// Toggles writing of the current tab, driven by timer3 at the protocol's Delay.
+		/// </summary>
 		void WriteQuery(object sender,System.EventArgs e)
 		{
+			if(записатьToolStripMenuItem.Checked)
+			{
+				this.timer3.Enabled=false;
+				this.toolStripButton1.Enabled = true;
+				автоопросToolStripMenuItem.Enabled=true;
+				this.toolStripButton2.Enabled = true;
+				считатьToolStripMenuItem.Enabled=true;
+				this.toolStripStatusLabel5.Text="Запись остановлена";
+				this.записатьToolStripMenuItem.Checked=false;
+				this.toolStripButton3.Image=Image.FromFile("Resourses\\Write.bmp");
+			}
+			else
+			{
+				if(F2.MassProtBase[MassProt[Tabs]].Delay>0)this.timer3.Interval=F2.MassProtBase[MassProt[Tabs]].Delay;
+				else{MessageBox.Show("Error in timer delay");return;}
+
+				F4_TestWindow.richTextBox1.Clear();
+				Counter=0;
+				this.toolStripButton1.Enabled=false;
+				автоопросToolStripMenuItem.Enabled=false;
+				this.toolStripButton2.Enabled=false;
+				считатьToolStripMenuItem.Enabled=false;
+				this.toolStripStatusLabel5.Text="Запись начата";
+				CurWrite=-1;
+				CurReWrite=0;
+				toolStripProgressBar1.Value=0;
+				this.toolStripButton3.Image=Image.FromFile("Resourses\\Stop.bmp");
+				this.записатьToolStripMenuItem.Checked=true;
+				SendForWrite();
+			}
 		}
 		/// <summary>
 		/// The ports are configured and subscribed here rather than in the constructor, so that

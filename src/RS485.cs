@@ -495,9 +495,31 @@ namespace ARM
             return (Buffer);
         }
 
+        /// <summary>
+        /// The write frame is the channel, the command, six zero bytes, one big-endian float per
+        /// entry from StartNumber, and the two's-complement checksum. Null when a write box does
+        /// not hold a number.
+        /// </summary>
         public virtual byte[] GetPacketForWrite()
         {
-            return null;
+            if (!LoadValuesForWrite()) return null;
+            var Buffer = new byte[_LengthOfWrite];
+            byte LCR = 0;
+            isRead = false;
+            Buffer[0] = channelNumber;
+            Buffer[1] = CommandForWrite;
+            for (int i = 0; i < count - StartNumber; i++)
+            {
+                SetParamToPacketIEE(ref Buffer, 8 + i * 4, Convert.ToSingle(Table[i + StartNumber].Value));
+            }
+            for (int i = 0; i < _LengthOfWrite - 1; i++)
+            {
+                LCR += Buffer[i];
+            }
+            LCR = (byte)~LCR;
+            LCR++;
+            Buffer[_LengthOfWrite - 1] = LCR;
+            return Buffer;
         }
     }
 }
