@@ -17,24 +17,13 @@ namespace ARM.Tests
             return p;
         }
 
-        /// <summary>55, channel, command, value and the plain and running sums of bytes 1 to 6.</summary>
-        static byte[] Frame9(byte command, params byte[] value)
-        {
-            byte[] f = { 0x55, 1, command, value[0], value[1], value[2], value[3], 0, 0 };
-            byte s1 = 0, s2 = 0;
-            for (int i = 1; i < 7; i++) { s1 += f[i]; s2 += s1; }
-            f[7] = s1;
-            f[8] = s2;
-            return f;
-        }
-
         [Fact]
         public void RequestAndWriteFramesCarryTheRunningSums()
         {
             TextBox box = new TextBox { Text = "1" };
             Assert.Equal(new byte[] { 0x55, 1, 1, 0, 0, 0, 0, 2, 0x0B }, Parameter('M', box).GetPacketForRead());
-            Assert.Equal(Frame9(0x81, 0x7F, 0, 0, 0), Parameter('M', box).GetPacketForWrite());
-            Assert.Equal(Frame9(0x81, 0x3F, 0x80, 0, 0), Parameter('F', box).GetPacketForWrite());
+            Assert.Equal(Frame.Nine(0x81, 0x7F, 0, 0, 0), Parameter('M', box).GetPacketForWrite());
+            Assert.Equal(Frame.Nine(0x81, 0x3F, 0x80, 0, 0), Parameter('F', box).GetPacketForWrite());
         }
 
         [Fact]
@@ -43,19 +32,19 @@ namespace ARM.Tests
             TextBox box = new TextBox();
             RS485_9b p = Parameter('M', box);
             p.GetPacketForRead();
-            byte[] bad = Frame9(0x01, 0x80, 0x40, 0, 0);
+            byte[] bad = Frame.Nine(0x01, 0x80, 0x40, 0, 0);
             bad[8]++;
             Assert.False(Frame.Feed(p, bad));
             Assert.False(p.IsRead);
-            Assert.True(Frame.Feed(p, Frame9(0x01, 0x80, 0x40, 0, 0)));
+            Assert.True(Frame.Feed(p, Frame.Nine(0x01, 0x80, 0x40, 0, 0)));
             Assert.Equal(3.0, Convert.ToDouble(p.GetValues()[0]));
             Assert.Equal("3.000", box.Text);
 
             p = Parameter('F', box);
-            Assert.True(Frame.Feed(p, Frame9(0x01, 0x40, 0x20, 0, 0)));
+            Assert.True(Frame.Feed(p, Frame.Nine(0x01, 0x40, 0x20, 0, 0)));
             Assert.Equal(2.5, Convert.ToDouble(p.GetValues()[0]));
             p.GetPacketForRead();
-            Assert.True(Frame.Feed(p, Frame9(0x81, 0x41, 0x20, 0, 0)));
+            Assert.True(Frame.Feed(p, Frame.Nine(0x81, 0x41, 0x20, 0, 0)));
             Assert.True(p.IsRead);
             Assert.Equal(2.5, Convert.ToDouble(p.GetValues()[0]));
         }

@@ -23,6 +23,7 @@ namespace ARM.Tests
             .GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
         readonly string previous = Environment.CurrentDirectory;
         readonly Dictionary<Type, Action<Form>> dialogs = new Dictionary<Type, Action<Form>>();
+        readonly Dictionary<Form, DateTime> fileDialogs = new Dictionary<Form, DateTime>();
         readonly System.Windows.Forms.Timer answerer = new System.Windows.Forms.Timer { Interval = 20 };
         public readonly List<string> Messages = new List<string>();
         public DialogResult MessageAnswer = DialogResult.OK;
@@ -34,7 +35,7 @@ namespace ARM.Tests
         /// the program's defaults have them; configure changes them before Properties.crpt is
         /// written through SaveProperties.
         /// </summary>
-        public Operator(string replies, Action<Protocol[]> configure = null, bool start = true)
+        public Operator(string replies, Action<Protocol[]> configure = null, bool start = true, bool showPref = false)
         {
             Folder = Path.Combine(Path.GetTempPath(), "arm-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(Folder, "Resourses"));
@@ -65,6 +66,7 @@ namespace ARM.Tests
             svp.SettingsPath = "Resourses\\Settings.crpt";
             svp.ManualSPUPG = "Resourses\\Manual.crpt";
             svp.ManualPP = "Resourses\\Manual_9_byte.crpt";
+            svp.ShowPref = showPref;
             if (!start) return;
             Form = new Form1();
             Form.Show();
@@ -79,6 +81,8 @@ namespace ARM.Tests
 
         void Answer(object sender, EventArgs e)
         {
+            foreach (Form f in fileDialogs.Keys.ToList())
+                if (!f.Visible) fileDialogs.Remove(f);
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (!f.Visible) continue;
@@ -87,6 +91,19 @@ namespace ARM.Tests
                 {
                     Messages.Add((string)MessageText.GetValue(f));
                     f.DialogResult = MessageAnswer;
+                }
+                else if (f.GetType().Name == "DialogForm")
+                {
+                    // A file dialog is accepted with the FileName the test set. Mono's dialog
+                    // must be left a moment to list its folder before it can close.
+                    DateTime seen;
+                    if (!fileDialogs.TryGetValue(f, out seen)) fileDialogs[f] = DateTime.Now;
+                    else if (seen != DateTime.MaxValue && DateTime.Now - seen > TimeSpan.FromSeconds(1.5))
+                    {
+                        fileDialogs[f] = DateTime.MaxValue;
+                        Button accept = (Button)f.AcceptButton;
+                        f.BeginInvoke(new Action(() => accept.PerformClick()));
+                    }
                 }
                 else if (dialogs.TryGetValue(f.GetType(), out answer))
                 {
@@ -191,6 +208,17 @@ namespace ARM.Tests
         public static string Hex(byte[] bytes)
         {
             return BitConverter.ToString(bytes).Replace('-', ' ');
+        }
+
+        /// <summary>A 9-byte frame: 55, channel 1, command, value, and the plain and running sums of bytes 1 to 6.</summary>
+        public static byte[] Nine(byte command, params byte[] value)
+        {
+            byte[] f = { 0x55, 1, command, value[0], value[1], value[2], value[3], 0, 0 };
+            byte s1 = 0, s2 = 0;
+            for (int i = 1; i < 7; i++) { s1 += f[i]; s2 += s1; }
+            f[7] = s1;
+            f[8] = s2;
+            return f;
         }
 
         /// <summary>One line of a reply table.</summary>
