@@ -21,7 +21,7 @@ namespace ARM
 
         private void button1_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.DialogResult = DialogResult.OK;
         }
     }
 }

@@ -13,19 +13,20 @@ namespace ARM
         }
         public bool Flag;
         /// <summary>
-        /// Flag records apply versus cancel. The form is hidden rather than disposed, so the caller
-        /// can still read Flag and the selected date.
+        /// Flag records apply versus cancel. Setting DialogResult ends the dialog and gives the
+        /// owner back; the form is hidden rather than disposed, so the caller can still read Flag
+        /// and the selected date.
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
             Flag = true;
-            this.Hide();
+            this.DialogResult = DialogResult.OK;
         }
 
         private void button2_Click(object sender, EventArgs e)
         {
             Flag = false;
-            this.Hide();
+            this.DialogResult = DialogResult.Cancel;
         }
 
 

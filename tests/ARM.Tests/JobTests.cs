@@ -136,6 +136,7 @@ namespace ARM.Tests
             {
                 op.Form.tabControl1.SelectedIndex = 6;
                 PickDate(op, op.Box(6, "Суммарные данные за день", "Дата"), new DateTime(2024, 2, 15));
+                Assert.True(op.Form.Enabled);
                 Assert.Equal("15.02.2024", op.Box(6, "Почасовые за день", "Дата").Text);
                 Assert.Equal("02.2024", op.Box(6, "Данные за месяц", "Месяц").Text);
                 op.Click("toolStripButton2");
@@ -147,6 +148,24 @@ namespace ARM.Tests
                     .Invoke(clock, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
                 Assert.Contains("Установить текущее время?", op.Messages);
                 Assert.True((DateTime.Now - DateTime.Parse(clock.Text)).TotalMinutes < 1);
+            }
+        }
+
+        [Fact]
+        public void AboutBoxGivesTheWindowBackAndItsLabelShowsTheSettingsMenu()
+        {
+            using (Operator op = new Operator(""))
+            {
+                Assert.False(op.Get<ToolStripMenuItem>("toolStripMenuItem2").Available);
+                op.On<Form3>(f =>
+                {
+                    typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(Operator.Field<Label>(f, "label1"), new object[] { EventArgs.Empty });
+                    Operator.Field<Button>(f, "button1").PerformClick();
+                });
+                op.Click("aboutToolStripMenuItem");
+                Assert.True(op.Form.Enabled);
+                Assert.True(op.Get<ToolStripMenuItem>("toolStripMenuItem2").Available);
             }
         }
 
