@@ -66,13 +66,18 @@ namespace ARM
         }
 
         /// <summary>
-        /// A value that does not convert is refused with a message, and the dialog stays open.
+        /// A value that does not convert is refused with a message, the dialog stays open and
+        /// nothing is changed: every field is converted before the port is assigned.
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
             if (ShowPref)
             {
                 Protocol p = MassProtBase[ActiveProtocol];
+                int baudRate, dataBits;
+                Parity parity;
+                StopBits stopBits;
+                Handshake handshake;
                 try
                 {
                     p.Name = textBoxName.Text;
@@ -81,12 +86,17 @@ namespace ARM
                     p.Repeat = Convert.ToInt32(textBoxRepeat.Text);
                     p.Channel = Convert.ToByte(textBoxChannel.Text);
                     p.Activity = checkBoxActivity.Checked;
+                    baudRate = Convert.ToInt32(textBoxBaudRate.Text);
+                    parity = (Parity)Enum.Parse(typeof(Parity), comboBoxParity.Text);
+                    dataBits = Convert.ToInt32(textBoxDataBits.Text);
+                    stopBits = (StopBits)Enum.Parse(typeof(StopBits), comboBoxStopBits.Text);
+                    handshake = (Handshake)Enum.Parse(typeof(Handshake), comboBoxHandshake.Text);
                     p.serialPort.PortName = textBoxPortName.Text;
-                    p.serialPort.BaudRate = Convert.ToInt32(textBoxBaudRate.Text);
-                    p.serialPort.Parity = (Parity)Enum.Parse(typeof(Parity), comboBoxParity.Text);
-                    p.serialPort.DataBits = Convert.ToInt32(textBoxDataBits.Text);
-                    p.serialPort.StopBits = (StopBits)Enum.Parse(typeof(StopBits), comboBoxStopBits.Text);
-                    p.serialPort.Handshake = (Handshake)Enum.Parse(typeof(Handshake), comboBoxHandshake.Text);
+                    p.serialPort.BaudRate = baudRate;
+                    p.serialPort.Parity = parity;
+                    p.serialPort.DataBits = dataBits;
+                    p.serialPort.StopBits = stopBits;
+                    p.serialPort.Handshake = handshake;
                     p.serialPort.DtrEnable = checkBoxDtrEnable.Checked;
                     p.serialPort.RtsEnable = checkBoxRtsEnable.Checked;
                 }

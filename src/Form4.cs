@@ -7,7 +7,8 @@ namespace ARM
 {
     /// <summary>
     /// Text window: a file (settings, reference or report) or, with an empty Path, the exchange
-    /// log. Closing only hides it, so the same window can be shown again.
+    /// log. Closing only hides it, so the same window can be shown again; the selection is
+    /// dropped first, since Mono's RichTextBox cannot clear a hidden box that holds one.
     /// </summary>
     public partial class Form4 : Form
     {
@@ -48,6 +49,7 @@ namespace ARM
             if (e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;
+                richTextBox1.DeselectAll();
                 this.Hide();
             }
         }

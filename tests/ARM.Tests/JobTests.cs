@@ -241,6 +241,13 @@ namespace ARM.Tests
                 Assert.True(log.Visible);
                 Assert.Contains(">> 28", log.richTextBox1.Lines);
                 Assert.Contains(log.richTextBox1.Lines, l => l.EndsWith("Once(4)=28"));
+
+                log.richTextBox1.SelectAll();
+                log.Close();
+                Assert.False(log.Visible);
+                op.Click("toolStripButton2");
+                Assert.True(op.Pump(() => op.Status == "Считывание завершено"));
+                Assert.Contains(">> 28", log.richTextBox1.Lines);
             }
         }
 

@@ -149,6 +149,18 @@ namespace ARM.Tests
                 Assert.True(f2.CheckForNum(1234));
                 Assert.False(f2.CheckForNum(1235));
 
+                op.On<Form2>(f =>
+                {
+                    Operator.Field<TextBox>(f, "textBoxPortName").Text = "COM7";
+                    Operator.Field<TextBox>(f, "textBoxBaudRate").Text = "fast";
+                    Operator.Field<Button>(f, "button1").PerformClick();
+                    Operator.Field<Button>(f, "button2").PerformClick();
+                });
+                f2.ShowDialog();
+                Assert.False(f2.Apply);
+                Assert.Equal("COM1", f2.MassProtBase[0].serialPort.PortName);
+                Assert.Equal(9600, f2.MassProtBase[0].serialPort.BaudRate);
+
                 f2.ShowPref = false;
                 op.On<Form2>(f =>
                 {
