@@ -23,7 +23,29 @@ namespace ARM.Tests
             { "45", typeof(RS485_Setup_clock) }, { "47", typeof(RS485_Din_Davlenie) }, { "49", typeof(RS485_Din_Diap) },
             { "51", typeof(RS485_Din_Sostav) }, { "54", typeof(RS485_Din_Diametr) }, { "56", typeof(RS485_Din_Zhurnal) },
             { "57", typeof(RS485_Din_Arhiv) }, { "101", typeof(RS485_Mgn_New) },
+            { "1_L", typeof(RS485_Mgn_Old) }, { "1_T", typeof(RS485_Mgn_Old) }, { "11_L", typeof(RS485_Davlenie) },
+            { "11_T", typeof(RS485_Davlenie) }, { "29_L", typeof(RS485_Diametr_Truby) }, { "40_L", typeof(RS485_CurValues) },
+            { "40_T", typeof(RS485_CurValues) }, { "41_L", typeof(RS485_Summ_for_Day) }, { "41_T", typeof(RS485_Summ_for_Day) },
+            { "42_L", typeof(RS485_L_Values_for_Day) }, { "42_T", typeof(RS485_T_Values_for_Day) },
+            { "0x29_L", typeof(RS485_L_Values_for_Month) }, { "0x29_T", typeof(RS485_T_Values_for_Month) },
         };
+
+        /// <summary>Each "[Команда code]=title" section of a reference file: its title and its field numbers.</summary>
+        static Dictionary<string, Tuple<string, List<string>>> Sections(string manual)
+        {
+            var sections = new Dictionary<string, Tuple<string, List<string>>>();
+            Tuple<string, List<string>> last = null;
+            foreach (string line in File.ReadAllLines(manual, Encoding.UTF8))
+            {
+                if (line.StartsWith("[Команда "))
+                {
+                    last = Tuple.Create(line.Substring(line.IndexOf('=') + 1), new List<string>());
+                    sections[line.Substring(9, line.IndexOf(']') - 9)] = last;
+                }
+                else if (line.StartsWith("{")) last.Item2.Add(line.Substring(1, line.IndexOf('}') - 1));
+            }
+            return sections;
+        }
 
         /// <summary>Each tab of the settings file: its protocol and its groups with their field lines.</summary>
         static List<Tuple<int, List<Tuple<string, int>>>> Tabs(string settings)
@@ -60,10 +82,26 @@ namespace ARM.Tests
             }
         }
 
+        /// <summary>
+        /// The shipped settings with one more tab that holds a group, with every field of its
+        /// section in the shipped reference, for each code the shipped settings do not use.
+        /// </summary>
         [Fact]
-        public void EveryGroupCodeInTheShippedSettingsCreatesItsClass()
+        public void EveryGroupCodeOfLoadSettingsFindsItsTitleAndCreatesItsClass()
         {
-            using (Operator op = new Operator("", p => p[1].Activity = true))
+            var sections = Sections(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resourses", "Manual.crpt"));
+            using (Operator op = new Operator("", p =>
+            {
+                p[1].Activity = true;
+                var shipped = Tabs("Resourses\\Settings.crpt").SelectMany(t => t.Item2).Select(g => g.Item1);
+                StringBuilder tab = new StringBuilder("[Закладка Прочие]=0\n");
+                foreach (string code in Kinds.Keys.Except(shipped))
+                {
+                    tab.Append("[Группа " + code + "]\n");
+                    foreach (string field in sections[code].Item2) tab.Append("{" + field + "}1|0\n");
+                }
+                File.AppendAllText("Resourses\\Settings.crpt", tab.ToString(), Encoding.UTF8);
+            }))
             {
                 var tabs = Tabs("Resourses\\Settings.crpt");
                 var used = new HashSet<string>();
@@ -77,7 +115,9 @@ namespace ARM.Tests
                         {
                             RS485 made = op.Form.MassRS[t][k++];
                             Assert.IsType(kind, made);
-                            Assert.False(string.IsNullOrEmpty(made.Name), group.Item1);
+                            Assert.Equal(sections[group.Item1].Item1, made.Name);
+                            if (made is RS485_Values_for_Day) Assert.Equal("Почасовые за день", made.Name);
+                            if (made is RS485_Values_for_Month) Assert.Equal("Данные за месяц", made.Name);
                             used.Add(group.Item1);
                         }
                         else
