@@ -8,7 +8,7 @@ namespace ARM
     /// <summary>
     /// Text window: a file (settings, reference or report) or, with an empty Path, the exchange
     /// log. Closing only hides it, so the same window can be shown again; the selection is
-    /// dropped first, since Mono's RichTextBox cannot clear a hidden box that holds one.
+    /// dropped first, so that the hidden log can still be cleared and refilled.
     /// </summary>
     public partial class Form4 : Form
     {
