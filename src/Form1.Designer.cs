@@ -571,7 +571,7 @@ namespace ARM
             // openFileDialog1
             //
             this.openFileDialog1.Filter = "All files(*.*)|*.*|ini files (*.ini)|*.ini|Crypt files (*.crpt)|*.crpt";
-            this.openFileDialog1.InitialDirectory = "@\"\\\"";
+            this.openFileDialog1.InitialDirectory = "\\";
             this.openFileDialog1.RestoreDirectory = true;
             //
             // toolStripSeparator3

@@ -661,7 +661,7 @@ namespace ARM
 						for(int j=i+1;j<Lines_ManSPU.Length;j++)
 						{
 							s=Lines_ManSPU[j];
-							if(Field==Convert.ToInt32(s.Substring(1,s.IndexOf('}')-1)))return s.Substring(s.IndexOf('=')+1,s.Length-s.IndexOf('=')-1);
+							if(String.Compare(s,0,"{",0,1)==0&&Field==Convert.ToInt32(s.Substring(1,s.IndexOf('}')-1)))return s.Substring(s.IndexOf('=')+1,s.Length-s.IndexOf('=')-1);
 							if(String.Compare(s,0,"[",0,1)==0)return "";
 						}
 					return "";
@@ -728,7 +728,7 @@ namespace ARM
 					}
 					MassRS[Tabs][AmObj]=new RS485_9b();
 					MassRS[Tabs][AmObj].CanWrite=false;
-					MassRS[Tabs][AmObj].Name=Temp;
+					MassRS[Tabs][AmObj].Name=GB.Text;
 					try{n=Convert.ToInt32(s.Substring(1,s.IndexOf('}')-1));}
 					catch{MessageBox.Show("Error!"); return;}
 					// Parameter numbers above 122 are rejected.
@@ -841,9 +841,7 @@ namespace ARM
 					if(F1.Width<25+(AmGB+1)*210-10)F1.Width=25+(AmGB+1)*210-10;	
 				}					
 			}
-			// q is stepped back to the '[' line so that the caller's loop reads that section
-			// header next.
-			q=q-1;	
+			// q is left on the '[' line so that the caller's loop reads that section header next.
 		}
 		public void Tx_MouseClick(object sender, MouseEventArgs e)
 		{	
@@ -1205,9 +1203,9 @@ namespace ARM
 		}
 
 		/// <summary>
-		/// Toggles auto-polling of tab 0. Starting it closes the current tab's port and opens tab
-		/// 0's port without the registry check. Stopping it reconnects the current tab, with the
-		/// check, when it shares tab 0's port name.
+		/// Toggles auto-polling of tab 0. Starting it closes the current tab's port when it shares
+		/// tab 0's port name and opens tab 0's port without the registry check. Stopping it
+		/// reconnects the current tab, with the check, when it shares tab 0's port name.
 		/// </summary>
 		void AutoQuery(object sender, System.EventArgs e)
 		{
@@ -1234,7 +1232,7 @@ namespace ARM
 			{
 				this.toolStripButton2.Enabled=false;
 				считатьToolStripMenuItem.Enabled=false;
-				F2.MassProtBase[MassProt[Tabs]].serialPort.Close();
+				if(F2.MassProtBase[MassProt[Tabs]].serialPort.PortName==F2.MassProtBase[MassProt[0]].serialPort.PortName)F2.MassProtBase[MassProt[Tabs]].serialPort.Close();
 
 				// The polling interval comes from the protocol's Delay and must be positive.
 				if(F2.MassProtBase[MassProt[0]].Delay>0)this.timer1.Interval=F2.MassProtBase[MassProt[0]].Delay;

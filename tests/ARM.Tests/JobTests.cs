@@ -46,6 +46,23 @@ namespace ARM.Tests
                 Assert.False(op.Get<Timer>("timer1").Enabled);
                 Assert.False(op.Get<ToolStripMenuItem>("автоопросToolStripMenuItem").Checked);
             }
+            // The ПП tab on its own port can still be read after auto-polling stops.
+            using (Operator op = new Operator(Device.CurrentTab(1), p =>
+            {
+                p[1].Activity = true;
+                p[1].serialPort.PortName = "COM2";
+                File.WriteAllText("COM2", Frame.Line(Frame.Nine(0x01, 0, 0, 0, 0), Frame.Nine(0x01, 0x80, 0x40, 0, 0)));
+            }))
+            {
+                int pp = op.Form.tabControl1.TabPages.Count - 1;
+                op.Form.tabControl1.SelectedIndex = pp;
+                op.Click("toolStripButton1");
+                Assert.True(op.Pump(() => op.Box(0, "Текущие значения", "Номер 1").Text == "1234"));
+                op.Click("toolStripButton1");
+                op.Click("toolStripButton2");
+                Assert.True(op.Pump(() => op.Status == "Не считано"));
+                Assert.Equal("3.000", op.Box(pp, "ПП", "Давление").Text);
+            }
         }
 
         [Fact]

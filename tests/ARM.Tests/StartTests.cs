@@ -80,6 +80,16 @@ namespace ARM.Tests
                 Assert.Contains(first.Controls.OfType<Label>(), l => l.Text == "Q раб., м3/ч:");
                 Assert.Equal("АРМ оператора RS485", op.Form.Text);
             }
+            // A group with no field lines before the next group and on the last line, and a field
+            // that its reference section does not list.
+            using (Operator op = new Operator("", p => File.AppendAllText("Resourses\\Settings.crpt",
+                "[Закладка Прочие]=0\n[Группа 37]\n[Группа 31]\n{0}1|0\n[Группа 29]", Encoding.UTF8)))
+            {
+                TabPage added = op.Form.tabControl1.TabPages[op.Form.tabControl1.TabPages.Count - 1];
+                Assert.Equal("Прочие", added.Text);
+                Assert.Equal(3, added.Controls.OfType<GroupBox>().Count());
+                Assert.Equal(new[] { "Error! Missing number!" }, op.Messages);
+            }
         }
 
         /// <summary>
