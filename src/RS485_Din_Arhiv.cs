@@ -125,12 +125,13 @@ namespace ARM
             h1 = m1 = h2 = m2 = 0;
             String l1 = "N2";
             String l2 = "F04";
+            StreamWriter sw = null;
             try
             {
                 // The file name uses the zero-based site and run numbers. The header line inside
                 // the file shows them plus one.
                 path = "Temp\\Объект № " + Convert.ToByte(Table[0].Value).ToString() + " - Пуск№ " + Convert.ToByte(Table[1].Value).ToString() + ".txt";
-                StreamWriter sw = new StreamWriter(path, false, Encoding.UTF8);
+                sw = new StreamWriter(path, false, Encoding.UTF8);
                 sw.WriteLine(dt.ToString());
                 sw.WriteLine("\t\t\t\t\t\t\tАбонент_______________________");
                 // Each section is written only if its sub-object answered, so a failed poll leaves
@@ -307,6 +308,7 @@ namespace ARM
             }
             catch
             {
+                if (sw != null) sw.Close();
                 MessageBox.Show("Ошибка!");
             }
         }
@@ -460,7 +462,7 @@ namespace ARM
         {
             // While sub-objects are being polled, bytes go to the current one. Afterwards they
             // shift into this object's buffer, oldest byte dropped.
-            if (Current < N)
+            if (Current >= 0 && Current < N)
             {
                 MassOfObjects[Current].SetByte(Buf);
                 return false;
@@ -493,10 +495,10 @@ namespace ARM
             // Since N is a byte, N < 0 never holds. Entering 0 wraps to 255, which this line
             // resets to 0.
             if (N < 0 || N > 15) N = 0;
-            if (Current < ARM.RS485_Din_Arhiv.N)
+            if (Current < ARM.RS485_Din_Arhiv.N || (Current == ARM.RS485_Din_Arhiv.N && !MassOfObjects[Current - 1].IsRead && Rep == 0))
             {
                 // If the previous sub-object gave no answer, it is asked again once before moving
-                // on.
+                // on, the last one at step N.
                 if (Current != 0 && !MassOfObjects[Current - 1].IsRead)
                 {
                     Current--;

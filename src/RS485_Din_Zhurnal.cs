@@ -106,10 +106,11 @@ namespace ARM
 
         private void MakeReport()
         {
+            StreamWriter sw = null;
             try
             {
                 path = "Temp\\Журнал - Объект № " + (Convert.ToByte(Table[0].Value) + 1).ToString() + ".txt";
-                StreamWriter sw = new StreamWriter(path, false, Encoding.UTF8);
+                sw = new StreamWriter(path, false, Encoding.UTF8);
                 sw.WriteLine(DateTime.Now.ToString());
                 if (SerialNumber.IsRead)
                 {
@@ -133,6 +134,7 @@ namespace ARM
             }
             catch
             {
+                if (sw != null) sw.Close();
                 MessageBox.Show("Ошибка!");
             }
         }

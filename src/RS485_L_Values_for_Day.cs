@@ -82,6 +82,7 @@ namespace ARM
             string spaces="",ss="";
             string rez2 = "N2";
             string rez4 = "F03";
+            StreamWriter SW = null;
             try
             {
                 // Falls back to the current time if row 2 does not hold a date.
@@ -104,7 +105,7 @@ namespace ARM
                     StartOfDay = 0;
                 }
                 path = "Temp\\Report.txt";
-                StreamWriter SW = new StreamWriter(path, false, Encoding.UTF8);
+                SW = new StreamWriter(path, false, Encoding.UTF8);
                 SW.WriteLine(dt.ToString());
                 SW.WriteLine("\t\t\t\t\tАбонент_______________________");
                 // Each header section is printed only if its sub-request got an answer. Empty or
@@ -202,9 +203,8 @@ namespace ARM
                         if (Convert.ToDouble(MassOfValues[4]).ToString(rez2).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[4]).ToString(rez2) + "\t|\t\t|\t\t|";
                         else spaces += Convert.ToDouble(MassOfValues[4]).ToString(rez2) + "\t|\t\t|\t\t|";
                         // Treats the fractional part as minutes written in hundredths. For
-                        // example, 3.25 prints as "3:25". The minutes are not zero-padded, so 3.05
-                        // prints as "3:5".
-                        ss = ((int)Math.Floor(Convert.ToDouble(MassOfValues[8]))).ToString()+":"+Convert.ToInt32((Convert.ToDouble(MassOfValues[8]) - Math.Floor(Convert.ToDouble(MassOfValues[8]))) * 100).ToString();
+                        // example, 3.25 prints as "3:25" and 3.05 as "3:05".
+                        ss = ((int)Math.Floor(Convert.ToDouble(MassOfValues[8]))).ToString()+":"+Convert.ToInt32((Convert.ToDouble(MassOfValues[8]) - Math.Floor(Convert.ToDouble(MassOfValues[8]))) * 100).ToString("00");
                         if (ss.Length < 7) spaces += "\t" + ss + "\t|";
                         else spaces += ss + "\t|";
                         SW.WriteLine(spaces);
@@ -233,6 +233,7 @@ namespace ARM
             }
             catch
             {
+                if (SW != null) SW.Close();
                 isRead = true;
                 MessageBox.Show("Ошибка!");
             }
@@ -413,7 +414,7 @@ namespace ARM
         /// </summary>
         public override bool SetByte(byte Buf)
         {
-            if (Current < 4)
+            if (Current >= 0 && Current < 4)
             {
                 MassOfObjects[Current].SetByte(Buf);
                 return false;

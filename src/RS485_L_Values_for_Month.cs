@@ -91,6 +91,7 @@ namespace ARM
             string S1 = "N2";
             string S2 = "F03";
 
+            System.IO.StreamWriter sw = null;
             try
             {
                 try
@@ -104,7 +105,7 @@ namespace ARM
                     DT = DateTime.Now;
                 }
                 path = "Temp\\Report.txt";
-                System.IO.StreamWriter sw = new System.IO.StreamWriter(path, false, System.Text.Encoding.UTF8);
+                sw = new System.IO.StreamWriter(path, false, System.Text.Encoding.UTF8);
                 sw.WriteLine(DT.ToString());
 
                 sw.WriteLine("\t\t\t\t\t\t\tАбонент_______________________");
@@ -214,9 +215,8 @@ namespace ARM
                 objs = new object[10];
                 objs[4] = s_val1;
                 objs[7] = s_val4;
-                // For example, m = 10 and s = 90 prints "11:30". The minutes are not zero-padded,
-                // so 5 minutes prints as ":5".
-                objs[8] = (m + (s / 60)).ToString() + ":" + (s % 60).ToString();
+                // For example, m = 10 and s = 90 prints "11:30", and 5 minutes prints as ":05".
+                objs[8] = (m + (s / 60)).ToString() + ":" + (s % 60).ToString("00");
                 // Velocity and level are averaged over every day of the month, including no-data
                 // days counted as 0.
                 objs[5] = s_val2 / DateTime.DaysInMonth(DT.Year, DT.Month);
@@ -241,6 +241,7 @@ namespace ARM
             }
             catch
             {
+                if (sw != null) sw.Close();
                 MessageBox.Show("Ошибка!");
             }
         }
@@ -386,7 +387,7 @@ namespace ARM
         {
             // While Current is 0..2, incoming bytes go to the active helper object; only after
             // that does this class assemble its own packets.
-            if (Current < 3)
+            if (Current >= 0 && Current < 3)
             {
                 MassOfObjects[Current].SetByte(Buf);
                 return false;

@@ -69,6 +69,7 @@ namespace ARM
 			string s="",buf;
 			string formatint="N2";
 			string formatfloat="F03";
+			StreamWriter sw = null;
 			try
 			{
 				try
@@ -90,7 +91,7 @@ namespace ARM
 					h=0;
 				}
 				path =@"Temp\Report.txt";
-				StreamWriter sw = new StreamWriter(path, false, Encoding.UTF8);
+				sw = new StreamWriter(path, false, Encoding.UTF8);
 				sw.WriteLine(dt.ToString());
 				sw.WriteLine("\t\t\t\t\tАбонент_______________________");
 				if (MassOfObjects[0].IsRead) 
@@ -189,8 +190,8 @@ namespace ARM
 						s= s+"\t"+(System.Convert.ToDouble(param[4])).ToString(formatint)+"\t|"+"\t\t|"+"\t\t|";
 						else s= s+(System.Convert.ToDouble(param[4])).ToString(formatint)+"\t|"+"\t\t|"+"\t\t|";
 						// param[8] is split into whole hours and a fraction times 100; for
-						// example, 3.25 prints as "3:25".
-						buf = ((int)Math.Floor(System.Convert.ToDouble(param[8]))).ToString()+":"+(Convert.ToInt32((System.Convert.ToDouble(param[8])-Math.Floor(System.Convert.ToDouble(param[8])))*100));
+						// example, 3.25 prints as "3:25" and 3.05 as "3:05".
+						buf = ((int)Math.Floor(System.Convert.ToDouble(param[8]))).ToString()+":"+(Convert.ToInt32((System.Convert.ToDouble(param[8])-Math.Floor(System.Convert.ToDouble(param[8])))*100)).ToString("00");
 						if (buf.Length<7) 
 						s+="\t"+buf+"\t|"; 
 						else s=s+buf+"\t|";
@@ -222,6 +223,7 @@ namespace ARM
 			}
 			catch
 			{
+				if (sw != null) sw.Close();
 				// On failure isRead is set so the polling loop does not stall on this object.
 				isRead = true;
 				MessageBox.Show("Ошибка!");
@@ -386,8 +388,8 @@ namespace ARM
 		}
 		public override bool SetByte(byte Buf)
 		{
-			// While Current is below 4, incoming bytes belong to the sub-object being polled.
-			if (Current<4) 
+			// While Current is 0 to 3, incoming bytes belong to the sub-object being polled.
+			if (Current>=0 && Current<4) 
 			{
 				MassOfObjects[Current].SetByte(Buf);
 				return false;
@@ -411,10 +413,10 @@ namespace ARM
 		{
 			Current++;
 			isRead = false;
-			if (Current<4) 
+			if (Current<4 || (Current==4 && !MassOfObjects[3].IsRead && Rep==0)) 
 			{
-				// A sub-object that did not finish reading is asked once more; after a second miss
-				// polling moves on to the next one.
+				// A sub-object that did not finish reading is asked once more, the last one at step
+				// 4; after a second miss polling moves on to the next one.
 				if (Current!=0 && !(MassOfObjects[Current-1].IsRead))
 				{
 					Current--;

@@ -96,6 +96,7 @@ namespace ARM
             int timeEngh = 0, timeEngm = 0;//Переменные для вычисления часов и минут неисправности
             string format = "N2";//Формат вывода переменных
             string formatPacket = "F03";//Формат вывода переменнух для пакета
+            StreamWriter sr = null;
             try
             {
                 try
@@ -113,7 +114,7 @@ namespace ARM
                 // message and Report is not raised.
                 path = "Temp\\Report.txt";//Задаём название файла
 
-                StreamWriter sr = new StreamWriter(path,false,Encoding.UTF8);//Открываем файл на запись
+                sr = new StreamWriter(path,false,Encoding.UTF8);//Открываем файл на запись
 
                 sr.WriteLine(date.ToString());//Пишем дату открытия файла
                 //Пишем абонента и ничего не даём вписать.
@@ -268,8 +269,8 @@ namespace ARM
                 Buf[4] = sumQn;
                 Buf[7] = sumqVs;
                 // Surplus minutes are carried into hours. For example, 10 h and 135 min gives
-                // 12:15. Minutes are not zero-padded, so 12 h 5 min prints as 12:5.
-                Buf[8] = (timeEng + timeEngm / 60).ToString() + ":" + (timeEngm % 60).ToString();
+                // 12:15. Minutes are zero-padded, so 12 h 5 min prints as 12:05.
+                Buf[8] = (timeEng + timeEngm / 60).ToString() + ":" + (timeEngm % 60).ToString("00");
                 // Speed and pressure are averaged over every day of the month. No-data days still
                 // count in the divisor and add whatever value was stored for them.
                 Buf[5] = sumV / DateTime.DaysInMonth(date.Year, date.Month);
@@ -315,6 +316,7 @@ namespace ARM
             }
             catch
             {
+                if (sr != null) sr.Close();
                 // Any failure while writing shows one generic message, and Report is not raised.
                 MessageBox.Show("Ошибка!");
             }
@@ -533,7 +535,7 @@ namespace ARM
         {
             // While the sub-objects are being polled, incoming bytes go to the one currently being
             // read, and this object's own buffer is not touched.
-            if(Current<3)
+            if(Current>=0&&Current<3)
             {
                 MassOfObjects[Current].SetByte(Buf);
                 return false;
@@ -561,10 +563,10 @@ namespace ARM
             // is a day request.
             Current++;
             isRead = false;
-            if (Current < 3)
+            if (Current < 3 || (Current == 3 && !MassOfObjects[2].IsRead && Rep == 0))
             {
-                // If the previous sub-object has not read, it is asked again once. After a second
-                // failure Rep resets and polling moves on without it.
+                // If the previous sub-object has not read, it is asked again once, the last one at
+                // step 3. After a second failure Rep resets and polling moves on without it.
                 if (Current != 0 && !MassOfObjects[Current - 1].IsRead)
                 {
                     Current--;

@@ -107,6 +107,7 @@ namespace ARM
             string s = "", t = "";
             string Format = "N2";
             string Format2 = "F03";
+            System.IO.StreamWriter w = null;
             try
             {
                 try
@@ -131,7 +132,7 @@ namespace ARM
                 // The file is overwritten on every report. The Temp folder must already exist, or
                 // the outer catch shows the error box.
                 path = "Temp\\Report.txt";
-                System.IO.StreamWriter w = new System.IO.StreamWriter(path, false, Encoding.UTF8);
+                w = new System.IO.StreamWriter(path, false, Encoding.UTF8);
                 w.WriteLine(dt.ToString());
                 w.WriteLine("\t\t\t\t\tАбонент_______________________");
 
@@ -239,8 +240,9 @@ namespace ARM
                         else
                             s = s + Convert.ToDouble(mass[4]).ToString(Format) + "\t" + "|\t\t|\t\t|";
                         // Abnormal-state time is printed as whole hours, a colon, then the
-                        // fractional part times 100. For example, 3.25 prints as "3:25".
-                        t = ((int)Math.Floor(Convert.ToDouble(mass[8]))).ToString() + ":" + Convert.ToInt32(((Convert.ToDouble(mass[8]) - Math.Floor(Convert.ToDouble(mass[8]))) * 100)).ToString();
+                        // fractional part times 100. For example, 3.25 prints as "3:25" and 3.05 as
+                        // "3:05".
+                        t = ((int)Math.Floor(Convert.ToDouble(mass[8]))).ToString() + ":" + Convert.ToInt32(((Convert.ToDouble(mass[8]) - Math.Floor(Convert.ToDouble(mass[8]))) * 100)).ToString("00");
                         
                         if (t.Length < 7)
                             s = s + "\t" + t + "\t" + "|";
@@ -280,6 +282,7 @@ namespace ARM
             }
             catch
             {
+                if (w != null) w.Close();
                 // On failure, isRead is still set to true so that polling goes on past this step.
                 isRead = true;
                 MessageBox.Show("Ошибка!");
@@ -487,9 +490,8 @@ namespace ARM
         {
             // While Current is between 0 and N-1, incoming bytes belong to the sub-parameter being
             // polled, so they are only passed on and never enter this object's buffer. Current
-            // starts at -1 after construction or RestartCount, and indexing MassOfObjects with it
-            // would throw.
-            if (Current < N)
+            // starts at -1 after construction or RestartCount, before any sub-parameter is polled.
+            if (Current >= 0 && Current < N)
             {
                 MassOfObjects[Current].SetByte(Buf);
                 return false;

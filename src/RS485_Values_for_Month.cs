@@ -174,6 +174,7 @@ namespace ARM
             string form = "N2";
             string form1 = "F03";
 
+            StreamWriter file = null;
             try
             {
                 try
@@ -184,7 +185,7 @@ namespace ARM
                 }
                 catch { a = DateTime.Now; }
                 path = "Temp\\Report.txt";
-                StreamWriter file = new StreamWriter(path, false,
+                file = new StreamWriter(path, false,
                     System.Text.Encoding.UTF8);
                 file.WriteLine(a.ToString());
                 file.WriteLine("\t\t\t\t\t\t\tАбонент_______________________");
@@ -315,7 +316,7 @@ namespace ARM
                 mas[7] = qv;
                 // ns is folded into minutes/seconds style by dividing by 60, so totals like ns =
                 // 130 give +2 and remainder 10.
-                mas[8] = (all_sec + ns / 60).ToString() + ":" + (ns % 60).ToString();
+                mas[8] = (all_sec + ns / 60).ToString() + ":" + (ns % 60).ToString("00");
                 // The averages divide by the number of days in the month, not by the days that had
                 // data. Days with no data still count, because their zeros remain in the sum.
                 mas[5] = temp / DateTime.DaysInMonth(a.Year, a.Month);
@@ -367,6 +368,7 @@ namespace ARM
             }
             catch
             {
+                if (file != null) file.Close();
                 MessageBox.Show("Ошибка!");
             }
         }
@@ -532,7 +534,7 @@ namespace ARM
         /// </summary>
         public override bool SetByte(byte Buf)
         {
-            if (Current < N)
+            if (Current >= 0 && Current < N)
             {
                 MassOfObjects[Current].SetByte(Buf);
                 return false;

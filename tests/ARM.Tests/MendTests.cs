@@ -54,6 +54,7 @@ namespace ARM.Tests
             {
                 RS485_Values_for_Day day = new RS485_Values_for_Day();
                 Register(day, 0, 1, 2, 3);
+                Assert.False(day.SetByte(0x2A));
                 byte[] request;
                 do request = day.GetPacketForRead(); while (request[0] != 0x2A);
                 byte[] hours = new byte[240];
