@@ -93,7 +93,7 @@ namespace ARM
 			}
 			catch
 			{
-				Table[1].Value = 0;
+				return null;
 			}
 			// The number is split into hundreds and units as BCD, which fits only values up to
 			// 9999; larger values are truncated by the byte cast.

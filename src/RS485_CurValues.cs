@@ -74,9 +74,9 @@ namespace ARM
                 {
                     if (Table[i].Enable && Table[i].Read != 0)
                     {
-                        // Hours.minutes is shown as "h:m". For example, 258.15 shows as 258:15,
-                        // and the minutes are not zero-padded.
-                        Table[i].RtextBox.Text = ((int)Math.Floor(Convert.ToDouble(Table[i].Value))).ToString() +":" + Convert.ToInt32((Convert.ToDouble(Table[i].Value) - Math.Floor(Convert.ToDouble(Table[i].Value)))*100).ToString();
+                        // Hours.minutes is shown as "h:mm". For example, 258.15 shows as 258:15,
+                        // and 258.05 as 258:05.
+                        Table[i].RtextBox.Text = ((int)Math.Floor(Convert.ToDouble(Table[i].Value))).ToString() +":" + Convert.ToInt32((Convert.ToDouble(Table[i].Value) - Math.Floor(Convert.ToDouble(Table[i].Value)))*100).ToString("00");
                         Table[i].RtextBox.Enabled = true;
                     }
                 }

@@ -196,9 +196,9 @@ namespace ARM
 				{
 					if (Table[i].Enable && Table[i].Write>0)
 					{
-						// Dots are turned into commas before parsing with the current culture, so
-						// the input is read with a comma decimal separator.
-						Table[i].WtextBox.Text = Table[i].WtextBox.Text.Replace('.',',');
+						// Dots are turned into the current culture's decimal separator before
+						// parsing, so a dot is read as the decimal point in any culture.
+						Table[i].WtextBox.Text = Table[i].WtextBox.Text.Replace(".",System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 						Table[i].Value = System.Convert.ToSingle(Table[i].WtextBox.Text);
 					}
 				}

@@ -58,7 +58,10 @@ namespace ARM
         if (Table[StartNumber].Enable)
         {
           // Byte order is day, month, century, year, e.g. 15 03 20 24 gives 15.03.2024.
-          DateTime ff = new DateTime(HexToIEE(Packet[4]) * 100 + HexToIEE(Packet[5]), HexToIEE(Packet[3]), HexToIEE(Packet[2]));
+          // An unset or invalid date is not taken.
+          DateTime ff;
+          try { ff = new DateTime(HexToIEE(Packet[4]) * 100 + HexToIEE(Packet[5]), HexToIEE(Packet[3]), HexToIEE(Packet[2])); }
+          catch { return false; }
           Table[StartNumber].Value = ff;
           
         }

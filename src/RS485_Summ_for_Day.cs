@@ -114,15 +114,15 @@ namespace ARM
 
 
 
-      // Table[8] holds hours plus minutes/100, e.g. 7.3 is shown as 7:30; it is only re-formatted
-      // after a full frame.
+      // Table[8] holds hours plus minutes/100, e.g. 7.3 is shown as 7:30 and 7.05 as 7:05; it is
+      // only re-formatted after a full frame.
       if (Right == 1)
       {
 
         if (Table[8].Enable && Table[8].Read != 0)
         {
           Table[8].RtextBox.Text = ((int)Math.Floor(Convert.ToDouble(Table[8].Value))).ToString() + ":" +
-            Convert.ToInt32((Convert.ToDouble(Table[8].Value) - Math.Floor(Convert.ToDouble(Table[8].Value))) * 100).ToString();
+            Convert.ToInt32((Convert.ToDouble(Table[8].Value) - Math.Floor(Convert.ToDouble(Table[8].Value))) * 100).ToString("00");
           Table[8].RtextBox.Enabled = true;
         }
       }
