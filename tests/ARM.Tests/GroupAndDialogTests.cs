@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ARM.Tests
 {
-    public class NinthByteParameterTests
+    public class NineByteParameterTests
     {
         static RS485_9b Parameter(char type, TextBox box)
         {

@@ -34,7 +34,7 @@ namespace ARM.Tests
         }
     }
 
-    public class MendTests
+    public class DecodedValueTests
     {
         static TextBox[] Register(RS485 g, params int[] fields)
         {
