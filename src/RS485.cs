@@ -405,7 +405,7 @@ namespace ARM
         /// Decodes one packed BCD byte. The high nibble times 16, mod 15, gives its digit, so 0x42
         /// gives 42. Only nibbles 0 to 9 decode meaningfully.
         /// </summary>
-        protected byte HexToIEE(byte HEX)
+        protected byte BcdToByte(byte HEX)
         {
             return (byte)(((HEX & 0xF0) % 15) * 10 + (HEX & 0x0F) % 15);            
         }
@@ -413,7 +413,7 @@ namespace ARM
         /// <summary>
         /// 42 gives 0x42. X must be below 100, or the tens digit overflows its nibble.
         /// </summary>
-        protected byte IEEToHEX(byte X)
+        protected byte ByteToBcd(byte X)
         {
             return (byte)((X / 10) << 4 | X % 10);
         }

@@ -52,7 +52,7 @@ namespace ARM
 				{
 					// The serial number arrives as two BCD bytes, giving 0..9999; for example,
 					// 0x12 0x34 gives 1234.
-					Table[StartNumber].Value = HexToIEE(Packet[2])*100+HexToIEE(Packet[3]);
+					Table[StartNumber].Value = BcdToByte(Packet[2])*100+BcdToByte(Packet[3]);
 				}
 				isRead = true;
 				ShowValues();	
@@ -97,8 +97,8 @@ namespace ARM
 			}
 			// The number is split into hundreds and units as BCD, which fits only values up to
 			// 9999; larger values are truncated by the byte cast.
-			Buf[8] = IEEToHEX((byte)(((int)Table[1].Value)/100));
-			Buf[9] = IEEToHEX((byte)(((int)Table[1].Value)%100));
+			Buf[8] = ByteToBcd((byte)(((int)Table[1].Value)/100));
+			Buf[9] = ByteToBcd((byte)(((int)Table[1].Value)%100));
 			for (int i=0;i<_LengthOfWrite-1;i++)
 			{
 				contr += Buf[i];

@@ -57,8 +57,8 @@ namespace ARM
           // Two BCD bytes give four decimal digits, e.g. bytes 0x12 and 0x34 give 12*100+34 =
           // 1234.
           Table[StartNumber].Value =
-            HexToIEE(Packet[2]) * 100 +
-            HexToIEE(Packet[3]) 
+            BcdToByte(Packet[2]) * 100 +
+            BcdToByte(Packet[3]) 
             ;
         }
 
@@ -107,8 +107,8 @@ namespace ARM
       }
       // Only values 0..9999 split cleanly into two BCD bytes; the byte cast drops anything past
       // 255 hundreds.
-      p[8] = IEEToHEX((byte)(((int)Table[1].Value) / 100));
-      p[9] = IEEToHEX((byte)(((int)Table[1].Value) % 100));
+      p[8] = ByteToBcd((byte)(((int)Table[1].Value) / 100));
+      p[9] = ByteToBcd((byte)(((int)Table[1].Value) % 100));
       
 
       for (int i = 0; i < _LengthOfWrite - 1; i++)

@@ -104,13 +104,13 @@ namespace ARM
                     if (Table[1].Enable)
                     {
                         // Two bytes combine as high × 100 + low, so 12 and 34 give 1234.
-                        Table[1].Value = Convert.ToInt32(HexToIEE(Packet[3]) * 100 + HexToIEE(Packet[4]));
+                        Table[1].Value = Convert.ToInt32(BcdToByte(Packet[3]) * 100 + BcdToByte(Packet[4]));
                     }
                     if (Table[2].Enable)
                     {
-                        Table[2].Value = Convert.ToInt32(HexToIEE(Packet[5]) * 100 + HexToIEE(Packet[6]));
+                        Table[2].Value = Convert.ToInt32(BcdToByte(Packet[5]) * 100 + BcdToByte(Packet[6]));
                     }
-                    time = new DateTime(HexToIEE(Packet[7]) + 2000, (int)HexToIEE(Packet[8]), (int)HexToIEE(Packet[9]), (int)HexToIEE(Packet[10]), (int)HexToIEE(Packet[11]), (int)HexToIEE(Packet[12]));
+                    time = new DateTime(BcdToByte(Packet[7]) + 2000, (int)BcdToByte(Packet[8]), (int)BcdToByte(Packet[9]), (int)BcdToByte(Packet[10]), (int)BcdToByte(Packet[11]), (int)BcdToByte(Packet[12]));
                     if(Table[3].Enable)Table[3].Value = time;
                     for (int i = 4; i < 8; i++)
                     {
@@ -149,13 +149,13 @@ namespace ARM
                     }
                     if (Table[1].Enable)
                     {
-                        Table[1].Value = Convert.ToInt32(HexToIEE(Packet[length - length2  + 3]) * 100 + HexToIEE(Packet[length - length2  + 4]));
+                        Table[1].Value = Convert.ToInt32(BcdToByte(Packet[length - length2  + 3]) * 100 + BcdToByte(Packet[length - length2  + 4]));
                     }
                     if (Table[2].Enable)
                     {
-                        Table[2].Value = Convert.ToInt32(HexToIEE(Packet[length - length2  + 5]) * 100 + HexToIEE(Packet[length - length2 + 6]));
+                        Table[2].Value = Convert.ToInt32(BcdToByte(Packet[length - length2  + 5]) * 100 + BcdToByte(Packet[length - length2 + 6]));
                     }
-                    time = new DateTime(HexToIEE(Packet[length - length2  + 7]) + 2000, (int)HexToIEE(Packet[length - length2 + 8]), (int)HexToIEE(Packet[length - length2 + 9]), (int)HexToIEE(Packet[length - length2 + 10]), (int)HexToIEE(Packet[length - length2 + 11]), (int)HexToIEE(Packet[length - length2 + 12]));
+                    time = new DateTime(BcdToByte(Packet[length - length2  + 7]) + 2000, (int)BcdToByte(Packet[length - length2 + 8]), (int)BcdToByte(Packet[length - length2 + 9]), (int)BcdToByte(Packet[length - length2 + 10]), (int)BcdToByte(Packet[length - length2 + 11]), (int)BcdToByte(Packet[length - length2 + 12]));
                     if(Table[3].Enable)Table[3].Value = time;
                     if (Table[4].Enable)Table[4].Value = Packet[length - length2 + 13];
                     // A type-2 reply has no measured values, so rows 5 to 9 are zeroed whatever

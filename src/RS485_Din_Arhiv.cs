@@ -362,16 +362,16 @@ namespace ARM
                     for (int k = 0; k < 4; k++) temp[k] = 0;
                     // Temperature byte: the top bit is the sign, the next nibble tens and the low
                     // nibble units, and the following byte gives hundredths.
-                    temp[0] = HexToIEE((byte)(Packet[i + j * 10 + 4] & 0x80));
-                    temp[1] = HexToIEE((byte)((Packet[i + j * 10 + 4] & 0x7F) >> 4));
-                    temp[2] = HexToIEE((byte)(Packet[i + j * 10 + 4] & 0xF));
+                    temp[0] = BcdToByte((byte)(Packet[i + j * 10 + 4] & 0x80));
+                    temp[1] = BcdToByte((byte)((Packet[i + j * 10 + 4] & 0x7F) >> 4));
+                    temp[2] = BcdToByte((byte)(Packet[i + j * 10 + 4] & 0xF));
                     chast[j * 5 + 1] = (float)(temp[1] * 10 + temp[2] + Packet[i + j * 10 + 5] * 0.01);
                     if (temp[0] > 0)
                         chast[j * 5 + 1] = (float)chast[j * 5 + 1] * -1;
                     for (int k = 0; k < 4; k++) temp[k] = 0;
-                    temp[0] = HexToIEE(Packet[i + j * 10 + 6]);
-                    temp[1] = HexToIEE(Packet[i + j * 10 + 7]);
-                    temp[2] = HexToIEE((byte)((Packet[i + j * 10 + 8] & 0xF0) >> 4));
+                    temp[0] = BcdToByte(Packet[i + j * 10 + 6]);
+                    temp[1] = BcdToByte(Packet[i + j * 10 + 7]);
+                    temp[2] = BcdToByte((byte)((Packet[i + j * 10 + 8] & 0xF0) >> 4));
                     // Pressure: units, then hundredths, then thousandths from the high nibble of
                     // byte 8.
                     chast[j * 5 + 2] = (float)(temp[0] + temp[1] * 0.01 + temp[2] * 0.001);

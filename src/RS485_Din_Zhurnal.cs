@@ -123,8 +123,8 @@ namespace ARM
                     int k = 3 + i * RecordLength;
                     if (Packet[k] == 0 && Packet[k + 1] == 0 && Packet[k + 2] == 0 && Packet[k + 3] == 0 && Packet[k + 4] == 0) continue;
                     // Start as dd.MM.yy hh:mm from the BCD bytes: day, month, year, hour, minute.
-                    string start = HexToIEE(Packet[k]).ToString("00") + "." + HexToIEE(Packet[k + 1]).ToString("00") + "." + HexToIEE(Packet[k + 2]).ToString("00")
-                        + " " + HexToIEE(Packet[k + 3]).ToString("00") + ":" + HexToIEE(Packet[k + 4]).ToString("00");
+                    string start = BcdToByte(Packet[k]).ToString("00") + "." + BcdToByte(Packet[k + 1]).ToString("00") + "." + BcdToByte(Packet[k + 2]).ToString("00")
+                        + " " + BcdToByte(Packet[k + 3]).ToString("00") + ":" + BcdToByte(Packet[k + 4]).ToString("00");
                     sw.WriteLine("|\t" + (i + 1) + "\t|  " + start + "\t|\t" + GetParamFromPacketIEE(ref Packet, k + 5).ToString(FormatStr) + "\t|");
                 }
                 // The report event fires only after the file is closed, so handlers can open Path.

@@ -60,7 +60,7 @@ namespace ARM
           // Byte order is day, month, century, year, e.g. 15 03 20 24 gives 15.03.2024.
           // An unset or invalid date is not taken.
           DateTime ff;
-          try { ff = new DateTime(HexToIEE(Packet[4]) * 100 + HexToIEE(Packet[5]), HexToIEE(Packet[3]), HexToIEE(Packet[2])); }
+          try { ff = new DateTime(BcdToByte(Packet[4]) * 100 + BcdToByte(Packet[5]), BcdToByte(Packet[3]), BcdToByte(Packet[2])); }
           catch { return false; }
           Table[StartNumber].Value = ff;
           
@@ -107,11 +107,11 @@ namespace ARM
       {
         pre = DateTime.Now;
       }
-      p[8] = IEEToHEX((byte)(pre.Day));
-      p[9] = IEEToHEX((byte)(pre.Month));
+      p[8] = ByteToBcd((byte)(pre.Day));
+      p[9] = ByteToBcd((byte)(pre.Month));
       // The year is split into century and year-in-century, e.g. 2024 gives 20 and 24.
-      p[10] = IEEToHEX((byte)(pre.Year / 100));
-      p[11] = IEEToHEX((byte)(pre.Year % 100));
+      p[10] = ByteToBcd((byte)(pre.Year / 100));
+      p[11] = ByteToBcd((byte)(pre.Year % 100));
 
 
       for (int i = 0; i < _LengthOfWrite - 1; i++)

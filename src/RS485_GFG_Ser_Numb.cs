@@ -48,10 +48,10 @@ namespace ARM
         {
           // Four BCD byte pairs, e.g. 12 34 56 78 gives 12*1000000+34*10000+56*100+78 = 12345678.
           Table[StartNumber].Value =
-            HexToIEE(Packet[2]) * 1000000 +
-            HexToIEE(Packet[3]) * 10000 +
-            HexToIEE(Packet[4]) * 100 +
-            HexToIEE(Packet[5]);
+            BcdToByte(Packet[2]) * 1000000 +
+            BcdToByte(Packet[3]) * 10000 +
+            BcdToByte(Packet[4]) * 100 +
+            BcdToByte(Packet[5]);
         }
 
 
@@ -100,13 +100,13 @@ namespace ARM
 
       // Splits the number into two-digit groups, e.g. 12345678 gives 12, 34, 56, 78; values above
       // 99999999 overflow the top group.
-      p[8] = IEEToHEX((byte)(ser / 1000000));
+      p[8] = ByteToBcd((byte)(ser / 1000000));
       ser %= 1000000;
-      p[9] = IEEToHEX((byte)(ser / 10000));
+      p[9] = ByteToBcd((byte)(ser / 10000));
       ser %= 10000;
-      p[10] = IEEToHEX((byte)(ser / 100));
+      p[10] = ByteToBcd((byte)(ser / 100));
       ser %= 100;
-      p[11] = IEEToHEX((byte)(ser));
+      p[11] = ByteToBcd((byte)(ser));
       
 
       for (int i = 0; i < _LengthOfWrite - 1; i++)

@@ -7,11 +7,11 @@ namespace ARM
 {
     class RS485_L_Values_for_Day:RS485_Values_for_Day
     {
-        private event DelegateForEvents g;             // Можно использовать для создания отчета или для вывода отчета на принтер
+        private event DelegateForEvents report;             // Можно использовать для создания отчета или для вывода отчета на принтер
         public override event DelegateForEvents Report
         {
-            add { g += value; }
-            remove { g -= value; }
+            add { report += value; }
+            remove { report -= value; }
         }
         public string Path
         {
@@ -95,7 +95,7 @@ namespace ARM
                     dt = DateTime.Now;
                 }
                 // The cast to byte throws unless row 3 holds a boxed byte, and then the day start
-                // is 0. SetPacket stores HexToIEE's result there.
+                // is 0. SetPacket stores BcdToByte's result there.
                 try
                 {
                      StartOfDay = Convert.ToByte(Table[3].Value);
@@ -229,7 +229,7 @@ namespace ARM
                 SW.WriteLine(" _______________________\t     ____________________________________");
                 SW.Close();
                 // Subscribers are only notified after the file is closed.
-                if (g != null) g();
+                if (report != null) report();
             }
             catch
             {
@@ -287,21 +287,21 @@ namespace ARM
                     // hundredths. For example, 0x93 and 0x45 give -(1 * 10 + 3 + 45 * 0.01) =
                     // -13.45.
                     Buf1[0] = (byte)(Packet[Start + i * 10 + 4] & 0x80);
-                    Buf1[1] = HexToIEE((byte)((Packet[Start + i * 10 + 4] & 0x7F) >> 4));
-                    Buf1[2] = HexToIEE((byte)(Packet[Start + i * 10 + 4] & 0x0F));
-                    Buf[i * 5 + 1] = (float)(Buf1[1] * 10 + Buf1[2] + HexToIEE(Packet[Start + i * 10 + 5]) * 0.01);
+                    Buf1[1] = BcdToByte((byte)((Packet[Start + i * 10 + 4] & 0x7F) >> 4));
+                    Buf1[2] = BcdToByte((byte)(Packet[Start + i * 10 + 4] & 0x0F));
+                    Buf[i * 5 + 1] = (float)(Buf1[1] * 10 + Buf1[2] + BcdToByte(Packet[Start + i * 10 + 5]) * 0.01);
                     if (Buf1[0] > 0) Buf[i * 5 + 1] = (float)Buf[i * 5 + 1] * -1f;
                     for (int j = 0; j < 4; j++) Buf1[j] = 0;
-                    Buf1[0] = HexToIEE(Packet[Start + i * 10 + 6]);
-                    Buf1[1] = HexToIEE(Packet[Start + i * 10 + 7]);
-                    Buf1[2] = HexToIEE((byte)((Packet[Start + i * 10 + 8] & 0xF0) >> 4));
+                    Buf1[0] = BcdToByte(Packet[Start + i * 10 + 6]);
+                    Buf1[1] = BcdToByte(Packet[Start + i * 10 + 7]);
+                    Buf1[2] = BcdToByte((byte)((Packet[Start + i * 10 + 8] & 0xF0) >> 4));
                     // Bytes 6 and 7 and the high nibble of byte 8 are BCD digits scaled by 1,
                     // 0.01 and 0.001.
                     Buf[i * 5 + 2] = (float)(Buf1[0] + Buf1[1] * 0.01 + Buf1[2] * 0.001);
                     for (int j = 0; j < 4; j++) Buf1[j] = 0;
                     // The low nibble of byte 8 is the hour count. Byte 9 is BCD minutes.
                     Buf[i * 5 + 3] = (byte)(Packet[Start + i * 10 + 8] & 0x0F);
-                    Buf[i * 5 + 4] = HexToIEE(Packet[Start + i * 10 + 9]);
+                    Buf[i * 5 + 4] = BcdToByte(Packet[Start + i * 10 + 9]);
                 }
                 return Buf;
             }
@@ -376,13 +376,13 @@ namespace ARM
                     }
                     // The date is BCD year, month and day from 2000, at midnight. Invalid BCD
                     // throws a DateTime exception out of SetPacket.
-                    TimeFromPacket = new DateTime(HexToIEE(Packet[3]) + 2000, (int)HexToIEE(Packet[4]), (int)HexToIEE(Packet[5]), 0, 0, 0);
+                    TimeFromPacket = new DateTime(BcdToByte(Packet[3]) + 2000, (int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]), 0, 0, 0);
                     if (Table[1].Enable) Table[1].Value = TimeFromPacket;
-                    TimeFromPacket = new DateTime(HexToIEE(Packet[6]) + 2000, (int)HexToIEE(Packet[7]), (int)HexToIEE(Packet[8]), (int)HexToIEE(Packet[9]), (int)HexToIEE(Packet[10]), (int)HexToIEE(Packet[11]));
+                    TimeFromPacket = new DateTime(BcdToByte(Packet[6]) + 2000, (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]), (int)BcdToByte(Packet[9]), (int)BcdToByte(Packet[10]), (int)BcdToByte(Packet[11]));
                     if (Table[2].Enable) Table[2].Value = TimeFromPacket;
                     if (Table[3].Enable)
                     {
-                        Table[3].Value = HexToIEE(Packet[12]);
+                        Table[3].Value = BcdToByte(Packet[12]);
                     }
                 }
                 else                  // Если было запрошено Log с определённой даты
@@ -392,13 +392,13 @@ namespace ARM
                     {
                         Table[0].Value = Packet[length-length2+1];
                     }
-                    TimeFromPacket = new DateTime(HexToIEE(Packet[length - length2 + 3]) + 2000, (int)HexToIEE(Packet[length - length2 + 4]), (int)HexToIEE(Packet[length - length2 + 5]), 0, 0, 0);
+                    TimeFromPacket = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, (int)BcdToByte(Packet[length - length2 + 4]), (int)BcdToByte(Packet[length - length2 + 5]), 0, 0, 0);
                     if (Table[1].Enable) Table[1].Value = TimeFromPacket;
-                    TimeFromPacket = new DateTime(HexToIEE(Packet[length - length2 + 6]) + 2000, (int)HexToIEE(Packet[length - length2 + 7]), (int)HexToIEE(Packet[length - length2 + 8]), (int)HexToIEE(Packet[length - length2 + 9]), (int)HexToIEE(Packet[length - length2 + 10]), (int)HexToIEE(Packet[length - length2 + 11]));
+                    TimeFromPacket = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, (int)BcdToByte(Packet[length - length2 + 7]), (int)BcdToByte(Packet[length - length2 + 8]), (int)BcdToByte(Packet[length - length2 + 9]), (int)BcdToByte(Packet[length - length2 + 10]), (int)BcdToByte(Packet[length - length2 + 11]));
                     if (Table[2].Enable) Table[2].Value = TimeFromPacket;
                     if (Table[3].Enable)
                     {
-                        Table[3].Value = HexToIEE(Packet[length-length2+12]);
+                        Table[3].Value = BcdToByte(Packet[length-length2+12]);
                     }
                 }
                 ShowValues();
@@ -488,9 +488,9 @@ namespace ARM
             }
             else Temp = DateTime.Now;
             // Only years 2000 to 2099 encode correctly. The byte cast wraps for other years.
-            Buf[3] = IEEToHEX((byte) (Temp.Year-2000));
-            Buf[4] = IEEToHEX((byte)Temp.Month);
-            Buf[5] = IEEToHEX((byte)Temp.Day);
+            Buf[3] = ByteToBcd((byte) (Temp.Year-2000));
+            Buf[4] = ByteToBcd((byte)Temp.Month);
+            Buf[5] = ByteToBcd((byte)Temp.Day);
             Buf[2] = channelNumber;
             for (int i = 0; i < _LengthOfRead - 1; i++)
             {

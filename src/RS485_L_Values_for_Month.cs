@@ -332,14 +332,14 @@ namespace ARM
                     }
                     // Date bytes are BCD and years are offset from 2000. A reply with an invalid
                     // date throws from the DateTime constructor.
-                    dt = new DateTime(HexToIEE(Packet[3]) + 2000, (int)HexToIEE(Packet[4]), (int)HexToIEE(Packet[5]));
+                    dt = new DateTime(BcdToByte(Packet[3]) + 2000, (int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]));
                     if (Table[1].Enable) Table[1].Value = dt;
-                    dt = new DateTime(HexToIEE(Packet[6]) + 2000, (int)HexToIEE(Packet[7]), (int)HexToIEE(Packet[8]), (int)HexToIEE(Packet[9]), (int)HexToIEE(Packet[10]), (int)HexToIEE(Packet[11]));
+                    dt = new DateTime(BcdToByte(Packet[6]) + 2000, (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]), (int)BcdToByte(Packet[9]), (int)BcdToByte(Packet[10]), (int)BcdToByte(Packet[11]));
                     if (Table[2].Enable) Table[2].Value = dt;
 
                     if (Table[3].Enable)
                     {
-                        Table[3].Value = HexToIEE(Packet[12]);
+                        Table[3].Value = BcdToByte(Packet[12]);
                     }
                     for (int i = 4; i < (count - 1); i++)
                     {
@@ -353,7 +353,7 @@ namespace ARM
                     {
                         // Byte 29 is whole hours and byte 30 is hundredths, stored in the same
                         // hours.minutes form that MakeReport splits.
-                        v = Convert.ToDouble((HexToIEE(Packet[29])) + HexToIEE(Packet[30]) * 0.01);
+                        v = Convert.ToDouble((BcdToByte(Packet[29])) + BcdToByte(Packet[30]) * 0.01);
                         Table[8].Value = v;
                     }
                 }
@@ -363,9 +363,9 @@ namespace ARM
                     {
                         Table[0].Value = Packet[length - length2 + 1];
                     }
-                    dt = new DateTime(HexToIEE(Packet[length - length2 + 3]) + 2000, (int)HexToIEE(Packet[length - length2 + 4]), (int)HexToIEE(Packet[length - length2 + 5]));
+                    dt = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, (int)BcdToByte(Packet[length - length2 + 4]), (int)BcdToByte(Packet[length - length2 + 5]));
                     if (Table[1].Enable) Table[1].Value = dt;
-                    dt = new DateTime(HexToIEE(Packet[length - length2 + 6]) + 2000, (int)HexToIEE(Packet[length - length2 + 7]), (int)HexToIEE(Packet[length - length2 + 8]), (int)HexToIEE(Packet[length - length2 + 9]), (int)HexToIEE(Packet[length - length2 + 10]), (int)HexToIEE(Packet[length - length2 + 11]));
+                    dt = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, (int)BcdToByte(Packet[length - length2 + 7]), (int)BcdToByte(Packet[length - length2 + 8]), (int)BcdToByte(Packet[length - length2 + 9]), (int)BcdToByte(Packet[length - length2 + 10]), (int)BcdToByte(Packet[length - length2 + 11]));
                     if (Table[2].Enable) Table[2].Value = dt;
 
                     if (Table[3].Enable)
@@ -442,9 +442,9 @@ namespace ARM
                 mass[1] = 0xFF;
             }
             DT = Convert.ToDateTime(Table[1].Value);
-            mass[3] = IEEToHEX((byte)(DT.Year - 2000));
-            mass[4] = IEEToHEX((byte)(DT.Month));
-            mass[5] = IEEToHEX((byte)(DT.Day));
+            mass[3] = ByteToBcd((byte)(DT.Year - 2000));
+            mass[4] = ByteToBcd((byte)(DT.Month));
+            mass[5] = ByteToBcd((byte)(DT.Day));
 
             mass[2] = channelNumber;
             isRead = false;

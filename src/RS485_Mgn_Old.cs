@@ -86,7 +86,7 @@ namespace ARM
                 // reply.
                 try
                 {
-                    dt = new DateTime(HexToIEE(Packet[31]) + 2000, (int)HexToIEE(Packet[32]), (int)HexToIEE(Packet[33]), (int)HexToIEE(Packet[34]), (int)HexToIEE(Packet[35]), (int)HexToIEE(Packet[36]));
+                    dt = new DateTime(BcdToByte(Packet[31]) + 2000, (int)BcdToByte(Packet[32]), (int)BcdToByte(Packet[33]), (int)BcdToByte(Packet[34]), (int)BcdToByte(Packet[35]), (int)BcdToByte(Packet[36]));
                 }
                 catch
                 {

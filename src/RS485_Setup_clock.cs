@@ -83,13 +83,13 @@ namespace ARM
             {
                 if (Table[0].Enable) 
                     Table[0].Value = Packet[1];
-                // The fields are BCD-style bytes converted with HexToIEE, and the year is stored
+                // The fields are BCD-style bytes converted with BcdToByte, and the year is stored
                 // as an offset from 2000. An impossible date throws here.
-                DateTime time = new DateTime((int)HexToIEE(Packet[3])+2000,(int)HexToIEE(Packet[4]), (int)HexToIEE(Packet[5]), (int)HexToIEE(Packet[6]), (int)HexToIEE(Packet[7]), (int)HexToIEE(Packet[8]));
+                DateTime time = new DateTime((int)BcdToByte(Packet[3])+2000,(int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]), (int)BcdToByte(Packet[6]), (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]));
                 if (Table[2].Enable) 
                     Table[2].Value = time;
                 if (Table[3].Enable) 
-                    Table[3].Value =HexToIEE(Packet[9]);
+                    Table[3].Value =BcdToByte(Packet[9]);
                 if (Table[4].Enable) 
                     Table[4].Value = Packet[10];
                 ShowValues();

@@ -158,11 +158,11 @@ namespace ARM
 
           // Years are sent as two BCD digits counted from 2000; invalid BCD dates make the
           // DateTime constructor throw.
-          Time = new DateTime(HexToIEE(Packet[3]) + 2000, HexToIEE(Packet[4]), HexToIEE(Packet[5]), 0, 0, 0);
+          Time = new DateTime(BcdToByte(Packet[3]) + 2000, BcdToByte(Packet[4]), BcdToByte(Packet[5]), 0, 0, 0);
           if (Table[1].Enable)
             Table[1].Value = Time;
 
-          Time = new DateTime(HexToIEE(Packet[6]) + 2000, HexToIEE(Packet[7]), HexToIEE(Packet[8]), HexToIEE(Packet[9]), HexToIEE(Packet[10]), HexToIEE(Packet[11]));
+          Time = new DateTime(BcdToByte(Packet[6]) + 2000, BcdToByte(Packet[7]), BcdToByte(Packet[8]), BcdToByte(Packet[9]), BcdToByte(Packet[10]), BcdToByte(Packet[11]));
           if (Table[2].Enable)
             Table[2].Value = Time;
 
@@ -170,7 +170,7 @@ namespace ARM
 
           if (Table[3].Enable)
           {
-            Table[3].Value = HexToIEE(Packet[12]);
+            Table[3].Value = BcdToByte(Packet[12]);
           }
 
 
@@ -185,7 +185,7 @@ namespace ARM
           }
 
           if (Table[8].Enable)
-          { pre_32 = HexToIEE(Packet[29]) + HexToIEE(Packet[30]) * 0.01;
+          { pre_32 = BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01;
             Table[8].Value = pre_32;
           }
       }
@@ -199,11 +199,11 @@ namespace ARM
           }
 
 
-          Time = new DateTime(HexToIEE(Packet[length - length2 + 3]) + 2000, HexToIEE(Packet[length - length2 + 4]), HexToIEE(Packet[length - length2 + 5]), 0, 0, 0);
+          Time = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, BcdToByte(Packet[length - length2 + 4]), BcdToByte(Packet[length - length2 + 5]), 0, 0, 0);
           if (Table[1].Enable)
             Table[1].Value = Time;
 
-          Time = new DateTime(HexToIEE(Packet[length - length2 + 6]) + 2000, HexToIEE(Packet[length - length2 + 7]), HexToIEE(Packet[length - length2 + 8]), HexToIEE(Packet[length - length2 + 9]), HexToIEE(Packet[length - length2 + 10]), HexToIEE(Packet[length - length2 + 11]));
+          Time = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, BcdToByte(Packet[length - length2 + 7]), BcdToByte(Packet[length - length2 + 8]), BcdToByte(Packet[length - length2 + 9]), BcdToByte(Packet[length - length2 + 10]), BcdToByte(Packet[length - length2 + 11]));
           if (Table[2].Enable)
             Table[2].Value = Time;
 
@@ -274,9 +274,9 @@ namespace ARM
         p[1] = 255;
       }
       // The requested date goes out as BCD, with the year counted from 2000.
-      p[3] = IEEToHEX((byte)(CurrTime.Year - 2000));
-      p[4] = IEEToHEX((byte)CurrTime.Month);
-      p[5] = IEEToHEX((byte)CurrTime.Day);
+      p[3] = ByteToBcd((byte)(CurrTime.Year - 2000));
+      p[4] = ByteToBcd((byte)CurrTime.Month);
+      p[5] = ByteToBcd((byte)CurrTime.Day);
 
 
       p[2] = channelNumber;

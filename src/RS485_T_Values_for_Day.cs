@@ -266,20 +266,20 @@ namespace ARM
 					// Byte 4 holds the sign in its top bit and BCD tens and units in the two lower
 					// nibbles; byte 5 holds BCD hundredths. For example, 0x92 0x50 gives -12.50.
 					Buf2[0] = (byte)(Packet[Start+i*10+4]&0x80);
-					Buf2[1] = HexToIEE((byte)((Packet[Start+i*10+4]&0x7F)>>4));
-					Buf2[2] = HexToIEE((byte)(Packet[Start+i*10+4]&0x0F));
-					Buf[i*5+1] = (float)(Buf2[1]*10+Buf2[2]+HexToIEE(Packet[Start+i*10+5])*0.01);
+					Buf2[1] = BcdToByte((byte)((Packet[Start+i*10+4]&0x7F)>>4));
+					Buf2[2] = BcdToByte((byte)(Packet[Start+i*10+4]&0x0F));
+					Buf[i*5+1] = (float)(Buf2[1]*10+Buf2[2]+BcdToByte(Packet[Start+i*10+5])*0.01);
 					if (Buf2[0]>0) Buf[i*5+1] = (float)Buf[i*5+1]*(-1);
 					for (int i1=0;i1<4;i1++) Buf2[i1]=0;
-					Buf2[0] = HexToIEE(Packet[Start+i*10+6]);
-					Buf2[1] = HexToIEE(Packet[Start+i*10+7]);
-					Buf2[2] = HexToIEE((byte)((Packet[Start+i*10+8]&0xF0)>>4));
+					Buf2[0] = BcdToByte(Packet[Start+i*10+6]);
+					Buf2[1] = BcdToByte(Packet[Start+i*10+7]);
+					Buf2[2] = BcdToByte((byte)((Packet[Start+i*10+8]&0xF0)>>4));
 					// Bytes 6 and 7 are BCD and the high nibble of byte 8 gives thousandths; for
 					// example, 0x01 0x25 0x3_ gives 1+25*0.01+3*0.001 = 1.253.
 					Buf[i*5+2] = (float)(Buf2[0]+Buf2[1]*0.01+Buf2[2]*0.001);
 					for (int i1=0;i1<4;i1++) Buf2[i1]=0;
 					Buf[i*5+3] = (byte)(Packet[Start+i*10+8]&0x0F);
-					Buf[i*5+4] = (HexToIEE(Packet[Start+i*10+9]));
+					Buf[i*5+4] = (BcdToByte(Packet[Start+i*10+9]));
 				}
 				return Buf;
 			}
@@ -353,13 +353,13 @@ namespace ARM
 			}
 			// Dates arrive as BCD with a two-digit year offset from 2000; an invalid date throws
 			// out of SetPacket.
-			dt = new DateTime(HexToIEE(Packet[3])+2000, (int)HexToIEE(Packet[4]), (int)HexToIEE(Packet[5]),0,0,0);
+			dt = new DateTime(BcdToByte(Packet[3])+2000, (int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]),0,0,0);
 					if (Table[1].Enable) Table[1].Value = dt;
-			dt = new DateTime(HexToIEE(Packet[6])+2000, (int)HexToIEE(Packet[7]), (int)HexToIEE(Packet[8]),(int)HexToIEE(Packet[9]),(int)HexToIEE(Packet[10]),(int)HexToIEE(Packet[11]));
+			dt = new DateTime(BcdToByte(Packet[6])+2000, (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]),(int)BcdToByte(Packet[9]),(int)BcdToByte(Packet[10]),(int)BcdToByte(Packet[11]));
 					if (Table[2].Enable) Table[2].Value = dt; 
 			if (Table[3].Enable)
 			{
-						Table[3].Value = (byte)HexToIEE(Packet[12]);
+						Table[3].Value = (byte)BcdToByte(Packet[12]);
 			}
 		}
 				else
@@ -370,13 +370,13 @@ namespace ARM
 						// offsets counted from length-length2.
 						Table[0].Value = Packet[length-length2+1];
 			}
-			dt = new DateTime(HexToIEE(Packet[length-length2+3])+2000, (int)HexToIEE(Packet[length-length2+4]), (int)HexToIEE(Packet[length-length2+5]),0,0,0);
+			dt = new DateTime(BcdToByte(Packet[length-length2+3])+2000, (int)BcdToByte(Packet[length-length2+4]), (int)BcdToByte(Packet[length-length2+5]),0,0,0);
 					if (Table[1].Enable) Table[1].Value = dt;
-			dt = new DateTime(HexToIEE(Packet[length-length2+6])+2000, (int)HexToIEE(Packet[length-length2+7]), (int)HexToIEE(Packet[length-length2+8]),(int)HexToIEE(Packet[length-length2+9]),(int)HexToIEE(Packet[length-length2+10]),(int)HexToIEE(Packet[length-length2+11]));
+			dt = new DateTime(BcdToByte(Packet[length-length2+6])+2000, (int)BcdToByte(Packet[length-length2+7]), (int)BcdToByte(Packet[length-length2+8]),(int)BcdToByte(Packet[length-length2+9]),(int)BcdToByte(Packet[length-length2+10]),(int)BcdToByte(Packet[length-length2+11]));
 					if (Table[2].Enable) Table[2].Value = dt; 
 			if (Table[3].Enable)
 			{
-						Table[3].Value = (byte)HexToIEE(Packet[length-length2+12]);
+						Table[3].Value = (byte)BcdToByte(Packet[length-length2+12]);
 			}
 		}
 				ShowValues();	
@@ -468,9 +468,9 @@ namespace ARM
 				}
 				else dt = DateTime.Now;
 				// The date is sent as BCD of year-2000, month and day.
-				Buf[3] = IEEToHEX((byte)(dt.Year-2000));
-				Buf[4] = IEEToHEX((byte)dt.Month);
-				Buf[5] = IEEToHEX((byte)dt.Day);
+				Buf[3] = ByteToBcd((byte)(dt.Year-2000));
+				Buf[4] = ByteToBcd((byte)dt.Month);
+				Buf[5] = ByteToBcd((byte)dt.Day);
 				Buf[2] = channelNumber;
 				for (int i=0;i<_LengthOfRead-1;i++)
 				{

@@ -18,11 +18,11 @@ namespace ARM
         /// Subscribers to Report are held here and are called once the report file has been
         /// written.
         /// </summary>
-        private DelegateForEvents d;//Делегат для оповещения о том что обменик закончил работу
+        private DelegateForEvents report;//Делегат для оповещения о том что обменик закончил работу
         public override event DelegateForEvents Report
         {
-            add { d += value; }
-            remove { d -= value; }
+            add { report += value; }
+            remove { report -= value; }
         }//Оповещение об окончании работы
 
         //Адрес файла куда сохраняется отчёт
@@ -312,7 +312,7 @@ namespace ARM
 
                 // Report is raised only after the file has been written and closed without an
                 // exception.
-                if (d != null) d();//Оповещаем об окончании
+                if (report != null) report();//Оповещаем об окончании
             }
             catch
             {
@@ -469,19 +469,19 @@ namespace ARM
                     if (Table[0].Enable)
                     {
 						
-                        // The raw byte is kept as the address, with no HexToIEE conversion.
+                        // The raw byte is kept as the address, with no BcdToByte conversion.
                         Table[0].Value = Packet[1];
                     }
-                    // The year, month and day bytes go through HexToIEE, and the year is stored as
+                    // The year, month and day bytes go through BcdToByte, and the year is stored as
                     // an offset from 2000. A field out of range makes the DateTime constructor
                     // throw.
-                    time = new DateTime(HexToIEE(Packet[3])+2000,(int)HexToIEE(Packet[4]),(int)HexToIEE(Packet[5]),0,0,0);
+                    time = new DateTime(BcdToByte(Packet[3])+2000,(int)BcdToByte(Packet[4]),(int)BcdToByte(Packet[5]),0,0,0);
                     if(Table[1].Enable)Table[1].Value = time;
-                    time = new DateTime(HexToIEE(Packet[6]) + 2000, (int)HexToIEE(Packet[7]), (int)HexToIEE(Packet[8]), (int)HexToIEE(Packet[9]), (int)HexToIEE(Packet[10]), (int)HexToIEE(Packet[11]));
+                    time = new DateTime(BcdToByte(Packet[6]) + 2000, (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]), (int)BcdToByte(Packet[9]), (int)BcdToByte(Packet[10]), (int)BcdToByte(Packet[11]));
                     if (Table[2].Enable) Table[2].Value = time;
                     if (Table[3].Enable)
                     {
-                        Table[3].Value = HexToIEE(Packet[12]);
+                        Table[3].Value = BcdToByte(Packet[12]);
                     }
                     // Rows 4 to 7 are read as four-byte values at offsets 13, 17, 21 and 25. Row 8
                     // is built separately from bytes 29 and 30.
@@ -496,7 +496,7 @@ namespace ARM
                     {
                         // Hours plus minutes/100 gives the hours.minutes form that the report
                         // splits apart again. For example, 7 and 45 give 7.45.
-                        v = Convert.ToDouble(HexToIEE(Packet[29]) + HexToIEE(Packet[30]) * 0.01);
+                        v = Convert.ToDouble(BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01);
                         Table[8].Value = v;
                     }
                 }
@@ -509,9 +509,9 @@ namespace ARM
 						// by length - length2 = 18.
 						Table[0].Value = Packet[length - length2  + 1];
                     }
-                    time = new DateTime(HexToIEE(Packet[length - length2  + 3]) + 2000, (int)HexToIEE(Packet[length - length2 + 4]), (int)HexToIEE(Packet[length - length2 + 5]),0,0,0);
+                    time = new DateTime(BcdToByte(Packet[length - length2  + 3]) + 2000, (int)BcdToByte(Packet[length - length2 + 4]), (int)BcdToByte(Packet[length - length2 + 5]),0,0,0);
                     if (Table[1].Enable) Table[1].Value = time;
-                    time = new DateTime(HexToIEE(Packet[length - length2 + 6]) + 2000, (int)HexToIEE(Packet[length - length2 + 7]), (int)HexToIEE(Packet[length - length2 + 8]), (int)HexToIEE(Packet[length - length2 + 9]), (int)HexToIEE(Packet[length - length2 + 10]), (int)HexToIEE(Packet[length - length2 + 11]));
+                    time = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, (int)BcdToByte(Packet[length - length2 + 7]), (int)BcdToByte(Packet[length - length2 + 8]), (int)BcdToByte(Packet[length - length2 + 9]), (int)BcdToByte(Packet[length - length2 + 10]), (int)BcdToByte(Packet[length - length2 + 11]));
                     if (Table[2].Enable) Table[2].Value = time;
                     if (Table[3].Enable)
                     {
@@ -610,11 +610,11 @@ namespace ARM
                     Buf[1] = 0xFF;
                 }
                 DT = Convert.ToDateTime(Table[1].Value);
-                // The date goes out in the same encoding that SetPacket decodes with HexToIEE,
+                // The date goes out in the same encoding that SetPacket decodes with BcdToByte,
                 // with the year as an offset from 2000.
-                Buf[3] = IEEToHEX((byte)(DT.Year - 2000));
-                Buf[4] = IEEToHEX((byte)DT.Month);
-                Buf[5] = IEEToHEX((byte)DT.Day);
+                Buf[3] = ByteToBcd((byte)(DT.Year - 2000));
+                Buf[4] = ByteToBcd((byte)DT.Month);
+                Buf[5] = ByteToBcd((byte)DT.Day);
                 Buf[2] = channelNumber;
                 isRead = false;
                 //Считаем контрольную сумму

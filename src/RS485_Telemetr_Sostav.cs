@@ -117,7 +117,7 @@ namespace ARM
                         Table[1].Value = Packet[1];
                     }
                    
-                    time = new DateTime(HexToIEE(Packet[3]) + 2000, (int)HexToIEE(Packet[4]), (int)HexToIEE(Packet[5]), (int)HexToIEE(Packet[6]), (int)HexToIEE(Packet[7]), (int)HexToIEE(Packet[8]));
+                    time = new DateTime(BcdToByte(Packet[3]) + 2000, (int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]), (int)BcdToByte(Packet[6]), (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]));
                     if(Table[2].Enable)Table[2].Value = time;
 
                     // All value rows are cleared first, so disabled rows add 0 to the weighted sum
@@ -149,7 +149,7 @@ namespace ARM
 						
 						Table[1].Value = Packet[length - length2  + 1];
                     }
-                    time = new DateTime(HexToIEE(Packet[length - length2 + 3]) + 2000, (int)HexToIEE(Packet[length - length2 + 4]), (int)HexToIEE(Packet[length - length2 + 5]), (int)HexToIEE(Packet[length - length2 + 6]), (int)HexToIEE(Packet[length - length2 + 7]), (int)HexToIEE(Packet[length - length2 + 8]));
+                    time = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, (int)BcdToByte(Packet[length - length2 + 4]), (int)BcdToByte(Packet[length - length2 + 5]), (int)BcdToByte(Packet[length - length2 + 6]), (int)BcdToByte(Packet[length - length2 + 7]), (int)BcdToByte(Packet[length - length2 + 8]));
                     if(Table[2].Enable)Table[2].Value = time;
                     if (Table[3].Enable)
                     {

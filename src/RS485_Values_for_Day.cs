@@ -19,15 +19,15 @@ namespace ARM
         //Класс суммарных значений за сутки
         protected RS485_Summ_for_Day PointToSummForDay;
         //Делегат для отчёта
-        private DelegateForEvents f;
+        private DelegateForEvents report;
         public virtual event DelegateForEvents Report
         {
             // The synchronized accessors lock on this instance while a handler is added or
             // removed.
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { f += value; }
+            add { report += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { f -= value; }
+            remove { report -= value; }
         }
         //Имя файла с отчётом
         protected string path;
@@ -278,7 +278,7 @@ namespace ARM
                 w.Close();
                 // Subscribers are notified only after the file is closed, so they can open Path
                 // straight away.
-                if (f != null) f();
+                if (report != null) report();
             }
             catch
             {
@@ -336,27 +336,27 @@ namespace ARM
                     for (int j = 0; j < 4; j++) b[j] = 0;
                     // Bit 7 of byte 4 is the temperature sign. Bits 6-4 give the tens digit, bits
                     // 3-0 the units, and byte 5 the hundredths. For example, 0x92 followed by
-                    // HexToIEE(byte 5) = 50 gives -(1*10 + 2 + 0.50) = -12.5.
+                    // BcdToByte(byte 5) = 50 gives -(1*10 + 2 + 0.50) = -12.5.
                     b[0] = (byte)((Packet[Start + i * 10 + 4] & 128));
-                    b[1] = HexToIEE((byte)((Packet[Start + i * 10 + 4] & 127) >> 4));
-                    b[2] = HexToIEE((byte)(Packet[Start + i * 10 + 4] & 15));
+                    b[1] = BcdToByte((byte)((Packet[Start + i * 10 + 4] & 127) >> 4));
+                    b[2] = BcdToByte((byte)(Packet[Start + i * 10 + 4] & 15));
                     // The sign is applied after the magnitude is built, so the tens digit never
                     // has bit 7 mixed into it.
-                    MyArr[i * 5 + 1] = (float)(b[1] * 10 + b[2] + HexToIEE(Packet[Start + i * 10 + 5]) * 0.01 );
+                    MyArr[i * 5 + 1] = (float)(b[1] * 10 + b[2] + BcdToByte(Packet[Start + i * 10 + 5]) * 0.01 );
                     if (b[0] > 0) MyArr[i * 5 + 1] = (float) MyArr[i * 5 + 1] * -1;
                     for (int j = 0; j < 4; j++) b[j] = 0;
                     // Pressure is byte 6 + byte 7 * 0.01 + the high nibble of byte 8 * 0.001,
-                    // each taken through HexToIEE. For example, 0, 45 and 6 give 0.456.
-                    b[0] = HexToIEE(Packet[Start + i * 10 + 6]);
-                    b[1] = HexToIEE(Packet[Start + i * 10 + 7]);
-                    b[2] = HexToIEE((byte)((Packet[Start + i * 10 + 8] & 240) >> 4));
+                    // each taken through BcdToByte. For example, 0, 45 and 6 give 0.456.
+                    b[0] = BcdToByte(Packet[Start + i * 10 + 6]);
+                    b[1] = BcdToByte(Packet[Start + i * 10 + 7]);
+                    b[2] = BcdToByte((byte)((Packet[Start + i * 10 + 8] & 240) >> 4));
                     MyArr[i * 5 + 2] = (float)(b[0] + b[1] * 0.01 + b[2] * 0.001);
                     for (int j = 0; j < 4; j++) b[j] = 0;
                     // Byte 8 is shared between two fields. Its high nibble is the last pressure
                     // digit and its low nibble is the abnormal-state hours. Byte 9 holds the
                     // abnormal-state minutes.
                     MyArr[i * 5 + 3] = (byte)(Packet[Start + i * 10 + 8] & 15);
-                    MyArr[i * 5 + 4] = HexToIEE(Packet[Start + i * 10 + 9]);
+                    MyArr[i * 5 + 4] = BcdToByte(Packet[Start + i * 10 + 9]);
                 }
                 return MyArr;
             }
@@ -440,16 +440,16 @@ namespace ARM
                     {
                         Table[0].Value = Packet[1];//кодировка
                     }
-                    // Date fields pass through HexToIEE before use. The year is stored as an
+                    // Date fields pass through BcdToByte before use. The year is stored as an
                     // offset from 2000. If the decoded values fall outside DateTime's range, the
                     // constructor throws.
-                    dt = new DateTime(HexToIEE( Packet[3]) + 2000, (int)HexToIEE(Packet[4]), (int)HexToIEE(Packet[5]));
+                    dt = new DateTime(BcdToByte( Packet[3]) + 2000, (int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]));
                     if (Table[1].Enable) Table[1].Value = dt;//начало суток
-                    dt = new DateTime(HexToIEE(Packet[6]) + 2000, (int)HexToIEE(Packet[7]), (int)HexToIEE(Packet[8]), (int)HexToIEE(Packet[9]), (int)HexToIEE(Packet[10]), (int)HexToIEE(Packet[11]));
+                    dt = new DateTime(BcdToByte(Packet[6]) + 2000, (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]), (int)BcdToByte(Packet[9]), (int)BcdToByte(Packet[10]), (int)BcdToByte(Packet[11]));
                     if (Table[2].Enable) Table[2].Value = dt;//время пакета
                     if (Table[3].Enable)
                     {
-                        Table[3].Value = HexToIEE(Packet[12]);//время начала суток
+                        Table[3].Value = BcdToByte(Packet[12]);//время начала суток
                     }
                 }
                 else
@@ -460,13 +460,13 @@ namespace ARM
                     {
                         Table[0].Value = Packet[length - length2 + 1];//кодировка
                     }
-                    dt = new DateTime(HexToIEE(Packet[length - length2 + 3]) + 2000, (int)HexToIEE(Packet[length - length2 + 4]), (int)HexToIEE(Packet[length - length2 + 5]));
+                    dt = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, (int)BcdToByte(Packet[length - length2 + 4]), (int)BcdToByte(Packet[length - length2 + 5]));
                     if (Table[1].Enable) Table[1].Value = dt;//начало суток
-                    dt = new DateTime(HexToIEE(Packet[length - length2 + 6]) + 2000, (int)HexToIEE(Packet[length - length2 + 7]), (int)HexToIEE(Packet[length - length2 + 8]), (int)HexToIEE(Packet[length - length2 + 9]), (int)HexToIEE(Packet[length - length2 + 10]), (int)HexToIEE(Packet[length - length2 + 11]));
+                    dt = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, (int)BcdToByte(Packet[length - length2 + 7]), (int)BcdToByte(Packet[length - length2 + 8]), (int)BcdToByte(Packet[length - length2 + 9]), (int)BcdToByte(Packet[length - length2 + 10]), (int)BcdToByte(Packet[length - length2 + 11]));
                     if (Table[2].Enable) Table[2].Value = dt;//время пакета
                     if (Table[3].Enable)
                     {
-                        Table[3].Value = HexToIEE(Packet[length - length2 + 12]);//время начала суток
+                        Table[3].Value = BcdToByte(Packet[length - length2 + 12]);//время начала суток
                     }
                 }
                 // isRead must be set before ShowValues. In the full-packet case, ShowValues
@@ -580,9 +580,9 @@ namespace ARM
             }
             else dt = DateTime.Now;
             // The year is sent as an offset from 2000, so only years 2000-2255 fit in the byte.
-            MyArrBuf[3] = IEEToHEX((byte)(dt.Year - 2000));
-            MyArrBuf[4] = IEEToHEX((byte)(dt.Month));
-            MyArrBuf[5] = IEEToHEX((byte)(dt.Day));
+            MyArrBuf[3] = ByteToBcd((byte)(dt.Year - 2000));
+            MyArrBuf[4] = ByteToBcd((byte)(dt.Month));
+            MyArrBuf[5] = ByteToBcd((byte)(dt.Day));
             MyArrBuf[2] = this.channelNumber;
             // The checksum is the two's complement of the byte sum of the first 6 bytes, so all 7
             // bytes add up to 0 mod 256. For example, a sum of 0x3A gives a checksum of 0xC6.

@@ -391,19 +391,19 @@ namespace ARM
                     }
                     // The packet's date bytes hold the year offset from 2000, then the month and
                     // the day.
-                    DateTime d_Date = new DateTime(HexToIEE(Packet[3]) + 2000, HexToIEE(Packet[4]), HexToIEE(Packet[5]));
+                    DateTime d_Date = new DateTime(BcdToByte(Packet[3]) + 2000, BcdToByte(Packet[4]), BcdToByte(Packet[5]));
                     if (Table[1].Enable) Table[1].Value = d_Date;
                     DateTime d_Time = new DateTime(
-                        HexToIEE(Packet[6]) + 2000,
-                        HexToIEE(Packet[7]),
-                        HexToIEE(Packet[8]),
-                        HexToIEE(Packet[9]), 
-                        HexToIEE(Packet[10]),
-                        HexToIEE(Packet[11]));
+                        BcdToByte(Packet[6]) + 2000,
+                        BcdToByte(Packet[7]),
+                        BcdToByte(Packet[8]),
+                        BcdToByte(Packet[9]), 
+                        BcdToByte(Packet[10]),
+                        BcdToByte(Packet[11]));
                     if (Table[2].Enable) Table[2].Value = d_Time;
                     if (Table[3].Enable)
                     {
-                        Table[3].Value = HexToIEE(Packet[12]);
+                        Table[3].Value = BcdToByte(Packet[12]);
                     }
 
                     // Table[4..7] are four-byte IEEE values that start at byte 13 and are packed
@@ -421,7 +421,7 @@ namespace ARM
 
                         // Seconds are held in the integer part and hundredths in the fraction. For
                         // example, bytes 12 and 5 give 12.05.
-                        TermAddon = Convert.ToDouble(HexToIEE(Packet[29]) + HexToIEE(Packet[30]) * 0.01); // секунды и сотые сек. 
+                        TermAddon = Convert.ToDouble(BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01); // секунды и сотые сек. 
                         Table[8].Value = TermAddon;
                     }
                 }
@@ -431,15 +431,15 @@ namespace ARM
                     {
                         Table[0].Value = Packet[length - length2 + 1];
                     }
-                    DateTime d_Date = new DateTime(HexToIEE(Packet[length - length2 + 3]) + 2000, HexToIEE(Packet[length - length2 + 4]), HexToIEE(Packet[length - length2 + 5]));
+                    DateTime d_Date = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, BcdToByte(Packet[length - length2 + 4]), BcdToByte(Packet[length - length2 + 5]));
                     if (Table[1].Enable) Table[1].Value = d_Date;
                     DateTime d_Time = new DateTime(
-                        HexToIEE(Packet[length - length2 + 6]) + 2000,
-                        HexToIEE(Packet[length - length2 + 7]),
-                        HexToIEE(Packet[length - length2 + 8]),
-                        HexToIEE(Packet[length - length2 + 9]),
-                        HexToIEE(Packet[length - length2 + 10]),
-                        HexToIEE(Packet[length - length2 + 11]));
+                        BcdToByte(Packet[length - length2 + 6]) + 2000,
+                        BcdToByte(Packet[length - length2 + 7]),
+                        BcdToByte(Packet[length - length2 + 8]),
+                        BcdToByte(Packet[length - length2 + 9]),
+                        BcdToByte(Packet[length - length2 + 10]),
+                        BcdToByte(Packet[length - length2 + 11]));
                     if (Table[2].Enable) Table[2].Value = d_Time;
                     if (Table[3].Enable)
                     {
@@ -606,9 +606,9 @@ namespace ARM
             time = Convert.ToDateTime(Table[1].Value);
             // The requested day is sent as year-2000, month and day. It follows Table[1], which
             // ShowValues advances day by day.
-            Pack[3] = IEEToHEX((byte)(time.Year - 2000));
-            Pack[4] = IEEToHEX((byte)time.Month);
-            Pack[5] = IEEToHEX((byte)time.Day);
+            Pack[3] = ByteToBcd((byte)(time.Year - 2000));
+            Pack[4] = ByteToBcd((byte)time.Month);
+            Pack[5] = ByteToBcd((byte)time.Day);
             Pack[2] = channelNumber;
             isRead = false;
             for (int i = 0; i < _LengthOfRead - 1; i++)
