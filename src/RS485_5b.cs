@@ -81,12 +81,6 @@ namespace ARM
 				contr +=Buf[i];
 			}
 			Table[0].Value=0;
-			byte [] Buf2;
-			Buf2 = new byte[4];
-			for (int i=0;i<4;i++)
-			{
-				Buf2[i] = 0;
-			}
 			try
 			{
 				Table[1].Value = System.Convert.ToInt32(Table[1].WtextBox.Text);

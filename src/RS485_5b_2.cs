@@ -89,12 +89,6 @@ namespace ARM
 
       Table[0].Value = 0;
 
-      byte[] crc_mas = new byte[4];
-      for (int i = 0; i < 4; i++)
-      {
-        crc_mas[i] = 0;
-      }
-
 
       try
       {
@@ -113,7 +107,7 @@ namespace ARM
 
       for (int i = 0; i < _LengthOfWrite - 1; i++)
       {
-        crc += (byte)p[i];
+        crc += p[i];
       }
       // Two's complement of the byte sum, so all eleven bytes add up to 0 modulo 256.
       crc = (byte)~crc;

@@ -89,7 +89,6 @@ namespace ARM
             if (Right > 0)
             {
                 byte[] Z = new byte[4];
-                double v = 0;
                 Z[0] = 0;
                 Z[1] = 0;
                 Z[2] = 0;
@@ -110,7 +109,7 @@ namespace ARM
                     {
                         Table[2].Value = Convert.ToInt32(BcdToByte(Packet[5]) * 100 + BcdToByte(Packet[6]));
                     }
-                    time = new DateTime(BcdToByte(Packet[7]) + 2000, (int)BcdToByte(Packet[8]), (int)BcdToByte(Packet[9]), (int)BcdToByte(Packet[10]), (int)BcdToByte(Packet[11]), (int)BcdToByte(Packet[12]));
+                    time = new DateTime(BcdToByte(Packet[7]) + 2000, BcdToByte(Packet[8]), BcdToByte(Packet[9]), BcdToByte(Packet[10]), BcdToByte(Packet[11]), BcdToByte(Packet[12]));
                     if(Table[3].Enable)Table[3].Value = time;
                     for (int i = 4; i < 8; i++)
                     {
@@ -155,7 +154,7 @@ namespace ARM
                     {
                         Table[2].Value = Convert.ToInt32(BcdToByte(Packet[length - length2  + 5]) * 100 + BcdToByte(Packet[length - length2 + 6]));
                     }
-                    time = new DateTime(BcdToByte(Packet[length - length2  + 7]) + 2000, (int)BcdToByte(Packet[length - length2 + 8]), (int)BcdToByte(Packet[length - length2 + 9]), (int)BcdToByte(Packet[length - length2 + 10]), (int)BcdToByte(Packet[length - length2 + 11]), (int)BcdToByte(Packet[length - length2 + 12]));
+                    time = new DateTime(BcdToByte(Packet[length - length2  + 7]) + 2000, BcdToByte(Packet[length - length2 + 8]), BcdToByte(Packet[length - length2 + 9]), BcdToByte(Packet[length - length2 + 10]), BcdToByte(Packet[length - length2 + 11]), BcdToByte(Packet[length - length2 + 12]));
                     if(Table[3].Enable)Table[3].Value = time;
                     if (Table[4].Enable)Table[4].Value = Packet[length - length2 + 13];
                     // A type-2 reply has no measured values, so rows 5 to 9 are zeroed whatever

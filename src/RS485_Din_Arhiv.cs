@@ -397,11 +397,6 @@ namespace ARM
 
         protected void ShowValues(int N)
         {
-            byte[] value = new byte[4];
-            for (int i = 0; i < 4; i++)
-            {
-                value[i] = 0;
-            }
             if (Table[0].Enable && Table[0].Read != 0)
             {
                 // The device counts from 0 and the user from 1, hence the +1.
@@ -421,11 +416,6 @@ namespace ARM
         {
             if (isRight(N))
             {
-                byte[] value = new byte[4];
-                for (int i = 0; i < 4; i++)
-                {
-                    value[i] = 0;
-                }
                 if (Table[0].Enable)
                 {
                     Table[0].Value = Packet[N + 2];

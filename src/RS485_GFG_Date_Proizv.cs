@@ -91,12 +91,6 @@ namespace ARM
 
       Table[0].Value = 0;
 
-      byte[] crc_mas = new byte[4];
-      for (int i = 0; i < 4; i++)
-      {
-        crc_mas[i] = 0;
-      }
-
 
       try
       {
@@ -116,7 +110,7 @@ namespace ARM
 
       for (int i = 0; i < _LengthOfWrite - 1; i++)
       {
-        crc += (byte)p[i];
+        crc += p[i];
       }
       // The final byte makes the sum of all thirteen bytes equal 0 modulo 256.
       crc = (byte)~crc;

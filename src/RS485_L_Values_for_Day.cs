@@ -278,9 +278,6 @@ namespace ARM
             {
                 for (int i = 0; i < 24; i++)
                 {
-                    // Buf1 is filled here but never read. The float is parsed straight from
-                    // Packet.
-                    for(int j=0;j<4;j++) Buf1[j]=Packet[Start+i*10+j];
                     Buf[i*5]=GetParamFromPacketIEE(ref Packet, Start + i * 10);
                     for (int j = 0; j < 4; j++) Buf1[j] = 0;
                     // Byte 4 holds the sign in bit 7 and two BCD digits below it. Byte 5 holds
@@ -312,11 +309,6 @@ namespace ARM
         }
         protected override void ShowValues()
         {
-            byte[] buf = new byte[4];
-            for (int i = 0; i < 4; i++)
-            {
-                buf[i] = 0;
-            }
             if (Table[0].Enable && (Table[0].Read!=0))
             {
                 Table[0].RtextBox.Text = Table[0].Value.ToString();
@@ -360,13 +352,7 @@ namespace ARM
             Right = isRight2();
             if (Right > 0)
             {
-                byte[] buf = new byte[4];
-                float ParamFromPacket = 0;
                 DateTime TimeFromPacket;
-                for (int i = 0; i < 4; i++)
-                {
-                    buf[i] = 0;
-                }
                 if (Right == 1)         // Если было запрошено Log с текущей даты
                 {
                     // Номер ячейки
@@ -376,9 +362,9 @@ namespace ARM
                     }
                     // The date is BCD year, month and day from 2000, at midnight. Invalid BCD
                     // throws a DateTime exception out of SetPacket.
-                    TimeFromPacket = new DateTime(BcdToByte(Packet[3]) + 2000, (int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]), 0, 0, 0);
+                    TimeFromPacket = new DateTime(BcdToByte(Packet[3]) + 2000, BcdToByte(Packet[4]), BcdToByte(Packet[5]), 0, 0, 0);
                     if (Table[1].Enable) Table[1].Value = TimeFromPacket;
-                    TimeFromPacket = new DateTime(BcdToByte(Packet[6]) + 2000, (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]), (int)BcdToByte(Packet[9]), (int)BcdToByte(Packet[10]), (int)BcdToByte(Packet[11]));
+                    TimeFromPacket = new DateTime(BcdToByte(Packet[6]) + 2000, BcdToByte(Packet[7]), BcdToByte(Packet[8]), BcdToByte(Packet[9]), BcdToByte(Packet[10]), BcdToByte(Packet[11]));
                     if (Table[2].Enable) Table[2].Value = TimeFromPacket;
                     if (Table[3].Enable)
                     {
@@ -392,9 +378,9 @@ namespace ARM
                     {
                         Table[0].Value = Packet[length-length2+1];
                     }
-                    TimeFromPacket = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, (int)BcdToByte(Packet[length - length2 + 4]), (int)BcdToByte(Packet[length - length2 + 5]), 0, 0, 0);
+                    TimeFromPacket = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, BcdToByte(Packet[length - length2 + 4]), BcdToByte(Packet[length - length2 + 5]), 0, 0, 0);
                     if (Table[1].Enable) Table[1].Value = TimeFromPacket;
-                    TimeFromPacket = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, (int)BcdToByte(Packet[length - length2 + 7]), (int)BcdToByte(Packet[length - length2 + 8]), (int)BcdToByte(Packet[length - length2 + 9]), (int)BcdToByte(Packet[length - length2 + 10]), (int)BcdToByte(Packet[length - length2 + 11]));
+                    TimeFromPacket = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, BcdToByte(Packet[length - length2 + 7]), BcdToByte(Packet[length - length2 + 8]), BcdToByte(Packet[length - length2 + 9]), BcdToByte(Packet[length - length2 + 10]), BcdToByte(Packet[length - length2 + 11]));
                     if (Table[2].Enable) Table[2].Value = TimeFromPacket;
                     if (Table[3].Enable)
                     {

@@ -279,8 +279,7 @@ namespace ARM
         // Отобразить информацию в ТаблицеНастроек
         protected override void ShowValues()
         {
-            byte[] buf = new byte[4]; DateTime DT1;
-            for (int i = 0; i < 4; i++) buf[i] = 0;
+            DateTime DT1;
             // Fields are copied to text boxes only when they are enabled and marked readable.
             if (Table[0].Enable && Table[0].Read != 0) { Table[0].RtextBox.Text = Table[0].Value.ToString(); Table[0].RtextBox.Enabled = true; }
             if (Table[1].Enable && Table[1].Read != 0) { Table[1].RtextBox.Text = Convert.ToDateTime(Table[1].Value).ToString("dd.MM.yy"); Table[1].RtextBox.Enabled = true; }
@@ -320,8 +319,7 @@ namespace ARM
             Right = isRight2();
             if (Right > 0)
             {
-                byte[] mass = new byte[4]; double v; DateTime dt;
-                for (int i = 0; i < 4; i++) mass[i] = 0;
+                DateTime dt;
 
 
                 if (Right == 1)
@@ -332,9 +330,9 @@ namespace ARM
                     }
                     // Date bytes are BCD and years are offset from 2000. A reply with an invalid
                     // date throws from the DateTime constructor.
-                    dt = new DateTime(BcdToByte(Packet[3]) + 2000, (int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]));
+                    dt = new DateTime(BcdToByte(Packet[3]) + 2000, BcdToByte(Packet[4]), BcdToByte(Packet[5]));
                     if (Table[1].Enable) Table[1].Value = dt;
-                    dt = new DateTime(BcdToByte(Packet[6]) + 2000, (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]), (int)BcdToByte(Packet[9]), (int)BcdToByte(Packet[10]), (int)BcdToByte(Packet[11]));
+                    dt = new DateTime(BcdToByte(Packet[6]) + 2000, BcdToByte(Packet[7]), BcdToByte(Packet[8]), BcdToByte(Packet[9]), BcdToByte(Packet[10]), BcdToByte(Packet[11]));
                     if (Table[2].Enable) Table[2].Value = dt;
 
                     if (Table[3].Enable)
@@ -353,8 +351,7 @@ namespace ARM
                     {
                         // Byte 29 is whole hours and byte 30 is hundredths, stored in the same
                         // hours.minutes form that MakeReport splits.
-                        v = Convert.ToDouble((BcdToByte(Packet[29])) + BcdToByte(Packet[30]) * 0.01);
-                        Table[8].Value = v;
+                        Table[8].Value = BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01;
                     }
                 }
                 else
@@ -363,9 +360,9 @@ namespace ARM
                     {
                         Table[0].Value = Packet[length - length2 + 1];
                     }
-                    dt = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, (int)BcdToByte(Packet[length - length2 + 4]), (int)BcdToByte(Packet[length - length2 + 5]));
+                    dt = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, BcdToByte(Packet[length - length2 + 4]), BcdToByte(Packet[length - length2 + 5]));
                     if (Table[1].Enable) Table[1].Value = dt;
-                    dt = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, (int)BcdToByte(Packet[length - length2 + 7]), (int)BcdToByte(Packet[length - length2 + 8]), (int)BcdToByte(Packet[length - length2 + 9]), (int)BcdToByte(Packet[length - length2 + 10]), (int)BcdToByte(Packet[length - length2 + 11]));
+                    dt = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, BcdToByte(Packet[length - length2 + 7]), BcdToByte(Packet[length - length2 + 8]), BcdToByte(Packet[length - length2 + 9]), BcdToByte(Packet[length - length2 + 10]), BcdToByte(Packet[length - length2 + 11]));
                     if (Table[2].Enable) Table[2].Value = dt;
 
                     if (Table[3].Enable)

@@ -86,7 +86,7 @@ namespace ARM
                 // reply.
                 try
                 {
-                    dt = new DateTime(BcdToByte(Packet[31]) + 2000, (int)BcdToByte(Packet[32]), (int)BcdToByte(Packet[33]), (int)BcdToByte(Packet[34]), (int)BcdToByte(Packet[35]), (int)BcdToByte(Packet[36]));
+                    dt = new DateTime(BcdToByte(Packet[31]) + 2000, BcdToByte(Packet[32]), BcdToByte(Packet[33]), BcdToByte(Packet[34]), BcdToByte(Packet[35]), BcdToByte(Packet[36]));
                 }
                 catch
                 {

@@ -42,7 +42,7 @@ namespace ARM
                 if (Table[3].Enable) Table[3].Value = GetParamFromPacketIEE(ref Packet, 14);
                 if (Table[4].Enable) Table[4].Value = Convert.ToSingle(Packet[18]);
                 // The BCD year is counted from 2000.
-                DateTime DT1 = new DateTime((int)BcdToByte(Packet[19]) + 2000, (int)BcdToByte(Packet[20]), (int)BcdToByte(Packet[21]), (int)BcdToByte(Packet[22]), (int)BcdToByte(Packet[23]), (int)BcdToByte(Packet[24]));
+                DateTime DT1 = new DateTime(BcdToByte(Packet[19]) + 2000, BcdToByte(Packet[20]), BcdToByte(Packet[21]), BcdToByte(Packet[22]), BcdToByte(Packet[23]), BcdToByte(Packet[24]));
                 if (Table[5].Enable) Table[5].Value = DT1;
                 if (Table[6].Enable) Table[6].Value = DT1;
 

@@ -85,7 +85,7 @@ namespace ARM
                     Table[0].Value = Packet[1];
                 // The fields are BCD-style bytes converted with BcdToByte, and the year is stored
                 // as an offset from 2000. An impossible date throws here.
-                DateTime time = new DateTime((int)BcdToByte(Packet[3])+2000,(int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]), (int)BcdToByte(Packet[6]), (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]));
+                DateTime time = new DateTime(BcdToByte(Packet[3])+2000,BcdToByte(Packet[4]), BcdToByte(Packet[5]), BcdToByte(Packet[6]), BcdToByte(Packet[7]), BcdToByte(Packet[8]));
                 if (Table[2].Enable) 
                     Table[2].Value = time;
                 if (Table[3].Enable) 

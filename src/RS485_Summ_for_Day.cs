@@ -58,19 +58,6 @@ namespace ARM
 
     protected override void ShowValues()
     {
-      byte[] BufByte = new byte[4];
-
-
-      float var_32;
-
-      for (int i = 0; i < 4; i++)
-      {
-        BufByte[i] = 0;
-      }
-
-
-      
-      
       if (Table[0].Enable && Table[0].Read != 0)
       {
         Table[0].RtextBox.Text = Table[0].Value.ToString();
@@ -135,19 +122,7 @@ namespace ARM
       Right = isRight2();
       if (Right > 0)
       {
-
-
-        byte[] BufByte = new byte[4];
-
-        double pre_32;
-
         DateTime Time;
-
-        for (int i = 0; i < 4; i++)
-        {
-          BufByte[i] = 0;
-        }
-
         if (Right == 1)//1 пакет
         {
           if (Table[0].Enable)
@@ -185,8 +160,8 @@ namespace ARM
           }
 
           if (Table[8].Enable)
-          { pre_32 = BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01;
-            Table[8].Value = pre_32;
+          {
+            Table[8].Value = BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01;
           }
       }
         else//2 пакет 
@@ -259,8 +234,6 @@ namespace ARM
 
       byte[] p = new byte[_LengthOfRead];
       byte crc = 0;
-      DateTime Time;
-      Time = new DateTime();
       isRead = false;
       p[0] = CommandForRead;
 
@@ -285,7 +258,7 @@ namespace ARM
 
       for(int i = 0; i < _LengthOfRead - 1; i++)
       {
-        crc += (byte)p[i];
+        crc += p[i];
       }
       crc = (byte)~crc;
       crc++;

@@ -260,7 +260,6 @@ namespace ARM
 				for(int i=0; i<24;i++)
 				{
 					//Qn
-					for (int i1=0;i1<4;i1++) Buf2[i1]=Packet[Start+i*10+i1];
 					Buf[i*5] = GetParamFromPacketIEE(ref Packet, Start+i*10);
 					for (int i1=0;i1<4;i1++) Buf2[i1]=0;
 					// Byte 4 holds the sign in its top bit and BCD tens and units in the two lower
@@ -290,12 +289,6 @@ namespace ARM
 		}
 		protected override void ShowValues()
 		{
-			byte[] Buf;
-			Buf = new byte[4];
-			for (int i=0;i<4;i++)
-			{
-				Buf[i]=0;
-			}
 			if (Table[0].Enable && Table[0].Read!=0)
 			{
 				Table[0].RtextBox.Text = Table[0].Value.ToString();
@@ -337,14 +330,7 @@ namespace ARM
 			Right = isRight2();
 			if (Right>0)
 			{
-				byte[] Buf;
-				Buf = new byte[4];
-				float counter=0;
 				DateTime dt;
-				for (int i=0;i<4;i++)
-				{
-					Buf[i]=0;
-				}
 				if (Right == 1)
 				{
 			if (Table[0].Enable)
@@ -353,9 +339,9 @@ namespace ARM
 			}
 			// Dates arrive as BCD with a two-digit year offset from 2000; an invalid date throws
 			// out of SetPacket.
-			dt = new DateTime(BcdToByte(Packet[3])+2000, (int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]),0,0,0);
+			dt = new DateTime(BcdToByte(Packet[3])+2000, BcdToByte(Packet[4]), BcdToByte(Packet[5]),0,0,0);
 					if (Table[1].Enable) Table[1].Value = dt;
-			dt = new DateTime(BcdToByte(Packet[6])+2000, (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]),(int)BcdToByte(Packet[9]),(int)BcdToByte(Packet[10]),(int)BcdToByte(Packet[11]));
+			dt = new DateTime(BcdToByte(Packet[6])+2000, BcdToByte(Packet[7]), BcdToByte(Packet[8]),BcdToByte(Packet[9]),BcdToByte(Packet[10]),BcdToByte(Packet[11]));
 					if (Table[2].Enable) Table[2].Value = dt; 
 			if (Table[3].Enable)
 			{
@@ -370,9 +356,9 @@ namespace ARM
 						// offsets counted from length-length2.
 						Table[0].Value = Packet[length-length2+1];
 			}
-			dt = new DateTime(BcdToByte(Packet[length-length2+3])+2000, (int)BcdToByte(Packet[length-length2+4]), (int)BcdToByte(Packet[length-length2+5]),0,0,0);
+			dt = new DateTime(BcdToByte(Packet[length-length2+3])+2000, BcdToByte(Packet[length-length2+4]), BcdToByte(Packet[length-length2+5]),0,0,0);
 					if (Table[1].Enable) Table[1].Value = dt;
-			dt = new DateTime(BcdToByte(Packet[length-length2+6])+2000, (int)BcdToByte(Packet[length-length2+7]), (int)BcdToByte(Packet[length-length2+8]),(int)BcdToByte(Packet[length-length2+9]),(int)BcdToByte(Packet[length-length2+10]),(int)BcdToByte(Packet[length-length2+11]));
+			dt = new DateTime(BcdToByte(Packet[length-length2+6])+2000, BcdToByte(Packet[length-length2+7]), BcdToByte(Packet[length-length2+8]),BcdToByte(Packet[length-length2+9]),BcdToByte(Packet[length-length2+10]),BcdToByte(Packet[length-length2+11]));
 					if (Table[2].Enable) Table[2].Value = dt; 
 			if (Table[3].Enable)
 			{

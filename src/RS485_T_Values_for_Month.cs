@@ -380,11 +380,6 @@ namespace ARM
         //Отображает данные по почасам за месяц и создаёт отчёт
         protected override void ShowValues()
         {
-            byte[] Z = new byte[4];
-            Z[0] = 0;
-            Z[1] = 0;
-            Z[2] = 0;
-            Z[3] = 0;
             if (Table[0].Enable && Table[0].Read != 0)
             {
                 Table[0].RtextBox.Text = Table[0].Value.ToString();
@@ -457,12 +452,6 @@ namespace ARM
             Right = isRight2();
             if (Right > 0)
             {
-                byte[] Z = new byte[4];
-                double v = 0;
-                Z[0] = 0;
-                Z[1] = 0;
-                Z[2] = 0;
-                Z[3] = 0;
                 DateTime time;
                 if (Right == 1)//Тип 1
                 {
@@ -475,9 +464,9 @@ namespace ARM
                     // The year, month and day bytes go through BcdToByte, and the year is stored as
                     // an offset from 2000. A field out of range makes the DateTime constructor
                     // throw.
-                    time = new DateTime(BcdToByte(Packet[3])+2000,(int)BcdToByte(Packet[4]),(int)BcdToByte(Packet[5]),0,0,0);
+                    time = new DateTime(BcdToByte(Packet[3])+2000,BcdToByte(Packet[4]),BcdToByte(Packet[5]),0,0,0);
                     if(Table[1].Enable)Table[1].Value = time;
-                    time = new DateTime(BcdToByte(Packet[6]) + 2000, (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]), (int)BcdToByte(Packet[9]), (int)BcdToByte(Packet[10]), (int)BcdToByte(Packet[11]));
+                    time = new DateTime(BcdToByte(Packet[6]) + 2000, BcdToByte(Packet[7]), BcdToByte(Packet[8]), BcdToByte(Packet[9]), BcdToByte(Packet[10]), BcdToByte(Packet[11]));
                     if (Table[2].Enable) Table[2].Value = time;
                     if (Table[3].Enable)
                     {
@@ -496,8 +485,7 @@ namespace ARM
                     {
                         // Hours plus minutes/100 gives the hours.minutes form that the report
                         // splits apart again. For example, 7 and 45 give 7.45.
-                        v = Convert.ToDouble(BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01);
-                        Table[8].Value = v;
+                        Table[8].Value = BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01;
                     }
                 }
                 else//Тип 2
@@ -509,9 +497,9 @@ namespace ARM
 						// by length - length2 = 18.
 						Table[0].Value = Packet[length - length2  + 1];
                     }
-                    time = new DateTime(BcdToByte(Packet[length - length2  + 3]) + 2000, (int)BcdToByte(Packet[length - length2 + 4]), (int)BcdToByte(Packet[length - length2 + 5]),0,0,0);
+                    time = new DateTime(BcdToByte(Packet[length - length2  + 3]) + 2000, BcdToByte(Packet[length - length2 + 4]), BcdToByte(Packet[length - length2 + 5]),0,0,0);
                     if (Table[1].Enable) Table[1].Value = time;
-                    time = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, (int)BcdToByte(Packet[length - length2 + 7]), (int)BcdToByte(Packet[length - length2 + 8]), (int)BcdToByte(Packet[length - length2 + 9]), (int)BcdToByte(Packet[length - length2 + 10]), (int)BcdToByte(Packet[length - length2 + 11]));
+                    time = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, BcdToByte(Packet[length - length2 + 7]), BcdToByte(Packet[length - length2 + 8]), BcdToByte(Packet[length - length2 + 9]), BcdToByte(Packet[length - length2 + 10]), BcdToByte(Packet[length - length2 + 11]));
                     if (Table[2].Enable) Table[2].Value = time;
                     if (Table[3].Enable)
                     {

@@ -48,12 +48,6 @@ namespace ARM
         //Отображает значения из таблицы в полях ввода
         protected override void ShowValues()
         {
-            byte[] Z = new byte[4];
-            float v = 0;
-            Z[0] = 0;
-            Z[1] = 0;
-            Z[2] = 0;
-            Z[3] = 0;
             if (Table[0].Enable) Table[0].RtextBox.Enabled = true;
             if (Table[1].Enable && Table[1].Read != 0)
             {
@@ -102,13 +96,7 @@ namespace ARM
             Right = isRight2();
             if (Right > 0)
             {
-                byte[] Z = new byte[4];
-                double v = 0;
                 double summ=0;
-                Z[0] = 0;
-                Z[1] = 0;
-                Z[2] = 0;
-                Z[3] = 0;
                 DateTime time;
                 if (Right == 1)//Тип 1
                 {
@@ -117,7 +105,7 @@ namespace ARM
                         Table[1].Value = Packet[1];
                     }
                    
-                    time = new DateTime(BcdToByte(Packet[3]) + 2000, (int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]), (int)BcdToByte(Packet[6]), (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]));
+                    time = new DateTime(BcdToByte(Packet[3]) + 2000, BcdToByte(Packet[4]), BcdToByte(Packet[5]), BcdToByte(Packet[6]), BcdToByte(Packet[7]), BcdToByte(Packet[8]));
                     if(Table[2].Enable)Table[2].Value = time;
 
                     // All value rows are cleared first, so disabled rows add 0 to the weighted sum
@@ -149,7 +137,7 @@ namespace ARM
 						
 						Table[1].Value = Packet[length - length2  + 1];
                     }
-                    time = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, (int)BcdToByte(Packet[length - length2 + 4]), (int)BcdToByte(Packet[length - length2 + 5]), (int)BcdToByte(Packet[length - length2 + 6]), (int)BcdToByte(Packet[length - length2 + 7]), (int)BcdToByte(Packet[length - length2 + 8]));
+                    time = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, BcdToByte(Packet[length - length2 + 4]), BcdToByte(Packet[length - length2 + 5]), BcdToByte(Packet[length - length2 + 6]), BcdToByte(Packet[length - length2 + 7]), BcdToByte(Packet[length - length2 + 8]));
                     if(Table[2].Enable)Table[2].Value = time;
                     if (Table[3].Enable)
                     {

@@ -101,7 +101,7 @@ namespace ARM
         private void MakeReport()
         {
             DateTime dt = DateTime.Now;
-            object[] mass;
+            object[] values;
             byte h = 0;
             byte k = 0;
             string s = "", t = "";
@@ -138,39 +138,39 @@ namespace ARM
 
                 if (MassOfObjects[0].IsRead)
                 {
-                    mass = MassOfObjects[0].GetValues();
-                    w.WriteLine("Дон-Турбо" + "\t" + "Серийный номер ПП:" + "\t" + mass[1].ToString());
+                    values = MassOfObjects[0].GetValues();
+                    w.WriteLine("Дон-Турбо" + "\t" + "Серийный номер ПП:" + "\t" + values[1].ToString());
                 }
                 w.WriteLine("-------------------------------------------------------------------------------------------------------------------------");
                 if (MassOfObjects[1].IsRead)
                 {
-                    mass = MassOfObjects[1].GetValues();
-                    if (mass != null)
+                    values = MassOfObjects[1].GetValues();
+                    if (values != null)
                     {
-                        w.WriteLine("Состав газа,%" + "\t\t\t" + "Метан " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(mass[3]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Этан " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(mass[4]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Пропан    " + "\t" + "--" + "\t\t" + Convert.ToDouble(mass[5]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Бутан     " + "\t" + "--" + "\t\t" + Convert.ToDouble(mass[6]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Пентан    " + "\t" + "--" + "\t\t" + Convert.ToDouble(mass[7]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Азот " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(mass[8]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "СО2 "  + "\t\t" + "--" + "\t\t" + Convert.ToDouble(mass[9]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Кислород " + "\t" + "--" + "\t\t" + Convert.ToDouble(mass[10]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Плотность " + "\t" + "--" + "\t\t" + Convert.ToDouble(mass[11]).ToString(Format2));
+                        w.WriteLine("Состав газа,%" + "\t\t\t" + "Метан " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[3]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Этан " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[4]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Пропан    " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[5]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Бутан     " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[6]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Пентан    " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[7]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Азот " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[8]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "СО2 "  + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[9]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Кислород " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[10]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Плотность " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[11]).ToString(Format2));
                         w.WriteLine("-------------------------------------------------------------------------------------------------------------------------");
                     }
                 }
                 if (MassOfObjects[2].IsRead)
                 {
-                    mass = MassOfObjects[2].GetValues();
-                    if (mass != null)
+                    values = MassOfObjects[2].GetValues();
+                    if (values != null)
                     {
-                        w.WriteLine("Договорные значения:     " + "\t" + "Qmin,м3/ч  " + "\t\t\t" + Convert.ToDouble(mass[1]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Qmax,м3 /ч" + "\t\t\t" + Convert.ToDouble(mass[2]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Qотс,м3 /ч" + "\t\t\t" + Convert.ToDouble(mass[3]).ToString(Format2));
+                        w.WriteLine("Договорные значения:     " + "\t" + "Qmin,м3/ч  " + "\t\t\t" + Convert.ToDouble(values[1]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Qmax,м3 /ч" + "\t\t\t" + Convert.ToDouble(values[2]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Qотс,м3 /ч" + "\t\t\t" + Convert.ToDouble(values[3]).ToString(Format2));
                         w.WriteLine("");
-                        w.WriteLine("\t\t\t\t" + "Расход при НС, м3/ч " + "\t\t " + Convert.ToDouble(mass[4]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Расход при Q<Qmin, м3/ч " + "\t " + Convert.ToDouble(mass[5]).ToString(Format2));
-                        w.WriteLine("\t\t\t\t" + "Расход при P<Pотс, м3/ч " + "\t " + Convert.ToDouble(mass[6]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Расход при НС, м3/ч " + "\t\t " + Convert.ToDouble(values[4]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Расход при Q<Qmin, м3/ч " + "\t " + Convert.ToDouble(values[5]).ToString(Format2));
+                        w.WriteLine("\t\t\t\t" + "Расход при P<Pотс, м3/ч " + "\t " + Convert.ToDouble(values[6]).ToString(Format2));
                     }
                 }
                 try
@@ -185,8 +185,7 @@ namespace ARM
                 w.WriteLine("-------------------------------------------------------------------------------------------------------------------------");
                 w.WriteLine("|    Время \t|     Qн,м3 \t|\tT,C \t|\tP,МПа \t|  НС-Тнс,ч:м \t|");
                 w.WriteLine("-------------------------------------------------------------------------------------------------------------------------");
-                // this.mass is the decoded hourly array. The local mass above holds sub-parameter
-                // values. Only the this. prefix tells the two apart.
+                // this.mass is the decoded hourly array; values holds the sub-parameter values.
                 if (this.mass != null)
                 {
                     // The hour label is shifted by the day-start hour h. For example, with h = 10,
@@ -229,20 +228,20 @@ namespace ARM
                 w.WriteLine("-------------------------------------------------------------------------------------------------------------------------");
                 if (MassOfObjects[3].IsRead)
                 {
-                    mass = MassOfObjects[3].GetValues();
+                    values = MassOfObjects[3].GetValues();
                     // Totals are read up to index 8, but only length > 4 is checked. A shorter
                     // array ends up in the outer catch.
-                    if (mass != null && mass.Length > 4)
+                    if (values != null && values.Length > 4)
                     {
                         s = "|   Сумма\t|";
-                        if (Convert.ToDouble(mass[4]).ToString(Format).Length < 7)
-                            s = s + "\t" + Convert.ToDouble(mass[4]).ToString(Format) + "\t" + "|\t\t|\t\t|";
+                        if (Convert.ToDouble(values[4]).ToString(Format).Length < 7)
+                            s = s + "\t" + Convert.ToDouble(values[4]).ToString(Format) + "\t" + "|\t\t|\t\t|";
                         else
-                            s = s + Convert.ToDouble(mass[4]).ToString(Format) + "\t" + "|\t\t|\t\t|";
+                            s = s + Convert.ToDouble(values[4]).ToString(Format) + "\t" + "|\t\t|\t\t|";
                         // Abnormal-state time is printed as whole hours, a colon, then the
                         // fractional part times 100. For example, 3.25 prints as "3:25" and 3.05 as
                         // "3:05".
-                        t = ((int)Math.Floor(Convert.ToDouble(mass[8]))).ToString() + ":" + Convert.ToInt32(((Convert.ToDouble(mass[8]) - Math.Floor(Convert.ToDouble(mass[8]))) * 100)).ToString("00");
+                        t = ((int)Math.Floor(Convert.ToDouble(values[8]))).ToString() + ":" + Convert.ToInt32(((Convert.ToDouble(values[8]) - Math.Floor(Convert.ToDouble(values[8]))) * 100)).ToString("00");
                         
                         if (t.Length < 7)
                             s = s + "\t" + t + "\t" + "|";
@@ -250,20 +249,20 @@ namespace ARM
                             s = s + t + "\t" + "|";
                         w.WriteLine(s);
                         s = "|   Среднее\t|\t\t|";
-                        if (Convert.ToDouble(mass[5]).ToString(Format).Length < 7)
-                            s = s + "\t" + Convert.ToDouble(mass[5]).ToString(Format) + "\t" + "|";
+                        if (Convert.ToDouble(values[5]).ToString(Format).Length < 7)
+                            s = s + "\t" + Convert.ToDouble(values[5]).ToString(Format) + "\t" + "|";
                         else
-                            s = s + Convert.ToDouble(mass[5]).ToString(Format) + "\t" + "|";
-                        if (Convert.ToDouble(mass[6]).ToString(Format).Length < 7)
-                            s = s + "\t" + Convert.ToDouble(mass[6]).ToString(Format) + "\t" + "|\t\t|";
+                            s = s + Convert.ToDouble(values[5]).ToString(Format) + "\t" + "|";
+                        if (Convert.ToDouble(values[6]).ToString(Format).Length < 7)
+                            s = s + "\t" + Convert.ToDouble(values[6]).ToString(Format) + "\t" + "|\t\t|";
                         else
-                            s = s + Convert.ToDouble(mass[6]).ToString(Format) + "\t" + "|\t\t|";
+                            s = s + Convert.ToDouble(values[6]).ToString(Format) + "\t" + "|\t\t|";
                         w.WriteLine(s);
                         s = "|   Qвос   \t|";
-                        if (Convert.ToDouble(mass[7]).ToString(Format).Length < 7)
-                            s = s + "\t" + Convert.ToDouble(mass[7]).ToString(Format) + "\t" + "|\t\t|\t\t|\t\t|";
+                        if (Convert.ToDouble(values[7]).ToString(Format).Length < 7)
+                            s = s + "\t" + Convert.ToDouble(values[7]).ToString(Format) + "\t" + "|\t\t|\t\t|\t\t|";
                         else
-                            s = s + Convert.ToDouble(mass[7]).ToString(Format) + "\t" + "|\t\t|\t\t|\t\t|";
+                            s = s + Convert.ToDouble(values[7]).ToString(Format) + "\t" + "|\t\t|\t\t|\t\t|";
                         w.WriteLine(s);
                     }
                     else
@@ -331,7 +330,6 @@ namespace ARM
             {
                 for (int i = 0; i < 24; i++)
                 {
-                    for (int j = 0; j < 4; j++) b[j] = Packet[Start + i * 10 + j];
                     MyArr[i * 5] = GetParamFromPacketIEE(ref Packet, Start + i * 10);
                     for (int j = 0; j < 4; j++) b[j] = 0;
                     // Bit 7 of byte 4 is the temperature sign. Bits 6-4 give the tens digit, bits
@@ -370,13 +368,6 @@ namespace ARM
         /// </summary>
         protected override void ShowValues()
         {
-            //Значения параметра
-            byte[] MyIEEVal = new byte[4];
-            //Обнуляем массив IEEVal
-            for (int i = 0; i < 4; i++)
-            {
-                MyIEEVal[i] = 0;
-            }
             //Выводим полученные значения на экран
             if (Table[0].Enable && Table[0].Read != 0)
             {
@@ -425,15 +416,7 @@ namespace ARM
             Right = isRight2();
             if (Right > 0)
             {
-                //Значения параметра
-                byte[] MyIEEVal = new byte[4];
-                
-                float answ = 0;//вспомогательная переменная
                 DateTime dt;
-                for (int i = 0; i < 4; i++)
-                {
-                    MyIEEVal[i] = 0;
-                }
                 if (Right == 1)
                 {
                     if (Table[0].Enable)
@@ -443,9 +426,9 @@ namespace ARM
                     // Date fields pass through BcdToByte before use. The year is stored as an
                     // offset from 2000. If the decoded values fall outside DateTime's range, the
                     // constructor throws.
-                    dt = new DateTime(BcdToByte( Packet[3]) + 2000, (int)BcdToByte(Packet[4]), (int)BcdToByte(Packet[5]));
+                    dt = new DateTime(BcdToByte( Packet[3]) + 2000, BcdToByte(Packet[4]), BcdToByte(Packet[5]));
                     if (Table[1].Enable) Table[1].Value = dt;//начало суток
-                    dt = new DateTime(BcdToByte(Packet[6]) + 2000, (int)BcdToByte(Packet[7]), (int)BcdToByte(Packet[8]), (int)BcdToByte(Packet[9]), (int)BcdToByte(Packet[10]), (int)BcdToByte(Packet[11]));
+                    dt = new DateTime(BcdToByte(Packet[6]) + 2000, BcdToByte(Packet[7]), BcdToByte(Packet[8]), BcdToByte(Packet[9]), BcdToByte(Packet[10]), BcdToByte(Packet[11]));
                     if (Table[2].Enable) Table[2].Value = dt;//время пакета
                     if (Table[3].Enable)
                     {
@@ -460,9 +443,9 @@ namespace ARM
                     {
                         Table[0].Value = Packet[length - length2 + 1];//кодировка
                     }
-                    dt = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, (int)BcdToByte(Packet[length - length2 + 4]), (int)BcdToByte(Packet[length - length2 + 5]));
+                    dt = new DateTime(BcdToByte(Packet[length - length2 + 3]) + 2000, BcdToByte(Packet[length - length2 + 4]), BcdToByte(Packet[length - length2 + 5]));
                     if (Table[1].Enable) Table[1].Value = dt;//начало суток
-                    dt = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, (int)BcdToByte(Packet[length - length2 + 7]), (int)BcdToByte(Packet[length - length2 + 8]), (int)BcdToByte(Packet[length - length2 + 9]), (int)BcdToByte(Packet[length - length2 + 10]), (int)BcdToByte(Packet[length - length2 + 11]));
+                    dt = new DateTime(BcdToByte(Packet[length - length2 + 6]) + 2000, BcdToByte(Packet[length - length2 + 7]), BcdToByte(Packet[length - length2 + 8]), BcdToByte(Packet[length - length2 + 9]), BcdToByte(Packet[length - length2 + 10]), BcdToByte(Packet[length - length2 + 11]));
                     if (Table[2].Enable) Table[2].Value = dt;//время пакета
                     if (Table[3].Enable)
                     {
@@ -544,7 +527,7 @@ namespace ARM
                 {
                     // The daily totals object must be asked for the same day as the hourly data,
                     // so its date is refreshed from CurrDay right before its request is built.
-                    if (MassOfObjects[Current] == (RS485)PointToSummForDay) PointToSummForDay.SetTime = CurrDay;
+                    if (MassOfObjects[Current] == PointToSummForDay) PointToSummForDay.SetTime = CurrDay;
                     // The expected reply length comes from the sub-parameter, so the caller reads
                     // the right number of bytes for whichever request is outgoing.
                     _LengthOfRead = MassOfObjects[Current].LengthOfRead;
@@ -576,7 +559,7 @@ namespace ARM
             else MyArrBuf[1] = 0xFF;
             if (Table[1].Enable)
             {
-                dt = (this.CurrDay);
+                dt = this.CurrDay;
             }
             else dt = DateTime.Now;
             // The year is sent as an offset from 2000, so only years 2000-2255 fit in the byte.

@@ -377,12 +377,6 @@ namespace ARM
             Right = isRight2();
             if (Right > 0)
             {
-                byte[] AbonentNumber = new byte[4];
-                double TermAddon = 0;
-                for (int i = 0; i < 4; i++)
-                {
-                    AbonentNumber[i] = 0;
-                }
                 if (Right == 1)
                 {
                     if (Table[0].Enable)
@@ -421,8 +415,7 @@ namespace ARM
 
                         // Seconds are held in the integer part and hundredths in the fraction. For
                         // example, bytes 12 and 5 give 12.05.
-                        TermAddon = Convert.ToDouble(BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01); // секунды и сотые сек. 
-                        Table[8].Value = TermAddon;
+                        Table[8].Value = BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01; // секунды и сотые сек. 
                     }
                 }
                 else 
@@ -460,11 +453,6 @@ namespace ARM
         }
         protected override void ShowValues()
         {
-            byte[] AbonentNumber = new byte[4];
-            for (int i = 0; i < 4; i++)
-            {
-                AbonentNumber[i] = 0;
-            }
             if (Table[0].Enable && Table[0].Read != 0)
             {
                 Table[0].RtextBox.Text = Table[0].Value.ToString();
