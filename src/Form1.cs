@@ -157,7 +157,7 @@ namespace ARM
 			Flag=false;
 			try
 			{
-			object[] ValMass=new object[MassRS[0][0].Length] ;
+			object[] ValMass;
 			int n=0;
 			for (int i=0;i<MassRS[0].Length;i++)
 			{
@@ -681,12 +681,8 @@ namespace ARM
 			
 			if(File.Exists(SvP.ManualPP))
 			{
-				string s;
-				string[] Lines=Lines_Man9b;
-				
-				foreach(string l in Lines)
+				foreach(string s in Lines_Man9b)
 				{
-					s=l;
 					if(s.IndexOf('{')==0)if(Convert.ToInt32(s.Substring(1,s.IndexOf('}')-1))==N)return s;
 				}
 			}
@@ -784,7 +780,6 @@ namespace ARM
 		{
 			int n;
 			string s;
-			RS485[] MassTemp=null;
 			
 			if(SvP.ShowCommands)GB.Text=GB.Text+" ("+MassRS[Tabs][AmObj].CommandForRead+")";
 			while(q<Lines_Settings.Length&&(String.Compare(Lines_Settings[q],0,"[",0,1)!=0))
@@ -1033,47 +1028,47 @@ namespace ARM
 						break;
 						case "29":
 							MassRS[Tabs][AmObj]=new RS485_Diametr_Truby();
-							MassRS[Tabs][AmObj].CanWrite=false;;
+							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
 					    case "29_L":
 							MassRS[Tabs][AmObj]=new RS485_Diametr_Truby();
-							MassRS[Tabs][AmObj].CanWrite=false;;
+							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
 						case "0x1F":
 							MassRS[Tabs][AmObj]=new RS485_GFG_Ser_Numb();
-							MassRS[Tabs][AmObj].CanWrite=false;;
+							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
 						case "31":
 							MassRS[Tabs][AmObj]=new RS485_5b();
-							MassRS[Tabs][AmObj].CanWrite=false;;
+							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
 						case "0x25":
 							MassRS[Tabs][AmObj]=new RS485_GFG_Date_Proizv();
-							MassRS[Tabs][AmObj].CanWrite=false;;
+							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
 						case "37":
 							MassRS[Tabs][AmObj]=new RS485_5b_2();
-							MassRS[Tabs][AmObj].CanWrite=false;;
+							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
 						case "40":
 							MassRS[Tabs][AmObj]=new RS485_CurValues();
-							MassRS[Tabs][AmObj].CanWrite=false;;
+							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
 					    case "40_L":
 							MassRS[Tabs][AmObj]=new RS485_CurValues();
-							MassRS[Tabs][AmObj].CanWrite=false;;
+							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
 					    case "40_T":
 							MassRS[Tabs][AmObj]=new RS485_CurValues();
-							MassRS[Tabs][AmObj].CanWrite=false;;
+							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
 						 case "0x29":
@@ -1178,7 +1173,7 @@ namespace ARM
 						break;
 						case "101":
 							MassRS[Tabs][AmObj]=new RS485_Mgn_New();
-							MassRS[Tabs][AmObj].CanWrite=false;;
+							MassRS[Tabs][AmObj].CanWrite=false;
 							MassRS[Tabs][AmObj].Name=Find(s1,-1);
 						break;
 						// Group codes not listed above are treated as 9-byte protocol groups.

@@ -3,7 +3,7 @@ using System;
 namespace ARM
 {
 	/// <summary>
-	/// Summary description for RS485_D_Sostav.
+	/// Dynamic gas composition: the channel, eight components and the density computed from them.
 	/// </summary>
 	internal class RS485_Din_Sostav : RS485
 	{

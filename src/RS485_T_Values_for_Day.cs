@@ -234,7 +234,7 @@ namespace ARM
 			TextBox TB = new TextBox();
 			// Sub-objects are polled in this order before the hourly request itself: serial
 			// number, gas composition, contract ranges, then the daily sums.
-			MassOfObjects = new RS485[4];
+			MassOfObjects = new RS485[N];
 			MassOfObjects[0]=new RS485_5b_2();
 			MassOfObjects[1]=new RS485_Telemetr_Sostav();
 			MassOfObjects[2]=new RS485_Diapasony();

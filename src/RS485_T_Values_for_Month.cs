@@ -68,7 +68,7 @@ namespace ARM
             // every sub-object. Their on-screen output goes there, and their values are taken back
             // later through GetValues.
             TextBox tb = new TextBox();
-            MassOfObjects = new RS485[3];
+            MassOfObjects = new RS485[N];
             MassOfObjects[0] = new RS485_5b_2();
             MassOfObjects[1] = new RS485_Telemetr_Sostav();
             MassOfObjects[2] = new RS485_Diapasony();

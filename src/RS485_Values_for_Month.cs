@@ -138,7 +138,7 @@ namespace ARM
         private void MakeObjects()
         {
             TextBox box = new TextBox();
-            MassOfObjects = new RS485[3];
+            MassOfObjects = new RS485[N];
             MassOfObjects[0] = new RS485_5b_2();
             MassOfObjects[1] = new RS485_Telemetr_Sostav();
             MassOfObjects[2] = new RS485_Diapasony();
