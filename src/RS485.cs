@@ -342,8 +342,7 @@ namespace ARM
         /// </summary>
         protected void ToPC(ref byte[] In)
         {
-            byte b = In[2];
-            b = In[0];
+            byte b = In[0];
             In[0] = In[3];
             In[3] = b;
             b = In[1];
@@ -422,8 +421,7 @@ namespace ARM
         /// </summary>
         protected void SetParamToPacketIEE(ref byte[] Packet, int offset, float Fl)
         {
-            var sing = new byte[4];
-            sing = BitConverter.GetBytes(Fl);
+            var sing = BitConverter.GetBytes(Fl);
             for (var i = 0; i < 4; i++)
             {
                 Packet[offset + i] = sing[3 - i];

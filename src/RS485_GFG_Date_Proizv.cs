@@ -59,10 +59,10 @@ namespace ARM
         {
           // Byte order is day, month, century, year, e.g. 15 03 20 24 gives 15.03.2024.
           // An unset or invalid date is not taken.
-          DateTime ff;
-          try { ff = new DateTime(BcdToByte(Packet[4]) * 100 + BcdToByte(Packet[5]), BcdToByte(Packet[3]), BcdToByte(Packet[2])); }
+          DateTime date;
+          try { date = new DateTime(BcdToByte(Packet[4]) * 100 + BcdToByte(Packet[5]), BcdToByte(Packet[3]), BcdToByte(Packet[2])); }
           catch { return false; }
-          Table[StartNumber].Value = ff;
+          Table[StartNumber].Value = date;
           
         }
 
@@ -79,8 +79,7 @@ namespace ARM
     {
       byte[] p = new byte[_LengthOfWrite];
       byte crc = 0;
-      DateTime pre;
-      pre = new DateTime();
+      DateTime date;
       p[0] = channelNumber;
       p[1] = CommandForWrite;
       for (int i = 2; i < 8; i++)
@@ -95,17 +94,17 @@ namespace ARM
       try
       {
         // Text that cannot be parsed as a date falls back to the current date.
-        pre = Convert.ToDateTime(Table[1].WtextBox.Text);
+        date = Convert.ToDateTime(Table[1].WtextBox.Text);
       }
       catch
       {
-        pre = DateTime.Now;
+        date = DateTime.Now;
       }
-      p[8] = ByteToBcd((byte)(pre.Day));
-      p[9] = ByteToBcd((byte)(pre.Month));
+      p[8] = ByteToBcd((byte)(date.Day));
+      p[9] = ByteToBcd((byte)(date.Month));
       // The year is split into century and year-in-century, e.g. 2024 gives 20 and 24.
-      p[10] = ByteToBcd((byte)(pre.Year / 100));
-      p[11] = ByteToBcd((byte)(pre.Year % 100));
+      p[10] = ByteToBcd((byte)(date.Year / 100));
+      p[11] = ByteToBcd((byte)(date.Year % 100));
 
 
       for (int i = 0; i < _LengthOfWrite - 1; i++)
