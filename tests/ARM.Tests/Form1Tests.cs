@@ -8,8 +8,8 @@ using Xunit;
 
 namespace ARM.Tests
 {
-    /// <summary>The operator's jobs through Form1's own controls.</summary>
-    public class JobTests
+    /// <summary>What the operator does, through Form1's own controls.</summary>
+    public class Form1Tests
     {
         const string Unregistered = "Ваше устройство не зарегистрировано в системе!";
 
