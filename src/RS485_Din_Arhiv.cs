@@ -123,8 +123,8 @@ namespace ARM
             Boolean b = false;
             int h1, m1, h2, m2;
             h1 = m1 = h2 = m2 = 0;
-            String l1 = "N2";
-            String l2 = "F04";
+            String Format = "N2";
+            String Format2 = "F04";
             StreamWriter sw = null;
             try
             {
@@ -147,15 +147,15 @@ namespace ARM
                     values = MassOfObjects[1].GetValues();
                     if (values != null)
                     {
-                        sw.WriteLine("Состав газа,%" + "\t\t\t" + "Метан " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[2]).ToString(l2));
-                        sw.WriteLine("\t\t\t\t" + "Этан " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[3]).ToString(l2));
-                        sw.WriteLine("\t\t\t\t" + "Пропан    " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[4]).ToString(l2));
-                        sw.WriteLine("\t\t\t\t" + "Бутан     " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[5]).ToString(l2));
-                        sw.WriteLine("\t\t\t\t" + "Пентан    " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[6]).ToString(l2));
-                        sw.WriteLine("\t\t\t\t" + "Азот " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[7]).ToString(l2));
-                        sw.WriteLine("\t\t\t\t" + "СО2 " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[8]).ToString(l2));
-                        sw.WriteLine("\t\t\t\t" + "Кислород " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[9]).ToString(l2));
-                        sw.WriteLine("\t\t\t\t" + "Плотность " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[10]).ToString(l2));
+                        sw.WriteLine("Состав газа,%" + "\t\t\t" + "Метан " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[2]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Этан " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[3]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Пропан    " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[4]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Бутан     " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[5]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Пентан    " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[6]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Азот " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[7]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "СО2 " + "\t\t" + "--" + "\t\t" + Convert.ToDouble(values[8]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Кислород " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[9]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Плотность " + "\t" + "--" + "\t\t" + Convert.ToDouble(values[10]).ToString(Format2));
                         sw.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
                     }
                 }
@@ -165,7 +165,7 @@ namespace ARM
                     values = MassOfObjects[2].GetValues();
                     if (values != null)
                     {
-                        sw.WriteLine("\t\t\t\t" + "Диаметр,м: \t\t\t" + Convert.ToDouble(values[2]).ToString(l1));
+                        sw.WriteLine("\t\t\t\t" + "Диаметр,м: \t\t\t" + Convert.ToDouble(values[2]).ToString(Format));
                     }
                 }
                 if (MassOfObjects[3].IsRead)
@@ -173,13 +173,13 @@ namespace ARM
                     values = MassOfObjects[3].GetValues();
                     if (values != null)
                     {
-                        sw.WriteLine("\t\t\t\t" + "Qmin,м3/ч " + "\t\t\t" + Convert.ToDouble(values[2]).ToString(l1));
-                        sw.WriteLine("\t\t\t\t" + "Qmax,м3/ч " + "\t\t\t" + Convert.ToDouble(values[3]).ToString(l1));
-                        sw.WriteLine("\t\t\t\t" + "Qотс,м3/ч " + "\t\t\t" + Convert.ToDouble(values[4]).ToString(l1));
+                        sw.WriteLine("\t\t\t\t" + "Qmin,м3/ч " + "\t\t\t" + Convert.ToDouble(values[2]).ToString(Format));
+                        sw.WriteLine("\t\t\t\t" + "Qmax,м3/ч " + "\t\t\t" + Convert.ToDouble(values[3]).ToString(Format));
+                        sw.WriteLine("\t\t\t\t" + "Qотс,м3/ч " + "\t\t\t" + Convert.ToDouble(values[4]).ToString(Format));
                         sw.WriteLine("");
-                        sw.WriteLine("\t\t\t\t" + "Расход при НС, м3/ч " + "\t\t" + Convert.ToDouble(values[5]).ToString(l1));
-                        sw.WriteLine("\t\t\t\t" + "Расход при Q<Qmin, м3/ч " + "\t" + Convert.ToDouble(values[6]).ToString(l1));
-                        sw.WriteLine("\t\t\t\t" + "Расход при P<Pотс, м3/ч " + "\t" + Convert.ToDouble(values[7]).ToString(l1));
+                        sw.WriteLine("\t\t\t\t" + "Расход при НС, м3/ч " + "\t\t" + Convert.ToDouble(values[5]).ToString(Format));
+                        sw.WriteLine("\t\t\t\t" + "Расход при Q<Qmin, м3/ч " + "\t" + Convert.ToDouble(values[6]).ToString(Format));
+                        sw.WriteLine("\t\t\t\t" + "Расход при P<Pотс, м3/ч " + "\t" + Convert.ToDouble(values[7]).ToString(Format));
                     }
                 }
                 sw.WriteLine("Отчёт за:  "+DateTime.Now.ToString()+"     Объект №:  "+(Convert.ToByte(Table[0].Value)+1)+"   -   Пуск№:  "+(Convert.ToByte(Table[1].Value)+1));
@@ -197,25 +197,25 @@ namespace ARM
                             line1 += (i + 1).ToString() + "\t|  ";
                         else
                             line1 += "\t" + (i + 1).ToString() + "\t|";
-                        if (Convert.ToDouble(mass[i * 5]).ToString(l1).Length > 7)
-                            line1 += Convert.ToDouble(mass[i * 5]).ToString(l1) + "\t|";
+                        if (Convert.ToDouble(mass[i * 5]).ToString(Format).Length > 7)
+                            line1 += Convert.ToDouble(mass[i * 5]).ToString(Format) + "\t|";
                         else
-                            line1 += "\t" + Convert.ToDouble(mass[i * 5]).ToString(l1) + "\t|";
+                            line1 += "\t" + Convert.ToDouble(mass[i * 5]).ToString(Format) + "\t|";
                         // b is set if a flow reading is lower than the one before it. Readings are
                         // then treated as per-interval values rather than a running counter, so
                         // the totals row leaves flow blank and the averages row shows the mean
                         // flow.
                         if (i > 0 && Convert.ToDouble(mass[i * 5]) < Convert.ToDouble(mass[(i - 1) * 5])) b = true;
                         s += Convert.ToDouble(mass[i * 5]);
-                        if (Convert.ToDouble(mass[i * 5 + 1]).ToString(l1).Length > 7)
-                            line1 += Convert.ToDouble(mass[i * 5 + 1]).ToString(l1) + "\t|";
+                        if (Convert.ToDouble(mass[i * 5 + 1]).ToString(Format).Length > 7)
+                            line1 += Convert.ToDouble(mass[i * 5 + 1]).ToString(Format) + "\t|";
                         else
-                            line1 += "\t" + Convert.ToDouble(mass[i * 5 + 1]).ToString(l1) + "\t|";
+                            line1 += "\t" + Convert.ToDouble(mass[i * 5 + 1]).ToString(Format) + "\t|";
                         s1 += Convert.ToDouble(mass[i * 5 + 1]);
-                        if (Convert.ToDouble(mass[i * 5 + 2]).ToString(l1).Length > 7)
-                            line1 += Convert.ToDouble(mass[i * 5 + 2]).ToString(l1) + "\t|";
+                        if (Convert.ToDouble(mass[i * 5 + 2]).ToString(Format).Length > 7)
+                            line1 += Convert.ToDouble(mass[i * 5 + 2]).ToString(Format) + "\t|";
                         else
-                            line1 += "\t" + Convert.ToDouble(mass[i * 5 + 2]).ToString(l1) + "\t|";
+                            line1 += "\t" + Convert.ToDouble(mass[i * 5 + 2]).ToString(Format) + "\t|";
                         s2 += Convert.ToDouble(mass[i * 5 + 2]);
                         // Time is written as hh:mm, for example hour 7 and minute 5 give "07:05".
                         line2 = Convert.ToInt32(mass[i * 5 + 3]).ToString("00") + ":" + Convert.ToInt32(mass[i * 5 + 4]).ToString("00");
@@ -256,10 +256,10 @@ namespace ARM
                     {
                         line1 = "|   Сумма\t|";
                         // With a counting flow, the last record's reading serves as the total.
-                        if (Convert.ToDouble(mass[mass.Length-5]).ToString(l1).Length > 7)
-                            line1 += Convert.ToDouble(mass[mass.Length - 5]).ToString(l1) + "\t|\t\t|\t\t|";
+                        if (Convert.ToDouble(mass[mass.Length-5]).ToString(Format).Length > 7)
+                            line1 += Convert.ToDouble(mass[mass.Length - 5]).ToString(Format) + "\t|\t\t|\t\t|";
                         else
-                            line1 += "\t" + Convert.ToDouble(mass[mass.Length - 5]).ToString(l1) + "\t|\t\t|\t\t|";
+                            line1 += "\t" + Convert.ToDouble(mass[mass.Length - 5]).ToString(Format) + "\t|\t\t|\t\t|";
                     }
                     else
                     {
@@ -273,23 +273,23 @@ namespace ARM
                     if (b)
                     {
                         line1 = "|  Среднее\t|";
-                        if (Convert.ToDouble(values[4]).ToString(l1).Length > 7)
-                            line1 += Convert.ToDouble(values[4]).ToString(l1) + "\t|";
+                        if (Convert.ToDouble(values[4]).ToString(Format).Length > 7)
+                            line1 += Convert.ToDouble(values[4]).ToString(Format) + "\t|";
                         else
-                            line1 += "\t" + Convert.ToDouble(values[4]).ToString(l1) + "\t|";
+                            line1 += "\t" + Convert.ToDouble(values[4]).ToString(Format) + "\t|";
                     }
                     else
                     {
                         line1 = "|  Среднее\t|\t\t|";
                     }
-                    if (Convert.ToDouble(values[5]).ToString(l1).Length > 7)
-                        line1 += Convert.ToDouble(values[5]).ToString(l1) + "\t|";
+                    if (Convert.ToDouble(values[5]).ToString(Format).Length > 7)
+                        line1 += Convert.ToDouble(values[5]).ToString(Format) + "\t|";
                     else
-                        line1 += "\t" + Convert.ToDouble(values[5]).ToString(l1) + "\t|";
-                    if (Convert.ToDouble(values[6]).ToString(l1).Length > 7)
-                        line1 += Convert.ToDouble(values[6]).ToString(l1) + "\t|\t\t|";
+                        line1 += "\t" + Convert.ToDouble(values[5]).ToString(Format) + "\t|";
+                    if (Convert.ToDouble(values[6]).ToString(Format).Length > 7)
+                        line1 += Convert.ToDouble(values[6]).ToString(Format) + "\t|\t\t|";
                     else
-                        line1 += "\t" + Convert.ToDouble(values[6]).ToString(l1) + "\t|\t\t|";
+                        line1 += "\t" + Convert.ToDouble(values[6]).ToString(Format) + "\t|\t\t|";
                     sw.WriteLine(line1);
                 }
                 else

@@ -80,8 +80,8 @@ namespace ARM
             object[] MassOfValues;
             byte StartOfDay = 0,hh=0;
             string spaces="",ss="";
-            string rez2 = "N2";
-            string rez4 = "F03";
+            string Format = "N2";
+            string Format2 = "F03";
             StreamWriter SW = null;
             try
             {
@@ -121,15 +121,15 @@ namespace ARM
                     MassOfValues = MassOfObjects[1].GetValues();
                     if (MassOfValues != null)
                     {
-                        SW.WriteLine("Состав газа,%\t\t\t" + "Метан \t\t--\t\t" + Convert.ToDouble(MassOfValues[3]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Этан \t\t--\t\t" + Convert.ToDouble(MassOfValues[4]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Пропан    \t--\t\t" + Convert.ToDouble(MassOfValues[5]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Бутан     \t--\t\t" + Convert.ToDouble(MassOfValues[6]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Пентан    \t--\t\t" + Convert.ToDouble(MassOfValues[7]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Азот \t\t--\t\t" + Convert.ToDouble(MassOfValues[8]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "СО2 \t\t--\t\t" + Convert.ToDouble(MassOfValues[9]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Кислород \t--\t\t" + Convert.ToDouble(MassOfValues[10]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Плотность \t--\t\t" + Convert.ToDouble(MassOfValues[11]).ToString(rez4));
+                        SW.WriteLine("Состав газа,%\t\t\t" + "Метан \t\t--\t\t" + Convert.ToDouble(MassOfValues[3]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Этан \t\t--\t\t" + Convert.ToDouble(MassOfValues[4]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Пропан    \t--\t\t" + Convert.ToDouble(MassOfValues[5]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Бутан     \t--\t\t" + Convert.ToDouble(MassOfValues[6]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Пентан    \t--\t\t" + Convert.ToDouble(MassOfValues[7]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Азот \t\t--\t\t" + Convert.ToDouble(MassOfValues[8]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "СО2 \t\t--\t\t" + Convert.ToDouble(MassOfValues[9]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Кислород \t--\t\t" + Convert.ToDouble(MassOfValues[10]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Плотность \t--\t\t" + Convert.ToDouble(MassOfValues[11]).ToString(Format2));
                         SW.WriteLine(@"-------------------------------------------------------------------------------------------------------------------------");
                     }
                 }
@@ -138,13 +138,13 @@ namespace ARM
                     MassOfValues = MassOfObjects[2].GetValues();
                     if (MassOfValues != null)
                     {
-                        SW.WriteLine("Договорные значения:     \t"+"Qmin,м3/ч  \t\t\t" + Convert.ToDouble(MassOfValues[1]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Qmax,м3 /ч\t\t\t" + Convert.ToDouble(MassOfValues[2]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Qотс,м3 /ч\t\t\t" + Convert.ToDouble(MassOfValues[3]).ToString(rez4));
+                        SW.WriteLine("Договорные значения:     \t"+"Qmin,м3/ч  \t\t\t" + Convert.ToDouble(MassOfValues[1]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Qmax,м3 /ч\t\t\t" + Convert.ToDouble(MassOfValues[2]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Qотс,м3 /ч\t\t\t" + Convert.ToDouble(MassOfValues[3]).ToString(Format2));
                         SW.WriteLine("");
-                        SW.WriteLine("\t\t\t\t" + "Расход при НС, м3/ч \t\t " + Convert.ToDouble(MassOfValues[4]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Расход при Q<Qmin, м3/ч \t " + Convert.ToDouble(MassOfValues[5]).ToString(rez4));
-                        SW.WriteLine("\t\t\t\t" + "Расход при P<Pотс, м3/ч \t " + Convert.ToDouble(MassOfValues[6]).ToString(rez4));
+                        SW.WriteLine("\t\t\t\t" + "Расход при НС, м3/ч \t\t " + Convert.ToDouble(MassOfValues[4]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Расход при Q<Qmin, м3/ч \t " + Convert.ToDouble(MassOfValues[5]).ToString(Format2));
+                        SW.WriteLine("\t\t\t\t" + "Расход при P<Pотс, м3/ч \t " + Convert.ToDouble(MassOfValues[6]).ToString(Format2));
                     }
                 }
                 try
@@ -171,12 +171,12 @@ namespace ARM
                         else spaces += ((i + StartOfDay) % 24).ToString() + "\t|";
                         // Values shorter than 7 characters get an extra leading tab so the columns
                         // stay aligned in a tab-stop viewer.
-                        if (Convert.ToDouble(mass[i*5]).ToString(rez2).Length < 7) spaces += "\t" + Convert.ToDouble(mass[i*5]).ToString(rez2) + "\t|";
-                        else spaces += Convert.ToDouble(mass[i*5]).ToString(rez2) + "\t|";
-                        if (Convert.ToDouble(mass[i*5+1]).ToString(rez2).Length < 7) spaces += "\t" + Convert.ToDouble(mass[i*5+1]).ToString(rez2) + "\t|";
+                        if (Convert.ToDouble(mass[i*5]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(mass[i*5]).ToString(Format) + "\t|";
+                        else spaces += Convert.ToDouble(mass[i*5]).ToString(Format) + "\t|";
+                        if (Convert.ToDouble(mass[i*5+1]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(mass[i*5+1]).ToString(Format) + "\t|";
                         else spaces += Convert.ToDouble(mass[i*5+1]).ToString() + "\t|";
-                        if (Convert.ToDouble(mass[i*5+2]).ToString(rez2).Length < 7) spaces += "\t" + Convert.ToDouble(mass[i*5+2]).ToString(rez2) + "\t|";
-                        else spaces += Convert.ToDouble(mass[i*5+2]).ToString(rez2) + "\t|";
+                        if (Convert.ToDouble(mass[i*5+2]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(mass[i*5+2]).ToString(Format) + "\t|";
+                        else spaces += Convert.ToDouble(mass[i*5+2]).ToString(Format) + "\t|";
                         ss = "";
                         // The cast to byte throws unless the element is a boxed byte, and the
                         // catch then drops the whole report.
@@ -200,8 +200,8 @@ namespace ARM
                     if ((MassOfValues != null) && (MassOfValues.Length > 4))
                     {
                         spaces="|   Сумма\t|";
-                        if (Convert.ToDouble(MassOfValues[4]).ToString(rez2).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[4]).ToString(rez2) + "\t|\t\t|\t\t|";
-                        else spaces += Convert.ToDouble(MassOfValues[4]).ToString(rez2) + "\t|\t\t|\t\t|";
+                        if (Convert.ToDouble(MassOfValues[4]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[4]).ToString(Format) + "\t|\t\t|\t\t|";
+                        else spaces += Convert.ToDouble(MassOfValues[4]).ToString(Format) + "\t|\t\t|\t\t|";
                         // Treats the fractional part as minutes written in hundredths. For
                         // example, 3.25 prints as "3:25" and 3.05 as "3:05".
                         ss = ((int)Math.Floor(Convert.ToDouble(MassOfValues[8]))).ToString()+":"+Convert.ToInt32((Convert.ToDouble(MassOfValues[8]) - Math.Floor(Convert.ToDouble(MassOfValues[8]))) * 100).ToString("00");
@@ -209,14 +209,14 @@ namespace ARM
                         else spaces += ss + "\t|";
                         SW.WriteLine(spaces);
                         spaces="|   Среднее\t|\t\t|";
-                        if (Convert.ToDouble(MassOfValues[5]).ToString(rez2).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[5]).ToString(rez2) + "\t|";
-                        else spaces += Convert.ToDouble(MassOfValues[5]).ToString(rez2) + "\t|";
-                        if (Convert.ToDouble(MassOfValues[6]).ToString(rez2).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[6]).ToString(rez2) + "\t|\t\t|";
-                        else spaces += Convert.ToDouble(MassOfValues[6]).ToString(rez2) + "\t|\t\t|";
+                        if (Convert.ToDouble(MassOfValues[5]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[5]).ToString(Format) + "\t|";
+                        else spaces += Convert.ToDouble(MassOfValues[5]).ToString(Format) + "\t|";
+                        if (Convert.ToDouble(MassOfValues[6]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[6]).ToString(Format) + "\t|\t\t|";
+                        else spaces += Convert.ToDouble(MassOfValues[6]).ToString(Format) + "\t|\t\t|";
                         SW.WriteLine(spaces);
                         spaces = "|   Qвос   \t|";
-                        if (Convert.ToDouble(MassOfValues[7]).ToString(rez2).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[7]).ToString(rez2) + "\t|\t\t|\t\t|\t\t|";
-                        else spaces += Convert.ToDouble(MassOfValues[7]).ToString(rez2) + "\t|\t\t|\t\t|\t\t|";
+                        if (Convert.ToDouble(MassOfValues[7]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[7]).ToString(Format) + "\t|\t\t|\t\t|\t\t|";
+                        else spaces += Convert.ToDouble(MassOfValues[7]).ToString(Format) + "\t|\t\t|\t\t|\t\t|";
                         SW.WriteLine(spaces);
 
                     }

@@ -88,8 +88,8 @@ namespace ARM
             DateTime DT = DateTime.Now;
             object[] objs;
             byte a = 0; string txt = ""; string str = ""; int h = 0; double s_val1 = 0, s_val2 = 0, s_val3 = 0, s_val4 = 0; int m = 0, s = 0;
-            string S1 = "N2";
-            string S2 = "F03";
+            string Format = "N2";
+            string Format2 = "F03";
 
             System.IO.StreamWriter sw = null;
             try
@@ -123,15 +123,15 @@ namespace ARM
                     {
                         // Composition indices 3..11 and range indices 1..6 below depend on the
                         // helpers' table layouts. Keep them in step if those tables change.
-                        sw.WriteLine("Состав газа,%\t\t\t" + "Метан \t\t--\t\t" + Convert.ToDouble(objs[3]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Этан \t\t--\t\t" + Convert.ToDouble(objs[4]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Пропан    \t--\t\t" + Convert.ToDouble(objs[5]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Бутан     \t--\t\t" + Convert.ToDouble(objs[6]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Пентан    \t--\t\t" + Convert.ToDouble(objs[7]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Азот \t\t--\t\t" + Convert.ToDouble(objs[8]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "СО2 \t\t--\t\t" + Convert.ToDouble(objs[9]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Кислород \t--\t\t" + Convert.ToDouble(objs[10]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Плотность \t--\t\t" + Convert.ToDouble(objs[11]).ToString(S2));
+                        sw.WriteLine("Состав газа,%\t\t\t" + "Метан \t\t--\t\t" + Convert.ToDouble(objs[3]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Этан \t\t--\t\t" + Convert.ToDouble(objs[4]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Пропан    \t--\t\t" + Convert.ToDouble(objs[5]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Бутан     \t--\t\t" + Convert.ToDouble(objs[6]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Пентан    \t--\t\t" + Convert.ToDouble(objs[7]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Азот \t\t--\t\t" + Convert.ToDouble(objs[8]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "СО2 \t\t--\t\t" + Convert.ToDouble(objs[9]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Кислород \t--\t\t" + Convert.ToDouble(objs[10]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Плотность \t--\t\t" + Convert.ToDouble(objs[11]).ToString(Format2));
                         sw.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
                     }
                 }
@@ -140,13 +140,13 @@ namespace ARM
                     objs = MassOfObjects[2].GetValues();
                     if (objs != null)
                     {
-                        sw.WriteLine("Договорные значения:     \t" + "Qmin,м3/ч  \t\t\t" + Convert.ToDouble(objs[1]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Qmax,м3/ч \t\t\t" + Convert.ToDouble(objs[2]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Qотс,м3/ч \t\t\t" + Convert.ToDouble(objs[3]).ToString(S2));
+                        sw.WriteLine("Договорные значения:     \t" + "Qmin,м3/ч  \t\t\t" + Convert.ToDouble(objs[1]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Qmax,м3/ч \t\t\t" + Convert.ToDouble(objs[2]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Qотс,м3/ч \t\t\t" + Convert.ToDouble(objs[3]).ToString(Format2));
                         sw.WriteLine("");
-                        sw.WriteLine("\t\t\t\t" + "Расход при НС, м3/ч \t\t" + Convert.ToDouble(objs[4]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Расход при Q<Qmin, м3/ч \t" + Convert.ToDouble(objs[5]).ToString(S2));
-                        sw.WriteLine("\t\t\t\t" + "Расход при P<Pотс, м3/ч \t" + Convert.ToDouble(objs[6]).ToString(S2));
+                        sw.WriteLine("\t\t\t\t" + "Расход при НС, м3/ч \t\t" + Convert.ToDouble(objs[4]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Расход при Q<Qmin, м3/ч \t" + Convert.ToDouble(objs[5]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\t" + "Расход при P<Pотс, м3/ч \t" + Convert.ToDouble(objs[6]).ToString(Format2));
                     }
                 }
                 if (mass != null)
@@ -181,10 +181,10 @@ namespace ARM
                         if ((i + 1).ToString().Length > 7) txt += (i + 1).ToString() + "\t|  "; else txt += "\t" + (i + 1).ToString() + "\t|";
                         // A value longer than 7 characters loses its leading tab so the
                         // tab-aligned columns stay in line.
-                        if (Convert.ToDouble(mass[i * 6 + 1]).ToString(S1).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 1]).ToString(S1) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 1]).ToString(S1) + "\t|"; s_val1 += Convert.ToDouble(mass[i * 6 + 1]);
-                        if (Convert.ToDouble(mass[i * 6 + 2]).ToString(S1).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 2]).ToString(S1) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 2]).ToString(S1) + "\t|"; s_val2 += Convert.ToDouble(mass[i * 6 + 2]);
-                        if (Convert.ToDouble(mass[i * 6 + 3]).ToString(S1).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 3]).ToString(S1) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 3]).ToString(S1) + "\t|"; s_val3 += Convert.ToDouble(mass[i * 6 + 3]);
-                        if (Convert.ToDouble(mass[i * 6 + 4]).ToString(S1).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 4]).ToString(S1) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 4]).ToString(S1) + "\t|"; s_val4 += Convert.ToDouble(mass[i * 6 + 4]);
+                        if (Convert.ToDouble(mass[i * 6 + 1]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 1]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 1]).ToString(Format) + "\t|"; s_val1 += Convert.ToDouble(mass[i * 6 + 1]);
+                        if (Convert.ToDouble(mass[i * 6 + 2]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 2]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 2]).ToString(Format) + "\t|"; s_val2 += Convert.ToDouble(mass[i * 6 + 2]);
+                        if (Convert.ToDouble(mass[i * 6 + 3]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 3]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 3]).ToString(Format) + "\t|"; s_val3 += Convert.ToDouble(mass[i * 6 + 3]);
+                        if (Convert.ToDouble(mass[i * 6 + 4]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|"; s_val4 += Convert.ToDouble(mass[i * 6 + 4]);
 
 
                         str = "";
@@ -222,13 +222,13 @@ namespace ARM
                 objs[5] = s_val2 / DateTime.DaysInMonth(DT.Year, DT.Month);
                 objs[6] = s_val3 / DateTime.DaysInMonth(DT.Year, DT.Month);
                 txt = "|   Сумма\t|";
-                if (Convert.ToDouble(objs[4]).ToString(S1).Length > 7) txt += Convert.ToDouble(objs[4]).ToString(S1) + "\t|\t\t|\t\t|"; else txt += "\t" + Convert.ToDouble(objs[4]).ToString(S1) + "\t|\t\t|\t\t|";
-                if (Convert.ToDouble(objs[7]).ToString(S1).Length > 7) txt += Convert.ToDouble(objs[7]).ToString(S1) + "\t|"; else txt += "\t" + Convert.ToDouble(objs[7]).ToString(S1) + "\t|";
+                if (Convert.ToDouble(objs[4]).ToString(Format).Length > 7) txt += Convert.ToDouble(objs[4]).ToString(Format) + "\t|\t\t|\t\t|"; else txt += "\t" + Convert.ToDouble(objs[4]).ToString(Format) + "\t|\t\t|\t\t|";
+                if (Convert.ToDouble(objs[7]).ToString(Format).Length > 7) txt += Convert.ToDouble(objs[7]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(objs[7]).ToString(Format) + "\t|";
                 if (objs[8].ToString().Length > 7) txt += objs[8].ToString() + "\t|"; else txt += "\t" + objs[8].ToString() + "\t|";
                 sw.WriteLine(txt);
                 txt = "|  Среднее\t|\t\t|";
-                if (Convert.ToDouble(objs[5]).ToString(S1).Length > 7) txt += Convert.ToDouble(objs[5]).ToString(S1) + "\t|"; else txt += "\t" + Convert.ToDouble(objs[5]).ToString(S1) + "\t|";
-                if (Convert.ToDouble(objs[6]).ToString(S1).Length > 7) txt += Convert.ToDouble(objs[6]).ToString(S1) + "\t|\t\t|\t\t|"; else txt += "\t" + Convert.ToDouble(objs[6]).ToString(S1) + "\t|\t\t|\t\t|";
+                if (Convert.ToDouble(objs[5]).ToString(Format).Length > 7) txt += Convert.ToDouble(objs[5]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(objs[5]).ToString(Format) + "\t|";
+                if (Convert.ToDouble(objs[6]).ToString(Format).Length > 7) txt += Convert.ToDouble(objs[6]).ToString(Format) + "\t|\t\t|\t\t|"; else txt += "\t" + Convert.ToDouble(objs[6]).ToString(Format) + "\t|\t\t|\t\t|";
                 sw.WriteLine(txt);
                 sw.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
                 sw.WriteLine("");
