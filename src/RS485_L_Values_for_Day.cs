@@ -79,7 +79,7 @@ namespace ARM
             DateTime dt = DateTime.Now;
             object[] MassOfValues;
             byte StartOfDay = 0,hh=0;
-            string spaces="",ss="";
+            string line="",cell="";
             string Format = "N2";
             string Format2 = "F03";
             StreamWriter SW = null;
@@ -94,8 +94,8 @@ namespace ARM
                 {
                     dt = DateTime.Now;
                 }
-                // The cast to byte throws unless row 3 holds a boxed byte, and then the day start
-                // is 0. SetPacket stores BcdToByte's result there.
+                // The day start is 0 unless row 3 holds a byte value. SetPacket stores
+                // BcdToByte's result there.
                 try
                 {
                      StartOfDay = Convert.ToByte(Table[3].Value);
@@ -164,27 +164,27 @@ namespace ARM
                 {
                     for (int i = 0; i < 24; i++)
                     {
-                        spaces = "|  ";
+                        line = "|  ";
                         // Hour labels wrap around the day start. For example, StartOfDay 10 and i
                         // 20 gives (20 + 10) % 24 = 6.
-                        if (((i + StartOfDay) % 24).ToString().Length < 7) spaces += "\t" + ((i + StartOfDay) % 24).ToString() + "\t|";
-                        else spaces += ((i + StartOfDay) % 24).ToString() + "\t|";
+                        if (((i + StartOfDay) % 24).ToString().Length < 7) line += "\t" + ((i + StartOfDay) % 24).ToString() + "\t|";
+                        else line += ((i + StartOfDay) % 24).ToString() + "\t|";
                         // Values shorter than 7 characters get an extra leading tab so the columns
                         // stay aligned in a tab-stop viewer.
-                        if (Convert.ToDouble(mass[i*5]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(mass[i*5]).ToString(Format) + "\t|";
-                        else spaces += Convert.ToDouble(mass[i*5]).ToString(Format) + "\t|";
-                        if (Convert.ToDouble(mass[i*5+1]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(mass[i*5+1]).ToString(Format) + "\t|";
-                        else spaces += Convert.ToDouble(mass[i*5+1]).ToString() + "\t|";
-                        if (Convert.ToDouble(mass[i*5+2]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(mass[i*5+2]).ToString(Format) + "\t|";
-                        else spaces += Convert.ToDouble(mass[i*5+2]).ToString(Format) + "\t|";
-                        ss = "";
+                        if (Convert.ToDouble(mass[i*5]).ToString(Format).Length < 7) line += "\t" + Convert.ToDouble(mass[i*5]).ToString(Format) + "\t|";
+                        else line += Convert.ToDouble(mass[i*5]).ToString(Format) + "\t|";
+                        if (Convert.ToDouble(mass[i*5+1]).ToString(Format).Length < 7) line += "\t" + Convert.ToDouble(mass[i*5+1]).ToString(Format) + "\t|";
+                        else line += Convert.ToDouble(mass[i*5+1]).ToString() + "\t|";
+                        if (Convert.ToDouble(mass[i*5+2]).ToString(Format).Length < 7) line += "\t" + Convert.ToDouble(mass[i*5+2]).ToString(Format) + "\t|";
+                        else line += Convert.ToDouble(mass[i*5+2]).ToString(Format) + "\t|";
+                        cell = "";
                         // The cast to byte throws unless the element is a boxed byte, and the
                         // catch then drops the whole report.
                         hh =(byte) mass[i*5+3];
-                        ss+=hh.ToString()+" - "+mass[i*5+4]+"м";
-                        if (ss.Length > 7) spaces +=ss+ "\t|";
-                        else spaces+="\t"+ss+"\t|";
-                        SW.WriteLine(spaces);
+                        cell+=hh.ToString()+" - "+mass[i*5+4]+"м";
+                        if (cell.Length > 7) line +=cell+ "\t|";
+                        else line+="\t"+cell+"\t|";
+                        SW.WriteLine(line);
                     }
                 }
                 else
@@ -199,25 +199,25 @@ namespace ARM
                     // element used here exists.
                     if ((MassOfValues != null) && (MassOfValues.Length > 4))
                     {
-                        spaces="|   Сумма\t|";
-                        if (Convert.ToDouble(MassOfValues[4]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[4]).ToString(Format) + "\t|\t\t|\t\t|";
-                        else spaces += Convert.ToDouble(MassOfValues[4]).ToString(Format) + "\t|\t\t|\t\t|";
+                        line="|   Сумма\t|";
+                        if (Convert.ToDouble(MassOfValues[4]).ToString(Format).Length < 7) line += "\t" + Convert.ToDouble(MassOfValues[4]).ToString(Format) + "\t|\t\t|\t\t|";
+                        else line += Convert.ToDouble(MassOfValues[4]).ToString(Format) + "\t|\t\t|\t\t|";
                         // Treats the fractional part as minutes written in hundredths. For
                         // example, 3.25 prints as "3:25" and 3.05 as "3:05".
-                        ss = ((int)Math.Floor(Convert.ToDouble(MassOfValues[8]))).ToString()+":"+Convert.ToInt32((Convert.ToDouble(MassOfValues[8]) - Math.Floor(Convert.ToDouble(MassOfValues[8]))) * 100).ToString("00");
-                        if (ss.Length < 7) spaces += "\t" + ss + "\t|";
-                        else spaces += ss + "\t|";
-                        SW.WriteLine(spaces);
-                        spaces="|   Среднее\t|\t\t|";
-                        if (Convert.ToDouble(MassOfValues[5]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[5]).ToString(Format) + "\t|";
-                        else spaces += Convert.ToDouble(MassOfValues[5]).ToString(Format) + "\t|";
-                        if (Convert.ToDouble(MassOfValues[6]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[6]).ToString(Format) + "\t|\t\t|";
-                        else spaces += Convert.ToDouble(MassOfValues[6]).ToString(Format) + "\t|\t\t|";
-                        SW.WriteLine(spaces);
-                        spaces = "|   Qвос   \t|";
-                        if (Convert.ToDouble(MassOfValues[7]).ToString(Format).Length < 7) spaces += "\t" + Convert.ToDouble(MassOfValues[7]).ToString(Format) + "\t|\t\t|\t\t|\t\t|";
-                        else spaces += Convert.ToDouble(MassOfValues[7]).ToString(Format) + "\t|\t\t|\t\t|\t\t|";
-                        SW.WriteLine(spaces);
+                        cell = ((int)Math.Floor(Convert.ToDouble(MassOfValues[8]))).ToString()+":"+Convert.ToInt32((Convert.ToDouble(MassOfValues[8]) - Math.Floor(Convert.ToDouble(MassOfValues[8]))) * 100).ToString("00");
+                        if (cell.Length < 7) line += "\t" + cell + "\t|";
+                        else line += cell + "\t|";
+                        SW.WriteLine(line);
+                        line="|   Среднее\t|\t\t|";
+                        if (Convert.ToDouble(MassOfValues[5]).ToString(Format).Length < 7) line += "\t" + Convert.ToDouble(MassOfValues[5]).ToString(Format) + "\t|";
+                        else line += Convert.ToDouble(MassOfValues[5]).ToString(Format) + "\t|";
+                        if (Convert.ToDouble(MassOfValues[6]).ToString(Format).Length < 7) line += "\t" + Convert.ToDouble(MassOfValues[6]).ToString(Format) + "\t|\t\t|";
+                        else line += Convert.ToDouble(MassOfValues[6]).ToString(Format) + "\t|\t\t|";
+                        SW.WriteLine(line);
+                        line = "|   Qвос   \t|";
+                        if (Convert.ToDouble(MassOfValues[7]).ToString(Format).Length < 7) line += "\t" + Convert.ToDouble(MassOfValues[7]).ToString(Format) + "\t|\t\t|\t\t|\t\t|";
+                        else line += Convert.ToDouble(MassOfValues[7]).ToString(Format) + "\t|\t\t|\t\t|\t\t|";
+                        SW.WriteLine(line);
 
                     }
                     else SW.WriteLine("|\t\t\t\t     Нет данных  \t\t\t\t\t|");

@@ -67,8 +67,8 @@ namespace ARM
 			object[] param;
 			byte h =0, h1=0;
 			string s="",buf;
-			string formatint="N2";
-			string formatfloat="F03";
+			string Format="N2";
+			string Format2="F03";
 			StreamWriter sw = null;
 			try
 			{
@@ -106,15 +106,15 @@ namespace ARM
 					param = MassOfObjects[1].GetValues();
 					if (param!=null)
 					{
-						sw.WriteLine("Состав газа,%"+"\t\t\t"+"Метан "+"\t\t"+"--"+"\t\t"+System.Convert.ToDouble(param[3]).ToString(formatfloat));
-						sw.WriteLine("\t\t\t\t"+"Этан "+"\t\t"+"--"+"\t\t"+System.Convert.ToDouble(param[4]).ToString(formatfloat));
-						sw.WriteLine("\t\t\t\t"+"Пропан    "+"\t"+"--"+"\t\t"+System.Convert.ToDouble(param[5]).ToString(formatfloat));
-						sw.WriteLine("\t\t\t\t"+"Бутан     "+"\t"+"--"+"\t\t"+System.Convert.ToDouble(param[6]).ToString(formatfloat));
-						sw.WriteLine("\t\t\t\t"+"Пентан    "+"\t"+"--"+"\t\t"+System.Convert.ToDouble(param[7]).ToString(formatfloat));
-						sw.WriteLine("\t\t\t\t"+"Азот "+"\t\t"+"--"+"\t\t"+System.Convert.ToDouble(param[8]).ToString(formatfloat));
-						sw.WriteLine("\t\t\t\t"+"СО2 "+"\t\t"+"--"+"\t\t"+System.Convert.ToDouble(param[9]).ToString(formatfloat));
-						sw.WriteLine("\t\t\t\t"+"Кислород "+"\t"+"--"+"\t\t"+System.Convert.ToDouble(param[10]).ToString(formatfloat));
-						sw.WriteLine("\t\t\t\t"+"Плотность "+"\t"+"--"+"\t\t"+System.Convert.ToDouble(param[11]).ToString(formatfloat));
+						sw.WriteLine("Состав газа,%"+"\t\t\t"+"Метан "+"\t\t"+"--"+"\t\t"+System.Convert.ToDouble(param[3]).ToString(Format2));
+						sw.WriteLine("\t\t\t\t"+"Этан "+"\t\t"+"--"+"\t\t"+System.Convert.ToDouble(param[4]).ToString(Format2));
+						sw.WriteLine("\t\t\t\t"+"Пропан    "+"\t"+"--"+"\t\t"+System.Convert.ToDouble(param[5]).ToString(Format2));
+						sw.WriteLine("\t\t\t\t"+"Бутан     "+"\t"+"--"+"\t\t"+System.Convert.ToDouble(param[6]).ToString(Format2));
+						sw.WriteLine("\t\t\t\t"+"Пентан    "+"\t"+"--"+"\t\t"+System.Convert.ToDouble(param[7]).ToString(Format2));
+						sw.WriteLine("\t\t\t\t"+"Азот "+"\t\t"+"--"+"\t\t"+System.Convert.ToDouble(param[8]).ToString(Format2));
+						sw.WriteLine("\t\t\t\t"+"СО2 "+"\t\t"+"--"+"\t\t"+System.Convert.ToDouble(param[9]).ToString(Format2));
+						sw.WriteLine("\t\t\t\t"+"Кислород "+"\t"+"--"+"\t\t"+System.Convert.ToDouble(param[10]).ToString(Format2));
+						sw.WriteLine("\t\t\t\t"+"Плотность "+"\t"+"--"+"\t\t"+System.Convert.ToDouble(param[11]).ToString(Format2));
 						sw.WriteLine("-------------------------------------------------------------------------------------------------------------------------");
 					}
 				}
@@ -123,16 +123,16 @@ namespace ARM
 					param = MassOfObjects[2].GetValues();
 					if (param!=null)
 					{
-						sw.WriteLine("Договорные значения:     "+"\t"+"Qmin,м3/ч  "+"\t\t\t"+System.Convert.ToDouble(param[1]).ToString(formatfloat));
-						sw.WriteLine("\t\t\t\t"+"Qmax,м3 /ч"+"\t\t\t"+System.Convert.ToDouble(param[2]).ToString(formatfloat));
-						sw.WriteLine("\t\t\t\t"+"Qотс,м3 /ч"+"\t\t\t"+System.Convert.ToDouble(param[3]).ToString(formatfloat));
+						sw.WriteLine("Договорные значения:     "+"\t"+"Qmin,м3/ч  "+"\t\t\t"+System.Convert.ToDouble(param[1]).ToString(Format2));
+						sw.WriteLine("\t\t\t\t"+"Qmax,м3 /ч"+"\t\t\t"+System.Convert.ToDouble(param[2]).ToString(Format2));
+						sw.WriteLine("\t\t\t\t"+"Qотс,м3 /ч"+"\t\t\t"+System.Convert.ToDouble(param[3]).ToString(Format2));
 						sw.WriteLine("");
 						sw.WriteLine("\t\t\t\t"+"Расход при НС, м3/ч "+
-							"\t\t "+System.Convert.ToDouble(param[4]).ToString(formatfloat));
+							"\t\t "+System.Convert.ToDouble(param[4]).ToString(Format2));
 						sw.WriteLine("\t\t\t\t"+"Расход при Q<Qmin, м3/ч "+
-							"\t "+System.Convert.ToDouble(param[5]).ToString(formatfloat));
+							"\t "+System.Convert.ToDouble(param[5]).ToString(Format2));
 						sw.WriteLine("\t\t\t\t"+"Расход при P<Pотс, м3/ч "+
-							"\t "+System.Convert.ToDouble(param[6]).ToString(formatfloat));
+							"\t "+System.Convert.ToDouble(param[6]).ToString(Format2));
 					}
 				}
 				try
@@ -155,15 +155,15 @@ namespace ARM
 						if ((((i+h)%24).ToString()).Length<7) 
 							s = s+"\t"+((i+h)%24)+"\t|"; 
 						else s= s+((i+h)%24)+"\t|";
-						if ((System.Convert.ToDouble(mass[i*5])).ToString(formatint).Length<7) 
-						s= s+"\t"+(System.Convert.ToDouble(mass[i*5])).ToString(formatint)+"\t|";
-						else s= s+(System.Convert.ToDouble(mass[i*5])).ToString(formatint)+"\t|";
-						if ((System.Convert.ToDouble(mass[i*5+1])).ToString(formatint).Length<7)
-							s= s+"\t"+(System.Convert.ToDouble(mass[i*5+1])).ToString(formatint)+"\t|";
+						if ((System.Convert.ToDouble(mass[i*5])).ToString(Format).Length<7) 
+						s= s+"\t"+(System.Convert.ToDouble(mass[i*5])).ToString(Format)+"\t|";
+						else s= s+(System.Convert.ToDouble(mass[i*5])).ToString(Format)+"\t|";
+						if ((System.Convert.ToDouble(mass[i*5+1])).ToString(Format).Length<7)
+							s= s+"\t"+(System.Convert.ToDouble(mass[i*5+1])).ToString(Format)+"\t|";
 						else s= s+(System.Convert.ToDouble(mass[i*5+1]).ToString())+"\t|";
-						if ((System.Convert.ToDouble(mass[i*5+2])).ToString(formatint).Length<7)
-							s= s+"\t"+(System.Convert.ToDouble(mass[i*5+2])).ToString(formatint)+"\t|";
-						else s= s+(System.Convert.ToDouble(mass[i*5+2])).ToString(formatint)+"\t|";
+						if ((System.Convert.ToDouble(mass[i*5+2])).ToString(Format).Length<7)
+							s= s+"\t"+(System.Convert.ToDouble(mass[i*5+2])).ToString(Format)+"\t|";
+						else s= s+(System.Convert.ToDouble(mass[i*5+2])).ToString(Format)+"\t|";
 						buf="";
 						// The low nibble of each record's byte 8 is the hour part of this column
 						// and byte 9 the minutes.
@@ -186,9 +186,9 @@ namespace ARM
 					if ((param!=null)&&(param.Length>4))
 					{
 						s="|"+"   Сумма"+"\t|";	
-						if ((System.Convert.ToDouble(param[4])).ToString(formatint).Length<7) 
-						s= s+"\t"+(System.Convert.ToDouble(param[4])).ToString(formatint)+"\t|"+"\t\t|"+"\t\t|";
-						else s= s+(System.Convert.ToDouble(param[4])).ToString(formatint)+"\t|"+"\t\t|"+"\t\t|";
+						if ((System.Convert.ToDouble(param[4])).ToString(Format).Length<7) 
+						s= s+"\t"+(System.Convert.ToDouble(param[4])).ToString(Format)+"\t|"+"\t\t|"+"\t\t|";
+						else s= s+(System.Convert.ToDouble(param[4])).ToString(Format)+"\t|"+"\t\t|"+"\t\t|";
 						// param[8] is split into whole hours and a fraction times 100; for
 						// example, 3.25 prints as "3:25" and 3.05 as "3:05".
 						buf = ((int)Math.Floor(System.Convert.ToDouble(param[8]))).ToString()+":"+(Convert.ToInt32((System.Convert.ToDouble(param[8])-Math.Floor(System.Convert.ToDouble(param[8])))*100)).ToString("00");
@@ -197,17 +197,17 @@ namespace ARM
 						else s=s+buf+"\t|";
 						sw.WriteLine(s);
 						s="|"+"   Среднее"+"\t|"+"\t\t|";
-						if ((System.Convert.ToDouble(param[5])).ToString(formatint).Length<7) 
-						s= s+"\t"+(System.Convert.ToDouble(param[5])).ToString(formatint)+"\t|";
-						else s= s+(System.Convert.ToDouble(param[5])).ToString(formatint)+"\t|";
-						if ((System.Convert.ToDouble(param[6])).ToString(formatint).Length<7) 
-							s= s+"\t"+(System.Convert.ToDouble(param[6])).ToString(formatint)+"\t|"+"\t\t|";
-						else s= s+(System.Convert.ToDouble(param[6])).ToString(formatint)+"\t|"+"\t\t|";
+						if ((System.Convert.ToDouble(param[5])).ToString(Format).Length<7) 
+						s= s+"\t"+(System.Convert.ToDouble(param[5])).ToString(Format)+"\t|";
+						else s= s+(System.Convert.ToDouble(param[5])).ToString(Format)+"\t|";
+						if ((System.Convert.ToDouble(param[6])).ToString(Format).Length<7) 
+							s= s+"\t"+(System.Convert.ToDouble(param[6])).ToString(Format)+"\t|"+"\t\t|";
+						else s= s+(System.Convert.ToDouble(param[6])).ToString(Format)+"\t|"+"\t\t|";
 						sw.WriteLine(s);
 						s="|"+"   Qвос   "+"\t|";
-						if ((System.Convert.ToDouble(param[7])).ToString(formatint).Length<7) 
-						s= s+"\t"+(System.Convert.ToDouble(param[7])).ToString(formatint)+"\t|"+"\t\t|"+"\t\t|"+"\t\t|";
-						else s= s+(System.Convert.ToDouble(param[7])).ToString(formatint)+"\t|"+"\t\t|"+"\t\t|"+"\t\t|";
+						if ((System.Convert.ToDouble(param[7])).ToString(Format).Length<7) 
+						s= s+"\t"+(System.Convert.ToDouble(param[7])).ToString(Format)+"\t|"+"\t\t|"+"\t\t|"+"\t\t|";
+						else s= s+(System.Convert.ToDouble(param[7])).ToString(Format)+"\t|"+"\t\t|"+"\t\t|"+"\t\t|";
 						sw.WriteLine(s);
 					}
 					else

@@ -94,9 +94,9 @@ namespace ARM
             int timeEng = 0;//Количество часов неисправности
             double sumQn = 0, sumV = 0, sumP = 0, sumqVs = 0;//Суммы расхода, скорости, давления, расхода при предельных значениях
             int timeEngh = 0, timeEngm = 0;//Переменные для вычисления часов и минут неисправности
-            string format = "N2";//Формат вывода переменных
-            string formatPacket = "F03";//Формат вывода переменнух для пакета
-            StreamWriter sr = null;
+            string Format = "N2";//Формат вывода переменных
+            string Format2 = "F03";//Формат вывода переменнух для пакета
+            StreamWriter sw = null;
             try
             {
                 try
@@ -114,19 +114,19 @@ namespace ARM
                 // message and Report is not raised.
                 path = "Temp\\Report.txt";//Задаём название файла
 
-                sr = new StreamWriter(path,false,Encoding.UTF8);//Открываем файл на запись
+                sw = new StreamWriter(path,false,Encoding.UTF8);//Открываем файл на запись
 
-                sr.WriteLine(date.ToString());//Пишем дату открытия файла
+                sw.WriteLine(date.ToString());//Пишем дату открытия файла
                 //Пишем абонента и ничего не даём вписать.
-                sr.WriteLine("\t\t\t\t\t\t\tАбонент_______________________");
+                sw.WriteLine("\t\t\t\t\t\t\tАбонент_______________________");
                 //Пишем данные из RS485_5b_2
                 if (MassOfObjects[0].IsRead)
                 {
                     Buf = MassOfObjects[0].GetValues();
                     // Buf[1] of the first sub-object is written as the serial number.
-                    sr.WriteLine("Дон-Турбо\tСерийный номер ПП:\t" + Buf[1].ToString());
+                    sw.WriteLine("Дон-Турбо\tСерийный номер ПП:\t" + Buf[1].ToString());
                 }
-                sr.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
+                sw.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
                 //Пишем данные из RS485_Telemetr_Sostav
                 if (MassOfObjects[1].IsRead)
                 {
@@ -137,16 +137,16 @@ namespace ARM
                     {
                         // Indices 3 to 11 follow the row order of the composition object: eight
                         // components and then the computed density.
-                        sr.WriteLine("Состав газа,%\t\t\tМетан \t\t--\t\t" + Convert.ToDouble(Buf[3]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tЭтан \t\t--\t\t" + Convert.ToDouble(Buf[4]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tПропан    \t--\t\t" + Convert.ToDouble(Buf[5]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tБутан     \t--\t\t" + Convert.ToDouble(Buf[6]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tПентан    \t--\t\t" + Convert.ToDouble(Buf[7]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tАзот \t\t--\t\t" + Convert.ToDouble(Buf[8]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tСО2 \t\t--\t\t" + Convert.ToDouble(Buf[9]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tКислород \t--\t\t" + Convert.ToDouble(Buf[10]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tПлотность \t--\t\t" + Convert.ToDouble(Buf[11]).ToString(formatPacket));
-                        sr.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
+                        sw.WriteLine("Состав газа,%\t\t\tМетан \t\t--\t\t" + Convert.ToDouble(Buf[3]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tЭтан \t\t--\t\t" + Convert.ToDouble(Buf[4]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tПропан    \t--\t\t" + Convert.ToDouble(Buf[5]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tБутан     \t--\t\t" + Convert.ToDouble(Buf[6]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tПентан    \t--\t\t" + Convert.ToDouble(Buf[7]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tАзот \t\t--\t\t" + Convert.ToDouble(Buf[8]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tСО2 \t\t--\t\t" + Convert.ToDouble(Buf[9]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tКислород \t--\t\t" + Convert.ToDouble(Buf[10]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tПлотность \t--\t\t" + Convert.ToDouble(Buf[11]).ToString(Format2));
+                        sw.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
                     }
                 }
                 //Пишем Данные из RS485_Diapasony
@@ -156,13 +156,13 @@ namespace ARM
                     if (Buf != null)
                     {
                         // Indices 1 to 6 of the range object are written in table order.
-                        sr.WriteLine("Договорные значения:     \tQmin,м3/ч  \t\t\t" + Convert.ToDouble(Buf[1]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tQmax,м3/ч \t\t\t" + Convert.ToDouble(Buf[2]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tQотс,м3/ч \t\t\t" + Convert.ToDouble(Buf[3]).ToString(formatPacket));
-                        sr.WriteLine("");
-                        sr.WriteLine("\t\t\t\tРасход при НС, м3/ч \t\t" + Convert.ToDouble(Buf[4]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tРасход при Q<Qmin, м3/ч \t" + Convert.ToDouble(Buf[5]).ToString(formatPacket));
-                        sr.WriteLine("\t\t\t\tРасход при P<Pотс, м3/ч \t" + Convert.ToDouble(Buf[6]).ToString(formatPacket));
+                        sw.WriteLine("Договорные значения:     \tQmin,м3/ч  \t\t\t" + Convert.ToDouble(Buf[1]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tQmax,м3/ч \t\t\t" + Convert.ToDouble(Buf[2]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tQотс,м3/ч \t\t\t" + Convert.ToDouble(Buf[3]).ToString(Format2));
+                        sw.WriteLine("");
+                        sw.WriteLine("\t\t\t\tРасход при НС, м3/ч \t\t" + Convert.ToDouble(Buf[4]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tРасход при Q<Qmin, м3/ч \t" + Convert.ToDouble(Buf[5]).ToString(Format2));
+                        sw.WriteLine("\t\t\t\tРасход при P<Pотс, м3/ч \t" + Convert.ToDouble(Buf[6]).ToString(Format2));
                     }
                 }
                 //Пишем почасовой график
@@ -174,15 +174,15 @@ namespace ARM
                     date = Convert.ToDateTime(Table[1].Value);
                     try
                     {
-                        sr.WriteLine("Отчёт за: " + Convert.ToDateTime(Table[1].Value).ToString("MM.yyyy"));//Пишем дату файла
+                        sw.WriteLine("Отчёт за: " + Convert.ToDateTime(Table[1].Value).ToString("MM.yyyy"));//Пишем дату файла
                     }
                     catch
                     {
-                        sr.WriteLine("Отчёт за: " + DateTime.Now.ToString());//Пишем дату файла
+                        sw.WriteLine("Отчёт за: " + DateTime.Now.ToString());//Пишем дату файла
                     }
-                    sr.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
-                    sr.WriteLine("|    Время\t|     Qн,м3\t|      V,м/с\t|\tP,МПа\t|\tQвс\t|      НС,ч,м\t|");
-                    sr.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
+                    sw.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
+                    sw.WriteLine("|    Время\t|     Qн,м3\t|      V,м/с\t|\tP,МПа\t|\tQвс\t|      НС,ч,м\t|");
+                    sw.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
                 }
                 else
                 {
@@ -203,29 +203,29 @@ namespace ARM
                         else str = str + (i + 1).ToString() + "\t|  ";
                         #endregion
                         #region Выводим Qn
-                        if (Convert.ToDouble(mass[i * 6 + 1]).ToString(format).Length <= 7)
-                            str = str + "\t" + Convert.ToDouble(mass[i * 6 + 1]).ToString(format) + "\t|";
-                        else str = str + Convert.ToDouble(mass[i * 6 + 1]).ToString(format) + "\t|";
+                        if (Convert.ToDouble(mass[i * 6 + 1]).ToString(Format).Length <= 7)
+                            str = str + "\t" + Convert.ToDouble(mass[i * 6 + 1]).ToString(Format) + "\t|";
+                        else str = str + Convert.ToDouble(mass[i * 6 + 1]).ToString(Format) + "\t|";
                         // Each daily value is also added into the monthly totals used for the
                         // closing rows.
                         sumQn += Convert.ToDouble(mass[i * 6 + 1]);
                         #endregion
                         #region Выводим Цср
-                        if (Convert.ToDouble(mass[i * 6 + 2]).ToString(format).Length <= 7)
-                            str = str + "\t" + Convert.ToDouble(mass[i * 6 + 2]).ToString(format) + "\t|";
-                        else str = str + Convert.ToDouble(mass[i * 6 + 2]).ToString(format) + "\t|";
+                        if (Convert.ToDouble(mass[i * 6 + 2]).ToString(Format).Length <= 7)
+                            str = str + "\t" + Convert.ToDouble(mass[i * 6 + 2]).ToString(Format) + "\t|";
+                        else str = str + Convert.ToDouble(mass[i * 6 + 2]).ToString(Format) + "\t|";
                         sumV += Convert.ToDouble(mass[i * 6 + 2]);
                         #endregion
                         #region Выводим P
-                        if (Convert.ToDouble(mass[i * 6 + 3]).ToString(format).Length <= 7)
-                            str = str + "\t" + Convert.ToDouble(mass[i * 6 + 3]).ToString(format) + "\t|";
-                        else str = str + Convert.ToDouble(mass[i * 6 + 3]).ToString(format) + "\t|";
+                        if (Convert.ToDouble(mass[i * 6 + 3]).ToString(Format).Length <= 7)
+                            str = str + "\t" + Convert.ToDouble(mass[i * 6 + 3]).ToString(Format) + "\t|";
+                        else str = str + Convert.ToDouble(mass[i * 6 + 3]).ToString(Format) + "\t|";
                         sumP += Convert.ToDouble(mass[i * 6 + 3]);
                         #endregion
                         #region Выводим Qмв и НС, ч, м
-                        if (Convert.ToDouble(mass[i * 6 + 4]).ToString(format).Length <= 7)
-                            str = str + "\t" + Convert.ToDouble(mass[i * 6 + 4]).ToString(format) + "\t|";
-                        else str = str + Convert.ToDouble(mass[i * 6 + 4]).ToString(format) + "\t|";
+                        if (Convert.ToDouble(mass[i * 6 + 4]).ToString(Format).Length <= 7)
+                            str = str + "\t" + Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|";
+                        else str = str + Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|";
                         sumqVs += Convert.ToDouble(mass[i * 6 + 4]);
 
                         write = "";
@@ -255,15 +255,15 @@ namespace ARM
                         else str = str + write + "\t|";
                         #endregion
 
-                        sr.WriteLine(str);//Пишем в файл
+                        sw.WriteLine(str);//Пишем в файл
                     }
                 }
                 else
                 {
                     // This branch is taken only when the day-by-day array does not exist.
-                    sr.WriteLine("|\t\t\t\t  Нет данных  \t\t\t\t\t|");
+                    sw.WriteLine("|\t\t\t\t  Нет данных  \t\t\t\t\t|");
                 }
-                sr.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
+                sw.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
 
                 Buf = new Object[10];
                 Buf[4] = sumQn;
@@ -279,36 +279,36 @@ namespace ARM
                 // The total row fills only the Qн, Qвс and fault-time columns. The empty tab cells
                 // keep the other columns in line with the table.
                 str = "|   Сумма\t|";
-                if (Convert.ToDouble(Buf[4]).ToString(format).Length <= 7)
-                    str = str + "\t" + Convert.ToDouble(Buf[4]).ToString(format) + "\t|\t\t|\t\t|";
-                else str = str + Convert.ToDouble(Buf[4]).ToString(format) + "\t|\t\t|\t\t|";
-                if (Convert.ToDouble(Buf[7]).ToString(format).Length <= 7)
-                    str = str + "\t" + Convert.ToDouble(Buf[7]).ToString(format) + "\t|";
-                else str = str + Convert.ToDouble(Buf[7]).ToString(format) + "\t|";
+                if (Convert.ToDouble(Buf[4]).ToString(Format).Length <= 7)
+                    str = str + "\t" + Convert.ToDouble(Buf[4]).ToString(Format) + "\t|\t\t|\t\t|";
+                else str = str + Convert.ToDouble(Buf[4]).ToString(Format) + "\t|\t\t|\t\t|";
+                if (Convert.ToDouble(Buf[7]).ToString(Format).Length <= 7)
+                    str = str + "\t" + Convert.ToDouble(Buf[7]).ToString(Format) + "\t|";
+                else str = str + Convert.ToDouble(Buf[7]).ToString(Format) + "\t|";
                 if (Buf[8].ToString().Length <= 7)
                     str = str + "\t" + Buf[8].ToString() + "\t|";
                 else str = str + Buf[8].ToString() + "\t|";
-                sr.WriteLine(str);
+                sw.WriteLine(str);
                 #endregion
 
                 #region Выводим средние
                 // The average row fills only the V and P columns.
                 str = "|  Среднее\t|\t\t|";
-                if (Convert.ToDouble(Buf[5]).ToString(format).Length <= 7)
-                    str = str + "\t" + Convert.ToDouble(Buf[5]).ToString(format) + "\t|";
-                else str = str + Convert.ToDouble(Buf[5]).ToString(format) + "\t|";
-                if (Convert.ToDouble(Buf[6]).ToString(format).Length <= 7)
-                    str = str + "\t" + Convert.ToDouble(Buf[6]).ToString(format) + "\t|\t\t|\t\t|";
-                else str = str + Convert.ToDouble(Buf[6]).ToString(format) + "\t|\t\t|\t\t|";
-                sr.WriteLine(str);
+                if (Convert.ToDouble(Buf[5]).ToString(Format).Length <= 7)
+                    str = str + "\t" + Convert.ToDouble(Buf[5]).ToString(Format) + "\t|";
+                else str = str + Convert.ToDouble(Buf[5]).ToString(Format) + "\t|";
+                if (Convert.ToDouble(Buf[6]).ToString(Format).Length <= 7)
+                    str = str + "\t" + Convert.ToDouble(Buf[6]).ToString(Format) + "\t|\t\t|\t\t|";
+                else str = str + Convert.ToDouble(Buf[6]).ToString(Format) + "\t|\t\t|\t\t|";
+                sw.WriteLine(str);
                 #endregion
 
-                sr.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
-                sr.WriteLine("");
-                sr.WriteLine("Представитель абонента\t\t\t  Представитель снабжающей организации");
-                sr.WriteLine("");
-                sr.WriteLine(" _______________________\t\t\t     ____________________________________");
-                sr.Close();//Закрываем файл
+                sw.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
+                sw.WriteLine("");
+                sw.WriteLine("Представитель абонента\t\t\t  Представитель снабжающей организации");
+                sw.WriteLine("");
+                sw.WriteLine(" _______________________\t\t\t     ____________________________________");
+                sw.Close();//Закрываем файл
 
                 // Report is raised only after the file has been written and closed without an
                 // exception.
@@ -316,7 +316,7 @@ namespace ARM
             }
             catch
             {
-                if (sr != null) sr.Close();
+                if (sw != null) sw.Close();
                 // Any failure while writing shows one generic message, and Report is not raised.
                 MessageBox.Show("Ошибка!");
             }

@@ -171,8 +171,8 @@ namespace ARM
             double qv = 0;
             int all_sec = 0;
             int ns = 0;
-            string form = "N2";
-            string form1 = "F03";
+            string Format = "N2";
+            string Format2 = "F03";
 
             StreamWriter file = null;
             try
@@ -203,15 +203,15 @@ namespace ARM
 
                         // Indices 3 to 11 in the composition values are taken to be the components
                         // printed below, in that order.
-                        file.WriteLine("Состав газа,%\t\t\t" + "Метан \t\t--\t\t" + Convert.ToDouble(mas[3]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Этан \t\t--\t\t" + Convert.ToDouble(mas[4]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Пропан    \t--\t\t" + Convert.ToDouble(mas[5]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Бутан     \t--\t\t" + Convert.ToDouble(mas[6]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Пентан    \t--\t\t" + Convert.ToDouble(mas[7]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Азот \t\t--\t\t" + Convert.ToDouble(mas[8]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "СО2 \t\t--\t\t" + Convert.ToDouble(mas[9]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Кислород \t--\t\t" + Convert.ToDouble(mas[10]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Плотность \t--\t\t" + Convert.ToDouble(mas[11]).ToString(form1));
+                        file.WriteLine("Состав газа,%\t\t\t" + "Метан \t\t--\t\t" + Convert.ToDouble(mas[3]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Этан \t\t--\t\t" + Convert.ToDouble(mas[4]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Пропан    \t--\t\t" + Convert.ToDouble(mas[5]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Бутан     \t--\t\t" + Convert.ToDouble(mas[6]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Пентан    \t--\t\t" + Convert.ToDouble(mas[7]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Азот \t\t--\t\t" + Convert.ToDouble(mas[8]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "СО2 \t\t--\t\t" + Convert.ToDouble(mas[9]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Кислород \t--\t\t" + Convert.ToDouble(mas[10]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Плотность \t--\t\t" + Convert.ToDouble(mas[11]).ToString(Format2));
 
                         file.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
                     }
@@ -221,13 +221,13 @@ namespace ARM
                     mas = MassOfObjects[2].GetValues();
                     if (mas != null)
                     {
-                        file.WriteLine("Договорные значения:     \t" + "Qmin,м3/ч  \t\t\t" + Convert.ToDouble(mas[1]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Qmax,м3/ч \t\t\t" + Convert.ToDouble(mas[2]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Qотс,м3/ч \t\t\t" + Convert.ToDouble(mas[3]).ToString(form1));
+                        file.WriteLine("Договорные значения:     \t" + "Qmin,м3/ч  \t\t\t" + Convert.ToDouble(mas[1]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Qmax,м3/ч \t\t\t" + Convert.ToDouble(mas[2]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Qотс,м3/ч \t\t\t" + Convert.ToDouble(mas[3]).ToString(Format2));
                         file.WriteLine("");
-                        file.WriteLine("\t\t\t\t" + "Расход при НС, м3/ч \t\t" + Convert.ToDouble(mas[4]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Расход при Q<Qmin, м3/ч \t" + Convert.ToDouble(mas[5]).ToString(form1));
-                        file.WriteLine("\t\t\t\t" + "Расход при P<Pотс, м3/ч \t" + Convert.ToDouble(mas[6]).ToString(form1));
+                        file.WriteLine("\t\t\t\t" + "Расход при НС, м3/ч \t\t" + Convert.ToDouble(mas[4]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Расход при Q<Qmin, м3/ч \t" + Convert.ToDouble(mas[5]).ToString(Format2));
+                        file.WriteLine("\t\t\t\t" + "Расход при P<Pотс, м3/ч \t" + Convert.ToDouble(mas[6]).ToString(Format2));
                     }
                 }
                 if (mass != null)
@@ -258,28 +258,28 @@ namespace ARM
                             str += (i + 1).ToString() + "\t|  ";
                         else
                             str += "\t" + (i + 1).ToString() + "\t|";
-                        if ( Convert.ToDouble(mass[i * 6 + 1]).ToString(form).Length > 7 )
-                            str += Convert.ToDouble(mass[i * 6 + 1]).ToString(form) + "\t|";
+                        if ( Convert.ToDouble(mass[i * 6 + 1]).ToString(Format).Length > 7 )
+                            str += Convert.ToDouble(mass[i * 6 + 1]).ToString(Format) + "\t|";
                         else
-                            str += "\t" + Convert.ToDouble(mass[i * 6 + 1]).ToString(form) + "\t|";
+                            str += "\t" + Convert.ToDouble(mass[i * 6 + 1]).ToString(Format) + "\t|";
                         qn += Convert.ToDouble(mass[i * 6 + 1]);
                         
-                        if (Convert.ToDouble(mass[i * 6 + 2]).ToString(form).Length > 7)
-                            str += Convert.ToDouble(mass[i * 6 + 2]).ToString(form) + "\t|";
+                        if (Convert.ToDouble(mass[i * 6 + 2]).ToString(Format).Length > 7)
+                            str += Convert.ToDouble(mass[i * 6 + 2]).ToString(Format) + "\t|";
                         else
-                            str += "\t" + Convert.ToDouble(mass[i * 6 + 2]).ToString(form) + "\t|";
+                            str += "\t" + Convert.ToDouble(mass[i * 6 + 2]).ToString(Format) + "\t|";
                         temp += Convert.ToDouble(mass[i * 6 + 2]);
 
-                        if (Convert.ToDouble(mass[i * 6 + 3]).ToString(form).Length > 7)
-                            str += Convert.ToDouble(mass[i * 6 + 3]).ToString(form) + "\t|";
+                        if (Convert.ToDouble(mass[i * 6 + 3]).ToString(Format).Length > 7)
+                            str += Convert.ToDouble(mass[i * 6 + 3]).ToString(Format) + "\t|";
                         else
-                            str += "\t" + Convert.ToDouble(mass[i * 6 + 3]).ToString(form) + "\t|";
+                            str += "\t" + Convert.ToDouble(mass[i * 6 + 3]).ToString(Format) + "\t|";
                         pressure += Convert.ToDouble(mass[i * 6 + 3]);
 
-                        if (Convert.ToDouble(mass[i * 6 + 4]).ToString(form).Length > 7)
-                            str += Convert.ToDouble(mass[i * 6 + 4]).ToString(form) + "\t|";
+                        if (Convert.ToDouble(mass[i * 6 + 4]).ToString(Format).Length > 7)
+                            str += Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|";
                         else
-                            str += "\t" + Convert.ToDouble(mass[i * 6 + 4]).ToString(form) + "\t|";
+                            str += "\t" + Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|";
                         qv += Convert.ToDouble(mass[i * 6 + 4]);
                         str1 = "";
                         power = Convert.ToByte(mass[i * 6]);
@@ -322,16 +322,16 @@ namespace ARM
                 mas[5] = temp / DateTime.DaysInMonth(a.Year, a.Month);
                 mas[6] = pressure / DateTime.DaysInMonth(a.Year, a.Month);
                 str = "|   Сумма\t|";
-                if (Convert.ToDouble(mas[4]).ToString(form).Length > 7)
-                    str += Convert.ToDouble(mas[4]).ToString(form) + "\t|\t\t|\t\t|";
+                if (Convert.ToDouble(mas[4]).ToString(Format).Length > 7)
+                    str += Convert.ToDouble(mas[4]).ToString(Format) + "\t|\t\t|\t\t|";
                 else
-                    str += "\t" + Convert.ToDouble(mas[4]).ToString(form) + "\t|\t\t|\t\t|";
+                    str += "\t" + Convert.ToDouble(mas[4]).ToString(Format) + "\t|\t\t|\t\t|";
                 
 
-                if (Convert.ToDouble(mas[7]).ToString(form).Length > 7)
-                    str += Convert.ToDouble(mas[7]).ToString(form) + "\t|";
+                if (Convert.ToDouble(mas[7]).ToString(Format).Length > 7)
+                    str += Convert.ToDouble(mas[7]).ToString(Format) + "\t|";
                 else
-                    str += "\t" + Convert.ToDouble(mas[7]).ToString(form) + "\t|";
+                    str += "\t" + Convert.ToDouble(mas[7]).ToString(Format) + "\t|";
                 
 
                 if (mas[8].ToString().Length > 7)
@@ -342,16 +342,16 @@ namespace ARM
                 str = "|  Среднее\t|\t\t|";
                 
 
-                if (Convert.ToDouble(mas[5]).ToString(form).Length > 7)
-                    str += Convert.ToDouble(mas[5]).ToString(form) + "\t|";
+                if (Convert.ToDouble(mas[5]).ToString(Format).Length > 7)
+                    str += Convert.ToDouble(mas[5]).ToString(Format) + "\t|";
                 else
-                    str += "\t" + Convert.ToDouble(mas[5]).ToString(form) + "\t|";
+                    str += "\t" + Convert.ToDouble(mas[5]).ToString(Format) + "\t|";
                 
 
-                if (Convert.ToDouble(mas[6]).ToString(form).Length > 7)
-                    str += Convert.ToDouble(mas[6]).ToString(form) + "\t|\t\t|\t\t|";
+                if (Convert.ToDouble(mas[6]).ToString(Format).Length > 7)
+                    str += Convert.ToDouble(mas[6]).ToString(Format) + "\t|\t\t|\t\t|";
                 else
-                    str += "\t" + Convert.ToDouble(mas[6]).ToString(form) + "\t|\t\t|\t\t|";
+                    str += "\t" + Convert.ToDouble(mas[6]).ToString(Format) + "\t|\t\t|\t\t|";
                 file.WriteLine(str);
 
                 file.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
