@@ -87,7 +87,7 @@ namespace ARM
         {
             DateTime DT = DateTime.Now;
             object[] objs;
-            byte a = 0; string txt = ""; string str = ""; int h = 0; double s_val1 = 0, s_val2 = 0, s_val3 = 0, s_val4 = 0; int m = 0, s = 0;
+            byte status = 0; string txt = ""; string str = ""; int h = 0; double sumQn = 0, sumV = 0, sumH = 0, sumQvs = 0; int hours = 0, minutes = 0;
             string Format = "N2";
             string Format2 = "F03";
 
@@ -181,17 +181,17 @@ namespace ARM
                         if ((i + 1).ToString().Length > 7) txt += (i + 1).ToString() + "\t|  "; else txt += "\t" + (i + 1).ToString() + "\t|";
                         // A value longer than 7 characters loses its leading tab so the
                         // tab-aligned columns stay in line.
-                        if (Convert.ToDouble(mass[i * 6 + 1]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 1]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 1]).ToString(Format) + "\t|"; s_val1 += Convert.ToDouble(mass[i * 6 + 1]);
-                        if (Convert.ToDouble(mass[i * 6 + 2]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 2]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 2]).ToString(Format) + "\t|"; s_val2 += Convert.ToDouble(mass[i * 6 + 2]);
-                        if (Convert.ToDouble(mass[i * 6 + 3]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 3]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 3]).ToString(Format) + "\t|"; s_val3 += Convert.ToDouble(mass[i * 6 + 3]);
-                        if (Convert.ToDouble(mass[i * 6 + 4]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|"; s_val4 += Convert.ToDouble(mass[i * 6 + 4]);
+                        if (Convert.ToDouble(mass[i * 6 + 1]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 1]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 1]).ToString(Format) + "\t|"; sumQn += Convert.ToDouble(mass[i * 6 + 1]);
+                        if (Convert.ToDouble(mass[i * 6 + 2]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 2]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 2]).ToString(Format) + "\t|"; sumV += Convert.ToDouble(mass[i * 6 + 2]);
+                        if (Convert.ToDouble(mass[i * 6 + 3]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 3]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 3]).ToString(Format) + "\t|"; sumH += Convert.ToDouble(mass[i * 6 + 3]);
+                        if (Convert.ToDouble(mass[i * 6 + 4]).ToString(Format).Length > 7) txt += Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|"; sumQvs += Convert.ToDouble(mass[i * 6 + 4]);
 
 
                         str = "";
                         // Status 3 means the device has no data for that day. That day then adds
                         // nothing to the hours total, but its four values still add to the sums.
-                        a = Convert.ToByte(mass[i * 6]);
-                        if (a == 3)
+                        status = Convert.ToByte(mass[i * 6]);
+                        if (status == 3)
                         {
                             str = "  Нет данных";
                         }
@@ -199,9 +199,9 @@ namespace ARM
                         {
                             str = Convert.ToDouble(mass[i * 6 + 5]).ToString();
                             // The hours cell is read as hours.minutes: 5.30 gives h = 5 and 30
-                            // minutes. Minutes are added up separately and carried over at line
-                            // 184.
-                            h = Convert.ToInt32(Math.Truncate(Convert.ToDouble(mass[i * 6 + 5]))); m += h; s += (Convert.ToInt32((Convert.ToDouble(mass[i * 6 + 5]) - h) * 100));
+                            // minutes. Minutes are added up separately and carried over into
+                            // hours below.
+                            h = Convert.ToInt32(Math.Truncate(Convert.ToDouble(mass[i * 6 + 5]))); hours += h; minutes += (Convert.ToInt32((Convert.ToDouble(mass[i * 6 + 5]) - h) * 100));
                         }
                         if (str.Length < 7) txt += "\t" + str + "\t|"; else txt += str + "\t|";
                         sw.WriteLine(txt);
@@ -213,14 +213,15 @@ namespace ARM
                 }
                 sw.WriteLine("------------------------------------------------------------------------------------------------------------------------------------------------");
                 objs = new object[10];
-                objs[4] = s_val1;
-                objs[7] = s_val4;
-                // For example, m = 10 and s = 90 prints "11:30", and 5 minutes prints as ":05".
-                objs[8] = (m + (s / 60)).ToString() + ":" + (s % 60).ToString("00");
+                objs[4] = sumQn;
+                objs[7] = sumQvs;
+                // For example, hours = 10 and minutes = 90 prints "11:30", and 5 minutes prints as
+                // ":05".
+                objs[8] = (hours + (minutes / 60)).ToString() + ":" + (minutes % 60).ToString("00");
                 // Velocity and level are averaged over every day of the month, including no-data
                 // days counted as 0.
-                objs[5] = s_val2 / DateTime.DaysInMonth(DT.Year, DT.Month);
-                objs[6] = s_val3 / DateTime.DaysInMonth(DT.Year, DT.Month);
+                objs[5] = sumV / DateTime.DaysInMonth(DT.Year, DT.Month);
+                objs[6] = sumH / DateTime.DaysInMonth(DT.Year, DT.Month);
                 txt = "|   Сумма\t|";
                 if (Convert.ToDouble(objs[4]).ToString(Format).Length > 7) txt += Convert.ToDouble(objs[4]).ToString(Format) + "\t|\t\t|\t\t|"; else txt += "\t" + Convert.ToDouble(objs[4]).ToString(Format) + "\t|\t\t|\t\t|";
                 if (Convert.ToDouble(objs[7]).ToString(Format).Length > 7) txt += Convert.ToDouble(objs[7]).ToString(Format) + "\t|"; else txt += "\t" + Convert.ToDouble(objs[7]).ToString(Format) + "\t|";
