@@ -159,18 +159,18 @@ namespace ARM
         /// </summary>
         private void MakeReport()
         {
-            DateTime a = DateTime.Now;
+            DateTime dt = DateTime.Now;
             object[] mas;
-            byte power = 0;
+            byte status = 0;
             string str = "";
             string str1 = "";
-            int sec = 0;
+            int h = 0;
             double qn = 0;
             double temp = 0;
             double pressure = 0;
             double qv = 0;
-            int all_sec = 0;
-            int ns = 0;
+            int hours = 0;
+            int minutes = 0;
             string Format = "N2";
             string Format2 = "F03";
 
@@ -181,13 +181,13 @@ namespace ARM
                 {
                     // The report header time comes from the last device timestamp, Table[2]. If
                     // that cannot be converted, the current time is used.
-                    a = Convert.ToDateTime(Table[2].Value);
+                    dt = Convert.ToDateTime(Table[2].Value);
                 }
-                catch { a = DateTime.Now; }
+                catch { dt = DateTime.Now; }
                 path = "Temp\\Report.txt";
                 file = new StreamWriter(path, false,
                     System.Text.Encoding.UTF8);
-                file.WriteLine(a.ToString());
+                file.WriteLine(dt.ToString());
                 file.WriteLine("\t\t\t\t\t\t\tАбонент_______________________");
                 if (MassOfObjects[0].IsRead)
                 {
@@ -232,7 +232,7 @@ namespace ARM
                 }
                 if (mass != null)
                 {
-                    a = Convert.ToDateTime(Table[1].Value);
+                    dt = Convert.ToDateTime(Table[1].Value);
                     try
                     {
                         file.WriteLine("Отчёт за: " + Convert.ToDateTime(Table[1].Value).ToString("MM.yyyy"));
@@ -244,12 +244,12 @@ namespace ARM
                 }
                 else
                 {
-                    a = DateTime.Now;
+                    dt = DateTime.Now;
                 }
                 
                 if (mass != null)
                 {
-                    for (int i = 0; i < DateTime.DaysInMonth(a.Year, a.Month); i++)
+                    for (int i = 0; i < DateTime.DaysInMonth(dt.Year, dt.Month); i++)
                     {
                         str = "|  ";
                         // This pads narrow values with an extra tab so the columns stay aligned.
@@ -282,21 +282,21 @@ namespace ARM
                             str += "\t" + Convert.ToDouble(mass[i * 6 + 4]).ToString(Format) + "\t|";
                         qv += Convert.ToDouble(mass[i * 6 + 4]);
                         str1 = "";
-                        power = Convert.ToByte(mass[i * 6]);
+                        status = Convert.ToByte(mass[i * 6]);
                         // A mode value of 3 is printed as "no data", and its downtime is left out
                         // of the totals.
-                        if (power == 3)
+                        if (status == 3)
                         {
                             str1 = "  Нет данных";
                         }
                         else
                         {
                             str1 = Convert.ToDouble(mass[i * 6 + 5]).ToString();
-                            sec = Convert.ToInt32(Math.Truncate(Convert.ToDouble(mass[i * 6 + 5])));
-                            all_sec += sec;
-                            // Table[8] packs seconds in the whole part and hundredths in the
-                            // fraction. For example, 125.37 adds 125 to all_sec and 37 to ns.
-                            ns += Convert.ToInt32((Convert.ToDouble(mass[i * 6 + 5]) - sec) * 100);
+                            h = Convert.ToInt32(Math.Truncate(Convert.ToDouble(mass[i * 6 + 5])));
+                            hours += h;
+                            // Table[8] packs hours in the whole part and minutes in the
+                            // fraction. For example, 125.37 adds 125 to hours and 37 to minutes.
+                            minutes += Convert.ToInt32((Convert.ToDouble(mass[i * 6 + 5]) - h) * 100);
                         }
                         if (str1.Length < 7)
                             str += "\t" + str1 + "\t|";
@@ -314,13 +314,13 @@ namespace ARM
                 mas = new object[10];
                 mas[4] = qn;
                 mas[7] = qv;
-                // ns is folded into minutes/seconds style by dividing by 60, so totals like ns =
-                // 130 give +2 and remainder 10.
-                mas[8] = (all_sec + ns / 60).ToString() + ":" + (ns % 60).ToString("00");
+                // minutes is carried into hours by dividing by 60, so a total of 130 minutes
+                // gives +2 hours and remainder 10.
+                mas[8] = (hours + minutes / 60).ToString() + ":" + (minutes % 60).ToString("00");
                 // The averages divide by the number of days in the month, not by the days that had
                 // data. Days with no data still count, because their zeros remain in the sum.
-                mas[5] = temp / DateTime.DaysInMonth(a.Year, a.Month);
-                mas[6] = pressure / DateTime.DaysInMonth(a.Year, a.Month);
+                mas[5] = temp / DateTime.DaysInMonth(dt.Year, dt.Month);
+                mas[6] = pressure / DateTime.DaysInMonth(dt.Year, dt.Month);
                 str = "|   Сумма\t|";
                 if (Convert.ToDouble(mas[4]).ToString(Format).Length > 7)
                     str += Convert.ToDouble(mas[4]).ToString(Format) + "\t|\t\t|\t\t|";
@@ -415,7 +415,7 @@ namespace ARM
 
                         // Seconds are held in the integer part and hundredths in the fraction. For
                         // example, bytes 12 and 5 give 12.05.
-                        Table[8].Value = BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01; // секунды и сотые сек. 
+                        Table[8].Value = BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01; // часы и минуты
                     }
                 }
                 else 
