@@ -413,7 +413,7 @@ namespace ARM
                     if (Table[8].Enable)
                     {
 
-                        // Seconds are held in the integer part and hundredths in the fraction. For
+                        // Hours are held in the integer part and minutes in the fraction. For
                         // example, bytes 12 and 5 give 12.05.
                         Table[8].Value = BcdToByte(Packet[29]) + BcdToByte(Packet[30]) * 0.01; // часы и минуты
                     }
