@@ -345,7 +345,7 @@ namespace ARM
 					if (Table[2].Enable) Table[2].Value = dt; 
 			if (Table[3].Enable)
 			{
-						Table[3].Value = (byte)BcdToByte(Packet[12]);
+						Table[3].Value = BcdToByte(Packet[12]);
 			}
 		}
 				else
@@ -362,7 +362,7 @@ namespace ARM
 					if (Table[2].Enable) Table[2].Value = dt; 
 			if (Table[3].Enable)
 			{
-						Table[3].Value = (byte)BcdToByte(Packet[length-length2+12]);
+						Table[3].Value = BcdToByte(Packet[length-length2+12]);
 			}
 		}
 				ShowValues();	
